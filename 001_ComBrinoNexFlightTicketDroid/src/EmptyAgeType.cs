@@ -1,0 +1,13 @@
+namespace Com.BrinoNex.FlightTicket.Droid
+{
+    /// <summary>
+    /// Not is 0, so an unset value reads as Not, not Adult.
+    /// </summary>
+    public enum EmptyAgeType
+    {
+        Not,
+        Adult,
+        Child,
+        Infant
+    }
+}

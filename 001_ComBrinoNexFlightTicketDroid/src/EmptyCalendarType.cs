@@ -1,0 +1,11 @@
+namespace Com.BrinoNex.FlightTicket.Droid
+{
+    /// <summary>
+    /// OneWay is 0, so it is the value of any unset field.
+    /// </summary>
+    public enum EmptyCalendarType
+    {
+        OneWay,
+        ToAndFro
+    }
+}

@@ -1,0 +1,12 @@
+namespace Com.BrinoNex.FlightTicket.Droid
+{
+    /// <summary>
+    /// Retail24H is 0, so it is the value of any unset field.
+    /// </summary>
+    public enum EmptyRetailType
+    {
+        Retail24H,
+        Retailarea,
+        Retailnearby,
+    }
+}
