@@ -150,7 +150,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 inputManager.HideSoftInputFromWindow(CurrentFocus.WindowToken, HideSoftInputFlags.None);
             };
 
-            this.listview_airlines.ItemClick += (s, o) =>
+            listview_airlines.ItemClick += (s, o) =>
             {
                 // o.Position indexes tempairline.data, which is the list the current adapter was
                 // built from, so the tapped row and the saved airline stay in step.

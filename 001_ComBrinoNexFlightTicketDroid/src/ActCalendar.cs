@@ -5,7 +5,6 @@ using Android.Widget;
 using System;
 using BelneTec.Components.MonoDroid.CalendarControllers;
 using System.Collections.Generic;
-using Com.BrinoNex.FlightTicket.Droid.Classes;
 using Com.BrinoNex.FlightTicket.Model;
 using Android.Content;
 

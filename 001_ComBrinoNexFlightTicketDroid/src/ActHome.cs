@@ -26,7 +26,6 @@ using Com.Nostra13.Universalimageloader.Core.Listener;
 
 using Com.BrinoNex.FlightTicket.ViewModels;
 using Com.BrinoNex.FlightTicket.Model;
-using Com.BelneTec.Mobile.Android.CalendarControllers;
 using BelneTec.Components.DroidUtil;
 using Newtonsoft.Json;
 

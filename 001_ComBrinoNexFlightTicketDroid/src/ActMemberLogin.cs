@@ -10,7 +10,6 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Com.BrinoNex.FlightTicket.ViewModels;
 using Com.BrinoNex.FlightTicket.Model;
-using ImageLoaderLib;
 using BelneTec.Components.DroidUtil;
 using Android.Views.InputMethods;
 using Newtonsoft.Json;

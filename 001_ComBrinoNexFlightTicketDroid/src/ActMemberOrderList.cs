@@ -14,8 +14,6 @@ using Android.Text.Style;
 using Android.Text;
 using Android.Views.InputMethods;
 using Android.Content.PM;
-using BrinoNex.Util;
-using BrinoNex.Util.Flurry;
 using Com.BrinoNex.FlightTicket.ViewModels;
 using Com.BrinoNex.FlightTicket.Model;
 using Newtonsoft.Json;
@@ -521,9 +519,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             // Banners and promotions are fetched for the exchange-order product before the detail
             // page opens, and passed along as JSON strings.
-            List<BannerModel> BannerModel = await LionPromoteRespository.GetBanner(DateTime.Today, Com.BrinoNex.FlightTicket.EnumProductNumber.Itm_TktExchangeOrder, actionType);
+            List<BannerModel> BannerModel = await LionPromoteRespository.GetBanner(DateTime.Today, EnumProductNumber.Itm_TktExchangeOrder, actionType);
 
-            List<PromoteModel> PromoteModel = await LionPromoteRespository.GetValidPromotions(DateTime.Now, Com.BrinoNex.FlightTicket.EnumProductNumber.Itm_TktExchangeOrder, "");
+            List<PromoteModel> PromoteModel = await LionPromoteRespository.GetValidPromotions(DateTime.Now, EnumProductNumber.Itm_TktExchangeOrder, "");
 
 
             // The detail page opens only when an order was returned and ErrMsg is not null;

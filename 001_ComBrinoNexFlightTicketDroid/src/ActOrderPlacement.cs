@@ -57,7 +57,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 if (ThisMemberModel != null)
                 {
                     AlertEmploy AlerDialog = new AlertEmploy(this);
-                    AlerDialog.AlertMegEven(Title: "訊息", message: "您的訂單尚未完成，確定要離開此頁面？", alertNeutralBtnName: "繼續填寫", alertRightBtnName: "確定離開");
+                    AlerDialog.AlertMegEven(pTitle: "訊息", pMeg: "您的訂單尚未完成，確定要離開此頁面？", pBtnLeft: "繼續填寫", pBtnRigh: "確定離開");
                     AlerDialog.SetAlerBtnRighCustomClick(delegate { OnBackPressed(); });
                 }
                 else
@@ -67,7 +67,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
             viewNav.SetBtnRightCustomClick(delegate
             {
                 AlertEmploy AlerDialog = new AlertEmploy(this);
-                AlerDialog.AlertMegEven(Title: "訊息", message: "您的訂單尚未完成，確定返回首頁？", alertNeutralBtnName: "回到首頁", alertRightBtnName: "繼續填寫");
+                AlerDialog.AlertMegEven(pTitle: "訊息", pMeg: "您的訂單尚未完成，確定返回首頁？", pBtnLeft: "回到首頁", pBtnRigh: "繼續填寫");
                 // The left button, labelled go home, clears the stack back to ActHome; the right
                 // button only closes the dialog.
                 AlerDialog.SetAlerBtnLeftCustomClick(delegate { intent = new Intent(this, typeof(ActHome)); intent.AddFlags(ActivityFlags.ClearTop); StartActivity(intent); ; });
@@ -386,7 +386,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                         if (returnData.sOrdr == null)
                         {
                             AlertEmploy AlerDialog = new AlertEmploy(this);
-                            AlerDialog.AlertMegEven(Title: orderRepository.ErrTitle, message: orderRepository.ErrMsg, alertNeutralBtnName: "關閉", alertRightBtnName: "撥打電話");
+                            AlerDialog.AlertMegEven(pTitle: orderRepository.ErrTitle, pMeg: orderRepository.ErrMsg, pBtnLeft: "關閉", pBtnRigh: "撥打電話");
                             AlerDialog.SetAlerBtnLeftCustomClick((ss, ee) =>
                             {
                                 intent = new Intent();
@@ -405,7 +405,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                             // The completed order is fetched again using the year and order number
                             // that were returned, so the confirmation screen shows the order as
                             // the server stored it.
-                            order.Order = await flightOrderRepository.FUNGetTktWebOrder(returnData.sYear, returnData.sOrdr, ThisMemberModel.MemberData.MemberData.Account);
+                            order.Order = await flightOrderRepository.FUNGetTktWebOrder(returnData.sYear, returnData.sOrdr, ThisMemberModel.MemberData.MemberData.Account, "ZH_TW");
 
                             // banner
                             var spcode = "6";
@@ -430,7 +430,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                     {
                         loadingMV.SetStop();
                         AlertEmploy AlerDialog = new AlertEmploy(this);
-                        AlerDialog.AlertMegEven(Title: "訂位失敗", message: "連線中斷或不穩\n請重新搜尋，或電洽服務人員", alertNeutralBtnName: "關閉", alertRightBtnName: "撥打電話");
+                        AlerDialog.AlertMegEven(pTitle: "訂位失敗", pMeg: "連線中斷或不穩\n請重新搜尋，或電洽服務人員", pBtnLeft: "關閉", pBtnRigh: "撥打電話");
                         AlerDialog.SetAlerBtnRighCustomClick((ss, ee) => { FlightTicketFun.CallBrinonexPhone(this);; });
 
                         AlerDialog.SetAlerBtnLeftCustomClick((ss, ee) =>
@@ -538,7 +538,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                     if (ThisMemberModel != null)
                     {
                         AlertEmploy AlerDialog = new AlertEmploy(this);
-                        AlerDialog.AlertMegEven(Title: "訊息", message: "您的訂單尚未完成，確定要離開此頁面？", alertNeutralBtnName: "繼續填寫", alertRightBtnName: "確定離開");
+                        AlerDialog.AlertMegEven(pTitle: "訊息", pMeg: "您的訂單尚未完成，確定要離開此頁面？", pBtnLeft: "繼續填寫", pBtnRigh: "確定離開");
                         AlerDialog.SetAlerBtnRighCustomClick(delegate { OnBackPressed(); });
                     }
                 }

@@ -7,7 +7,6 @@ using Android.Locations;
 using Android.Views;
 using Android.Widget;
 using Android.OS;
-using Com.BrinoNex.FlightTicket.Util;
 using Newtonsoft.Json;
 using Com.BrinoNex.FlightTicket.ViewModels;
 using Com.BrinoNex.FlightTicket.Model;

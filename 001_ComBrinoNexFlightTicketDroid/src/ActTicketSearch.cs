@@ -6,7 +6,7 @@ using Android.Widget;
 using Android.Views;
 using Com.BrinoNex.FlightTicket.ViewModels;
 using Com.BrinoNex.FlightTicket.Model;
-using BelneTec.Component.MonoDroid.WheelControllers;
+using BelneTec.Components.MonoDroid.WheelControllers;
 using Android.Util;
 using Android.Graphics;
 using Android.Text;

@@ -52,7 +52,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 
 			AlertEmploy mylert1 = new AlertEmploy (this);
-			mylert1.AlertMegEven ("aa", "bb", "cc");
+			mylert1.AlertMegEven ("aa", "bb", "cc", "");
 			mylert1.SetAlerBtnLeftCustomClick (delegate (object sender, Android.Content.DialogClickEventArgs e) {
 				
 			});

@@ -7,7 +7,6 @@ using Android.Widget;
 using Android.Content.Res;
 namespace Com.BrinoNex.FlightTicket.Droid
 {
-    using Models.FlightBooking;
 
     [Activity(Label = "Com.BrinoNex.FlightTicket.Droid")]
     public class TestActivity: Activity

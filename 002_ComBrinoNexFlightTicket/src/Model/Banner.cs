@@ -10,7 +10,7 @@ namespace Com.BrinoNex.FlightTicket.Model
     {
         public int BannerID { get; set; }
         public string BannerName { get; set; }
-        public int Type { get; set; }
+        public BannerType Type { get; set; }
         public string OpenURL { get; set; }
         /// <summary>
         /// Plain string here, not the OpenAppScreen class.
