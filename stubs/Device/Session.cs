@@ -92,11 +92,14 @@ namespace Device
 				case "button":
 					problem = Button (rest);
 					break;
+				case "scroll":
+					problem = Scroll (rest);
+					break;
 				case "back":
 					AndroidHost.Back ();
 					break;
 				default:
-					problem = "unknown command " + cmd + " (show, tap ID|TEXT, type ID TEXT, pick ID N, button TEXT, back, quit)";
+					problem = "unknown command " + cmd + " (show, tap ID|TEXT, type ID TEXT, pick ID N, scroll ID, button TEXT, back, quit)";
 					break;
 				}
 			} catch (Exception e) {
@@ -164,6 +167,8 @@ namespace Device
 				return "[" + et.Text + "]" + (string.IsNullOrEmpty (et.Text) && !string.IsNullOrEmpty (et.Hint) ? " (" + et.Hint + ")" : "");
 			case TextView tv:
 				return string.IsNullOrEmpty (tv.Text) ? null : tv.Text;
+			case ImageView iv:
+				return iv.ImageUrl;
 			case Android.Webkit.WebView wv:
 				return wv.Url ?? StripTags (wv.Html);
 			case Android.Gms.Maps.MapView mv:
@@ -349,6 +354,17 @@ namespace Device
 				if (set == null)
 					return p [0] + " is not a list, spinner, pager or wheel";
 				set.Invoke (view, new object [] { n });
+				return null;
+			});
+		}
+
+		// The user drags a list up to its last row.
+		string Scroll (string key)
+		{
+			return AndroidHost.RunOnUiThread (() => {
+				if (!(Find (key) is AbsListView list))
+					return "no list " + key + " on the screen";
+				list.ScrollToEnd ();
 				return null;
 			});
 		}
