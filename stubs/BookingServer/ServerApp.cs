@@ -15,6 +15,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 
 namespace BookingServer
@@ -43,8 +44,10 @@ namespace BookingServer
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
             if (!args.Contains("--urls")) builder.WebHost.UseUrls("http://127.0.0.1:5080");
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
+            var data = BookingData.Load(Path.Combine(AppContext.BaseDirectory, "Data"));
+            builder.Services.AddSingleton(data);
             var app = builder.Build();
-            new Booking(BookingData.Load(Path.Combine(AppContext.BaseDirectory, "Data"))).Map(app);
+            new Booking(data).Map(app);
             return app;
         }
     }
