@@ -50,6 +50,8 @@ namespace Device
 		// Activities left by an earlier session in the process are finished first.
 		public Session (string activity = null, double [] location = null, string appAssembly = AppAssembly)
 		{
+			// The phone's language: Traditional Chinese (Taiwan), as the app's texts and date formats expect.
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo ("zh-TW");
 			AndroidHost.Reset ();
 			AndroidHost.Location = location;
 			var app = Assembly.Load (appAssembly);
