@@ -222,7 +222,7 @@ namespace Tests
             Assert.EndsWith("版本 1.2</p>", await n.GetProductsControlText(EnumProductNumber.Reservation_Android, 2, true));
 
             var m = new LionMemberRepository();
-            Assert.Equal(3, (await m.GetInquiryType()).Count);
+            Assert.Equal(4, (await m.GetInquiryType()).Count);
             Assert.Contains((await m.FunGetGetInfo())[0].SubGeos, g => g.ID == "TW");
             Assert.True(await m.FunSetInsertContact("王大明", "0912345678", "e@mail.example", "台北", "1", "11", "想詢問行李規定"));
             Assert.False(await m.FunSetInsertContact("王大明", "0912345678", "e@mail.example", "台北", "9", "11", "想詢問行李規定"));

@@ -170,7 +170,10 @@ namespace Android.App
 		internal static void StartActivity (Context from, Intent intent, int requestCode)
 		{
 			if (intent.Component == null) {
-				// An implicit intent opens another app: the device shows what it opened.
+				// An implicit intent opens another app: the device shows what it opened. A link with
+				// no scheme (e.g. an empty Uri) has no app to handle it.
+				if (intent.Action == Intent.ActionView && intent.Data != null && !intent.Data.ToString ().Contains (':'))
+					throw new ActivityNotFoundException ("No Activity found to handle " + intent.Action + " " + intent.Data);
 				lock (gate) links.Add (intent.Data?.ToString () ?? intent.Action);
 				return;
 			}
