@@ -94,7 +94,7 @@ namespace Tests
             Assert.Single(await s.FUNGetCalendarDailyQueryForFile("BR"));
 
             var direct = await s.FUNGetCalendarDailyQueryForXml("CX", "1", "BKK", "0", "TPE", "1", Day(5), Day(9), "1", "0", "1", 1, "ZH_TW");
-            Assert.Empty(direct);
+            Assert.Null(direct);
             var via = (await s.FUNGetCalendarDailyQueryForXml("CX", "1", "BKK", "0", "TPE", "0", Day(5), Day(9), "1", "0", "1", 1, "ZH_TW")).Single();
             Assert.Equal(new[] { "TPE-HKG0", "HKG-BKK0", "BKK-HKG1", "HKG-TPE1" }, via.FlightSegInfo.FlightSegList.Select(x => x.fcity + "-" + x.tcity + x.comeback));
             Assert.Equal(Day(9), via.FlightSegInfo.ReturnDepDate);

@@ -216,6 +216,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
                         listView_flight_search_right.Adapter = new TicketFilterRightAdaptor(this, ThisSearchModel.TicketFilter_AirLine);
 
+                        ActTicketList.PageItem = e.Position;
+
                         // The airline query takes the carrier code in eName, not the display name;
                         // for "不限" that code is the empty eName set above.
                         var carResult = await flightSerchClient.FUNGetCalendarDailyQueryForFile(ThisSearchModel.TicketFilter_AirLine[e.Position].eName);

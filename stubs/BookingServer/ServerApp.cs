@@ -284,7 +284,8 @@ namespace BookingServer
             var found = D.Places.cities.Where(x => key == "" || x.code.Contains(key, StringComparison.OrdinalIgnoreCase) || x.name.Contains(key)
                 || countries.Any(y => y.ID == x.country && y.Big5Name.Contains(key))).OrderBy(x => x.orderBy).ToList();
             int page = Math.Max(1, a.Int("page")), cap = a.Int("pageCap") > 0 ? a.Int("pageCap") : found.Count;
-            return new { errorCode = "0", errorDesc = "", result = Lines(found.Skip((page - 1) * cap).Take(cap)), totalCount = found.Count };
+            // 查無城市時 result 為 null（ActAirports 以此顯示提示）
+            return new { errorCode = "0", errorDesc = "", result = found.Count == 0 ? null : Lines(found.Skip((page - 1) * cap).Take(cap)), totalCount = found.Count };
         }
         #endregion
 
@@ -372,6 +373,8 @@ namespace BookingServer
                         }
                 }
             }
+            // 查無票價時 result 為 null（ActTicketList 以此顯示無資料面板）
+            if (found.Count == 0) return new { errorCode = "0", errorDesc = "", result = (object)null, totalCount = 0 };
             return Page(found.OrderBy(x => x.total).ThenBy(x => x.dep).Select(x => x.item), a.Int("Page"), a.Int("PageCap"));
         }
 

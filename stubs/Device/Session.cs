@@ -220,6 +220,9 @@ namespace Device
 				var t = TextOf (v);
 				if (!string.IsNullOrEmpty (t))
 					texts.Add (t);
+				// A row's image shows by its name (a mark in a row is an image).
+				if (v is ImageView iv && iv.ImageName != null)
+					texts.Add ("(" + iv.ImageName + ")");
 				if (!(v is AbsSpinner))
 					foreach (var c in AndroidHost.Children (v))
 						Walk (c);
@@ -254,13 +257,16 @@ namespace Device
 			return roots.SelectMany (Walk).ToList ();
 		}
 
-		// By id name, else by the text it shows.
+		// By id name, else by the text it shows, else by its tag (e.g. a calendar day's yyyyMMdd; of the cells
+		// tagged with one date, the clickable one in its own month before the greyed ones of the neighbouring months).
 		static View Find (string key)
 		{
 			var views = VisibleViews ();
 			return views.FirstOrDefault (v => AndroidHost.IdName (v.Id) == key)
 				?? views.FirstOrDefault (v => v is TextView tv && tv.Text == key)
-				?? views.FirstOrDefault (v => v is TextView tv && tv.Text != null && tv.Text.Contains (key));
+				?? views.FirstOrDefault (v => v is TextView tv && tv.Text != null && tv.Text.Contains (key))
+				?? views.FirstOrDefault (v => v.Tag?.ToString () == key && v.Clickable)
+				?? views.FirstOrDefault (v => v.Tag?.ToString () == key);
 		}
 
 		// A tap reaches the view if it handles clicks, else the first of its views that does (a tap lands on what
@@ -290,9 +296,10 @@ namespace Device
 			});
 		}
 
+		// A touch clicks only a clickable view: one set unclickable after its handler was added stays inert.
 		static bool Click (View v)
 		{
-			return v.Enabled && (v.PerformClick () || v is CompoundButton);
+			return v.Enabled && (v.Clickable || v is CompoundButton) && (v.PerformClick () || v is CompoundButton);
 		}
 
 		static IEnumerable<View> Descendants (View v)

@@ -102,13 +102,15 @@ namespace Android.Views
 		public virtual void SetBackgroundDrawable (Drawable d) { Background = d; }
 		public virtual void SetBackgroundResource (int resid) { Background = new Drawable (ResourceTable.NameOf (resid)); }
 
-		public event EventHandler Click;
+		EventHandler click;
+		// Adding a handler makes the view clickable, as setOnClickListener does.
+		public event EventHandler Click { add { click += value; Clickable = true; } remove { click -= value; } }
 		public event EventHandler<FocusChangeEventArgs> FocusChange;
 		public event EventHandler<KeyEventArgs> KeyPress;
 
 		public virtual bool PerformClick ()
 		{
-			var handler = Click;
+			var handler = click;
 			if (handler == null)
 				return false;
 			handler (this, EventArgs.Empty);
@@ -116,7 +118,7 @@ namespace Android.Views
 		}
 
 		// True when the view has Click handlers (the device lists such views as tappable).
-		internal bool HasClickHandler { get { return Click != null; } }
+		internal bool HasClickHandler { get { return click != null; } }
 
 		public bool RequestFocus ()
 		{
