@@ -44,6 +44,8 @@ namespace Device
 				Console.WriteLine ("> " + line.Trim ());
 				Console.Write (session.Run (line));
 			}
+			// Leaving the phone ends the app's process, with whatever threads the app still runs.
+			Environment.Exit (0);
 			return 0;
 		}
 	}
