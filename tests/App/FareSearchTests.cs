@@ -35,7 +35,7 @@ namespace App.Tests
 
         // The rows of the fare list: airline, price, outbound departure time.
         static (string air, int price, string dep)[] Fares(string screen) =>
-            Regex.Matches(screen, @"row \d+: (\S+) \| ([\d,]+) \| (\d\d:\d\d)").Select(m =>
+            Regex.Matches(screen, @"row \d+: (\S+) \| (?:http\S+ \| )?([\d,]+) \| (\d\d:\d\d)").Select(m =>
                 (m.Groups[1].Value, int.Parse(m.Groups[2].Value.Replace(",", "")), m.Groups[3].Value)).ToArray();
 
         [Fact]
@@ -56,7 +56,7 @@ namespace App.Tests
             Do(device, "back", "tap tickets_type_left", "tap from", "tap KHH", "tap to", "tap HKG");
             screen = device.Run("tap search");
             Assert.Contains("#txt_single_date", screen);
-            Assert.Matches(@"row 0: 中華航空 \| [\d,]+ \| 12:00 \| KHH \| 13:25 \| HKG\r?\n", screen);
+            Assert.Matches(@"row 0: 中華航空 \| (?:http\S+ \| )?[\d,]+ \| 12:00 \| KHH \| 13:25 \| HKG\r?\n", screen);
         }
 
         [Fact]
