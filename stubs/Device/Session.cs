@@ -317,6 +317,9 @@ namespace Device
 					return null;
 				}
 				var view = Find (key);
+				// A field made of several views (a title and its box) takes the text in its box.
+				if (view != null && !(view is TextView))
+					view = Descendants (view).OfType<EditText> ().FirstOrDefault () ?? view;
 				if (!(view is TextView tv))
 					return "no text field " + key + " on the screen";
 				view.RequestFocus ();

@@ -107,4 +107,4 @@ public enum EnumBreakNoticeType { Notice = 0, OnlyConfirm = 1, ForceToUpdate = 2
 /// <summary>
 /// 產品控制文字的主題ID
 /// </summary>
-public enum EnumProductControlPages { OrderPayment = 1 }
+public enum EnumProductControlPages { OrderPayment = 2 }

@@ -24,6 +24,9 @@ namespace Android.Webkit
 
 		public void LoadUrl (string url)
 		{
+			// A javascript: URL runs a script in the page shown; it loads no page.
+			if (url != null && url.StartsWith ("javascript:"))
+				return;
 			Url = url;
 			Html = null;
 			NotifyLoaded (url);
