@@ -16,7 +16,7 @@ namespace App.Tests
 
         public BookingTests(AppFixture app) => this.app = app;
 
-        /// <summary>Registers a fresh member on the server (born 1980) and returns its account; the password is "pass1234".</summary>
+        /// <summary>A fresh member (adult, password pass1234), registered on the server.</summary>
         string Register()
         {
             string acc = "B" + Guid.NewGuid().ToString("N").Substring(0, 9);
@@ -29,7 +29,7 @@ namespace App.Tests
             return acc;
         }
 
-        /// <summary>A guest at the fare search, signed out, with the default one adult.</summary>
+        /// <summary>A signed-out guest at the fare search, one adult.</summary>
         Session Search()
         {
             BaseActivity.ThisMemberModel = null;
