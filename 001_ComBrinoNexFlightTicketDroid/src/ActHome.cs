@@ -203,8 +203,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 		}
 
 		/// <summary>
-		/// Back shows an exit confirmation, but the key is still passed on to base.OnKeyDown, so
-		/// the default Back handling also runs.
+		/// Back shows an exit confirmation. The key is still passed on to base.OnKeyDown, but the
+		/// dialog takes the focus, so the key up reaches the activity canceled and it stays.
 		/// </summary>
 		public override bool OnKeyDown(Keycode keyCode, KeyEvent e)
 		{

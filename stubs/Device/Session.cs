@@ -178,6 +178,12 @@ namespace Device
 			return null;
 		}
 
+		// What an image shows: the URL the image loader loaded into it, else its image resource's name.
+		static string ImageOf (View v)
+		{
+			return v is ImageView iv ? iv.ImageUrl ?? iv.ImageName : null;
+		}
+
 		static string StripTags (string html)
 		{
 			if (html == null)
@@ -192,7 +198,7 @@ namespace Device
 			if (v.Visibility != ViewStates.Visible)
 				return;
 			var id = AndroidHost.IdName (v.Id);
-			var text = TextOf (v);
+			var text = TextOf (v) ?? ImageOf (v);
 			bool line = id != null || text != null;
 			if (line)
 				sb.AppendLine (new string (' ', depth * 2) + (id != null ? "#" + id + " " : "") + v.GetType ().Name + Quote (" ", text));
@@ -317,6 +323,9 @@ namespace Device
 					return null;
 				}
 				var view = Find (key);
+				// A field the app builds of its own views (a label and a box) takes the text in its first box.
+				if (view != null && !(view is TextView))
+					view = Descendants (view).FirstOrDefault (v => v is EditText) ?? view;
 				if (!(view is TextView tv))
 					return "no text field " + key + " on the screen";
 				view.RequestFocus ();

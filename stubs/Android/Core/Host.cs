@@ -160,8 +160,12 @@ namespace Android.App
 			if (activity == null)
 				return;
 			activity.BackTracking = false;
+			int dialogsShown = Dialogs.Count;
 			if (!activity.OnKeyDown (key, new KeyEvent (KeyEventActions.Down, key)) && key == Keycode.Back)
 				activity.BackTracking = true;
+			// A dialog shown on key down takes the focus: the activity's key up comes canceled (no OnBackPressed).
+			if (Dialogs.Count > dialogsShown)
+				activity.BackTracking = false;
 			activity.OnKeyUp (key, new KeyEvent (KeyEventActions.Up, key));
 		}
 

@@ -18,6 +18,8 @@ namespace Android.Widget
 		public string ImageUrl { get; set; }
 
 		public void SetImageResource (int resId) { ImageResource = resId; ImageBitmap = null; }
+		// The name of the image resource (null if none), for the device.
+		public string ImageName { get { return ImageResource != 0 && Android.Content.Res.ResourceTable.TryNameOf (ImageResource, out _, out var name) ? name : null; } }
 		public void SetImageBitmap (Bitmap bm) { ImageBitmap = bm; }
 		public void SetScaleType (ScaleType scaleType) { }
 
