@@ -185,6 +185,12 @@ namespace Device
 			return null;
 		}
 
+		// What an image shows: the URL the image loader loaded into it, else its image resource's name.
+		static string ImageOf (View v)
+		{
+			return v is ImageView iv ? iv.ImageUrl ?? iv.ImageName : null;
+		}
+
 		static string StripTags (string html)
 		{
 			if (html == null)
@@ -199,7 +205,7 @@ namespace Device
 			if (v.Visibility != ViewStates.Visible)
 				return;
 			var id = AndroidHost.IdName (v.Id);
-			var text = TextOf (v);
+			var text = TextOf (v) ?? ImageOf (v);
 			bool line = id != null || text != null;
 			if (line)
 				sb.AppendLine (new string (' ', depth * 2) + (id != null ? "#" + id + " " : "") + v.GetType ().Name + Quote (" ", text));
