@@ -129,9 +129,6 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
                 countryList = new List<string>();
                 string asiaName;
-                // This loop uses the field i, not a local. When it ends, i equals
-                // GeoInfoList.Count, and FindDefaultCountry reads GeoInfoList[i - 1] from that
-                // value.
                 for (i = 0; i < memberModel.GeoInfoList.Count; i++)
                 {
                     // When coming back from the terms page, registList[7] holds the continent name
@@ -353,10 +350,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
             else
                 countryName = this.Resources.GetString(Resource.String.member_spinner_country_taiwan);
             int ss;
-            // This uses the field i, which the OnCreate loop leaves at GeoInfoList.Count. The
-            // local i in the spinner handler does not change it. A -1 result leaves the current
+            // The country is looked up in the selected continent. A -1 result leaves the current
             // selection in place.
-            ss = memberModel.GeoInfoList[i - 1].SubGeos.FindIndex(p => p.ID == countryName);
+            ss = memberModel.GeoInfoList[spinner_member_re_continent.SelectedItemPosition].SubGeos.FindIndex(p => p.ID == countryName);
             if (ss != -1)
             {
                 spinner_member_re_country.SetSelection(ss);

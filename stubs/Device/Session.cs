@@ -317,6 +317,9 @@ namespace Device
 					return null;
 				}
 				var view = Find (key);
+				// A field the app builds of its own views (a label and a box) takes the text in its first box.
+				if (view != null && !(view is TextView))
+					view = Descendants (view).FirstOrDefault (v => v is EditText) ?? view;
 				if (!(view is TextView tv))
 					return "no text field " + key + " on the screen";
 				view.RequestFocus ();
