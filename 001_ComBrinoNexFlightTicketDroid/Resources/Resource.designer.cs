@@ -1070,11 +1070,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F08018C
 			public static int btn_mid = 2131231116;
 			
-			// aapt resource value: 0x7F080062
-			public static int btn_mylist_left = 2131230818;
+			// aapt resource value: 0x7F080061
+			public static int btn_mylist_left = 2131230817;
 			
-			// aapt resource value: 0x7F080063
-			public static int btn_mylist_right = 2131230819;
+			// aapt resource value: 0x7F080062
+			public static int btn_mylist_right = 2131230818;
 			
 			// aapt resource value: 0x7F080193
 			public static int btn_ord_notpay_goPay = 2131231123;
@@ -1310,14 +1310,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F080068
 			public static int layout_mylist_list = 2131230824;
 			
-			// aapt resource value: 0x7F080067
-			public static int layout_mylist_notes = 2131230823;
+			// aapt resource value: 0x7F080066
+			public static int layout_mylist_notes = 2131230822;
+			
+			// aapt resource value: 0x7F080063
+			public static int layout_mylist_title = 2131230819;
 			
 			// aapt resource value: 0x7F080064
-			public static int layout_mylist_title = 2131230820;
-			
-			// aapt resource value: 0x7F080065
-			public static int layout_mylist_web = 2131230821;
+			public static int layout_mylist_web = 2131230820;
 			
 			// aapt resource value: 0x7F080051
 			public static int layout_navColor = 2131230801;
@@ -1382,8 +1382,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0800AD
 			public static int lbl_enairport = 2131230893;
 			
-			// aapt resource value: 0x7F080069
-			public static int lbl_mylist_notes = 2131230825;
+			// aapt resource value: 0x7F080067
+			public static int lbl_mylist_notes = 2131230823;
 			
 			// aapt resource value: 0x7F080060
 			public static int lbl_mylist_title1 = 2131230816;
@@ -1478,8 +1478,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F080096
 			public static int listView_flight_search_right = 2131230870;
 			
-			// aapt resource value: 0x7F080061
-			public static int listView_mylist = 2131230817;
+			// aapt resource value: 0x7F080069
+			public static int listView_mylist = 2131230825;
 			
 			// aapt resource value: 0x7F08008E
 			public static int listView_other_pushapp = 2131230862;
@@ -2018,8 +2018,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F080027
 			public static int uc_flight_notes = 2131230759;
 			
-			// aapt resource value: 0x7F080066
-			public static int uc_mylist_text = 2131230822;
+			// aapt resource value: 0x7F080065
+			public static int uc_mylist_text = 2131230821;
 			
 			// aapt resource value: 0x7F0801ED
 			public static int view1 = 2131231213;
@@ -2704,17 +2704,17 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F04007C
 			public static int home_page_20023 = 2130968700;
 			
+			// aapt resource value: 0x7F0400E5
+			public static int label_agree_member = 2130968805;
+			
 			// aapt resource value: 0x7F0400E4
-			public static int label_agree_member = 2130968804;
-			
-			// aapt resource value: 0x7F0400E3
-			public static int label_agree_rules = 2130968803;
-			
-			// aapt resource value: 0x7F0400DB
-			public static int label_bookings = 2130968795;
+			public static int label_agree_rules = 2130968804;
 			
 			// aapt resource value: 0x7F0400DC
-			public static int label_cancel = 2130968796;
+			public static int label_bookings = 2130968796;
+			
+			// aapt resource value: 0x7F0400DD
+			public static int label_cancel = 2130968797;
 			
 			// aapt resource value: 0x7F0400CD
 			public static int label_chgpwd_cancel = 2130968781;
@@ -2734,14 +2734,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0400C9
 			public static int label_feedback_send = 2130968777;
 			
-			// aapt resource value: 0x7F0400E6
-			public static int label_female = 2130968806;
+			// aapt resource value: 0x7F0400E7
+			public static int label_female = 2130968807;
 			
 			// aapt resource value: 0x7F0400D0
 			public static int label_find_flight = 2130968784;
 			
-			// aapt resource value: 0x7F0400E7
-			public static int label_forget_pw = 2130968807;
+			// aapt resource value: 0x7F0400E8
+			public static int label_forget_pw = 2130968808;
 			
 			// aapt resource value: 0x7F0400CC
 			public static int label_forget_send = 2130968780;
@@ -2755,8 +2755,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0400D7
 			public static int label_logout = 2130968791;
 			
-			// aapt resource value: 0x7F0400E5
-			public static int label_male = 2130968805;
+			// aapt resource value: 0x7F0400E6
+			public static int label_male = 2130968806;
 			
 			// aapt resource value: 0x7F0400D6
 			public static int label_member_add = 2130968790;
@@ -2767,32 +2767,35 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0400D5
 			public static int label_msg_send = 2130968789;
 			
-			// aapt resource value: 0x7F0400DA
-			public static int label_next_step = 2130968794;
+			// aapt resource value: 0x7F0400DB
+			public static int label_next_step = 2130968795;
 			
-			// aapt resource value: 0x7F0400E1
-			public static int label_one_way = 2130968801;
+			// aapt resource value: 0x7F0400DA
+			public static int label_no_orders = 2130968794;
+			
+			// aapt resource value: 0x7F0400E2
+			public static int label_one_way = 2130968802;
 			
 			// aapt resource value: 0x7F0400D8
 			public static int label_recent_orders = 2130968792;
 			
-			// aapt resource value: 0x7F0400E2
-			public static int label_round_trip = 2130968802;
+			// aapt resource value: 0x7F0400E3
+			public static int label_round_trip = 2130968803;
 			
-			// aapt resource value: 0x7F0400DE
-			public static int label_search = 2130968798;
+			// aapt resource value: 0x7F0400DF
+			public static int label_search = 2130968799;
 			
 			// aapt resource value: 0x7F0400CB
 			public static int label_select_flight = 2130968779;
 			
-			// aapt resource value: 0x7F0400DD
-			public static int label_sure = 2130968797;
-			
-			// aapt resource value: 0x7F0400DF
-			public static int label_ticket_rule = 2130968799;
+			// aapt resource value: 0x7F0400DE
+			public static int label_sure = 2130968798;
 			
 			// aapt resource value: 0x7F0400E0
-			public static int label_ticket_rule_all = 2130968800;
+			public static int label_ticket_rule = 2130968800;
+			
+			// aapt resource value: 0x7F0400E1
+			public static int label_ticket_rule_all = 2130968801;
 			
 			// aapt resource value: 0x7F0400D2
 			public static int label_transfer = 2130968786;

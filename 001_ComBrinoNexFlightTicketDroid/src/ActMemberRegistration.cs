@@ -460,6 +460,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                                 // with no separator. For example, "abc" and "123" are hashed as
                                 // "abc123".
                                 loginMemberModel.MemberData = await lionmemberrepository.GetLogin(EncryptHelper.Encrypt(edit_member_re_acc.Text, EnumEncryptKeyselector.New), EncryptHelper.Encrypt_SHA(edit_member_re_acc.Text + edit_member_re_pwd.GetValue), false);
+                                loginMemberModel.Account_for_message = EncryptHelper.Encrypt(edit_member_re_acc.Text, EnumEncryptKeyselector.PhoneNumber);
                                 var orderSalesRepository = new FlightOrderRepository();
                                 // Orders are loaded with the plain account, not the encrypted one.
                                 loginMemberModel.OrderSaleData = await orderSalesRepository.FUNGetAppOrderSales(edit_member_re_acc.Text);

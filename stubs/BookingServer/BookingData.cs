@@ -1,5 +1,5 @@
 // Stand-in for the booking web services' data stores: reads the plain JSON files in Data/
-// (places, airlines, schedule and fares, stores, promotions, app notices and texts).
+// (places, airlines, schedule and fares, stores, promotions, app notices and texts, earlier members and orders).
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -71,6 +71,8 @@ namespace BookingServer
     public class BookingData
     {
         public PlacesRec Places; public List<AirlineRec> Airlines; public ScheduleRec Schedule; public StoresRec Stores; public PromotionsRec Promotions; public AppRec App;
+        /// <summary>Members and orders the service held before this run: {members:[...], orders:[{Account, daysAgo, order}]}</summary>
+        public JsonObject History;
 
         public static BookingData Load(string folder)
         {
@@ -83,7 +85,8 @@ namespace BookingServer
                 Schedule = Read<ScheduleRec>("flights.json"),
                 Stores = Read<StoresRec>("stores.json"),
                 Promotions = Read<PromotionsRec>("promotions.json"),
-                App = Read<AppRec>("app.json")
+                App = Read<AppRec>("app.json"),
+                History = Read<JsonObject>("history.json")
             };
         }
     }

@@ -132,7 +132,32 @@ namespace BookingServer
         static readonly JsonSerializerOptions Out = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         static DateTime Today => DateTime.Today;
 
-        public Booking(BookingData d) { D = d; }
+        public Booking(BookingData d) { D = d; LoadHistory(); }
+
+        /// <summary>既有的會員與過去的訂單：訂單日期為今天往前 daysAgo 天，檔內的航班與付款期限日期隨之平移。</summary>
+        void LoadHistory()
+        {
+            foreach (var m in D.History["members"].AsArray())
+            {
+                var member = m.Deserialize<Member>(new JsonSerializerOptions { IncludeFields = true });
+                member.PwdHash = Cipher.Sha512(member.Account + m["Password"]);
+                members[member.Account] = member;
+            }
+            foreach (var h in D.History["orders"].AsArray())
+            {
+                var json = h["order"].DeepClone().AsObject();
+                var was = DateTime.ParseExact(json["orderDate"].ToString(), "yyyy/MM/dd HH:mm", CultureInfo.InvariantCulture);
+                var shift = Today.AddDays(-(int)h["daysAgo"]) - was.Date;
+                foreach (var o in json["segments"].AsArray().Select(x => x.AsObject()).Append(json))
+                    foreach (var key in new[] { "fdate", "tdate", "chkdate" })
+                        if (Date(o[key]?.ToString()) is DateTime day) o[key] = D8(day + shift);
+                var rec = new OrderRec { Year = (was + shift).Year.ToString(), No = json["wtOrdr"].ToString(), Account = h["Account"].ToString(), Date = was + shift, Json = json };
+                json["orderDate"] = rec.Date.ToString("yyyy/MM/dd HH:mm", CultureInfo.InvariantCulture);
+                json["wtYear"] = rec.Year;
+                json["idno"] = Cipher.Encrypt(rec.Account, Cipher.Internal);
+                orders.Add(rec);
+            }
+        }
 
         #region 路由
         public void Map(WebApplication app)
@@ -427,6 +452,7 @@ namespace BookingServer
                 decimal tax = etit == "C" ? pre.Fare.tax2 : etit == "I" ? 0 : pre.Fare.tax1;
                 decimal add = etit == "C" ? pre.Fare.addChd : etit == "I" ? 0 : pre.Fare.addAdt;
                 var q = (JsonObject)p.DeepClone();
+                q["discount"] = "0";
                 q["amount"] = amount.ToString("0"); q["tax"] = tax.ToString("0"); q["addamount1"] = add.ToString("0"); q["totalamount"] = (amount + tax + add).ToString("0");
                 paxOut.Add(q);
                 total += amount + tax + add; sumAmount += amount; sumTax += tax; sumAdd += add;

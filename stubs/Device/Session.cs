@@ -89,6 +89,9 @@ namespace Device
 				case "pick":
 					problem = Pick (rest);
 					break;
+				case "scroll":
+					problem = Scroll (rest);
+					break;
 				case "button":
 					problem = Button (rest);
 					break;
@@ -96,7 +99,7 @@ namespace Device
 					AndroidHost.Back ();
 					break;
 				default:
-					problem = "unknown command " + cmd + " (show, tap ID|TEXT, type ID TEXT, pick ID N, button TEXT, back, quit)";
+					problem = "unknown command " + cmd + " (show, tap ID|TEXT, type ID TEXT, pick ID N, scroll ID, button TEXT, back, quit)";
 					break;
 				}
 			} catch (Exception e) {
@@ -352,6 +355,17 @@ namespace Device
 				if (set == null)
 					return p [0] + " is not a list, spinner, pager or wheel";
 				set.Invoke (view, new object [] { n });
+				return null;
+			});
+		}
+
+		// The user drags a list up to its last row and lets go.
+		string Scroll (string key)
+		{
+			return AndroidHost.RunOnUiThread (() => {
+				if (!(Find (key) is AbsListView list))
+					return "no list " + key + " on the screen";
+				list.ScrollToEnd ();
 				return null;
 			});
 		}
