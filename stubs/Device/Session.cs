@@ -91,11 +91,11 @@ namespace Device
 				case "pick":
 					problem = Pick (rest);
 					break;
-				case "button":
-					problem = Button (rest);
-					break;
 				case "scroll":
 					problem = Scroll (rest);
+					break;
+				case "button":
+					problem = Button (rest);
 					break;
 				case "back":
 					AndroidHost.Back ();
