@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Com.BrinoNex.FlightTicket.Droid;
+using Com.BrinoNex.FlightTicket.Model;
+using Com.BrinoNex.FlightTicket.ViewModels;
+using Xunit;
+
+namespace App.Tests
+{
+    /// <summary>J8 member registration with terms; J10 my orders (list, detail, message).</summary>
+    [Collection("App")]
+    public class MemberOrdersTests
+    {
+        readonly AppFixture app;
+
+        public MemberOrdersTests(AppFixture app) => this.app = app;
+
+        static string NewAccount() => "P" + Random.Shared.Next(1000000, 9999999);
+
+        Device.Session Guest(string activity)
+        {
+            BaseActivity.ThisMemberModel = null;
+            return app.Start(activity);
+        }
+
+        static string Run(Device.Session device, params string[] commands) => commands.Aggregate("", (_, c) => device.Run(c));
+
+        static string[] Form(string account, string password) => new[] {
+            "tap layout_member_services_add", "pick spinner_member_re_country 3", "type edit_member_re_acc " + account,
+            "type edit_member_re_pwd " + password, "type edit_member_re_pwdcheck " + password, "type txt_data1 SATO", "type txt_data2 HANAKO",
+            "type edit_member_re_birthdate 19900215", "tap radio_f", "type edit_member_re_email hanako@mail.example", "type edit_member_re_phone 0901234567" };
+
+        [Fact]
+        public void RegisterReadingTheTermsThenSignInWithThePassword()
+        {
+            string account = NewAccount();
+            var device = Guest("ActMemberServices");
+            Run(device, Form(account, "pass99"));
+            string screen = device.Run("tap layout_member_re_mattersagreed");
+            Assert.Contains("== ActMemberMustKnow ==", screen);
+            screen = device.Run("back");
+            Assert.Contains("[" + account + "]", screen);
+            Assert.Contains("JP-日本", screen);
+            screen = Run(device, "tap chkbox_member_re_agree", "tap btn_member_re_add");
+            Assert.Contains("\"註冊成功\"", screen);
+            screen = Run(device, "button 確定", "tap btn_member_services_logout", "button 登出", "tap layout_member_services_login",
+                "type edit_member_login_acc " + account, "type edit_member_login_pwd pass99", "tap Btn_Member_Login_login");
+            Assert.Contains("== ActMemberServices ==", screen);
+            Assert.Contains("\"SATO女\"", screen);
+        }
+
+        [Fact]
+        public void RegistrationAlertsOnEmptyOrBadFieldsMissingAgreementAndTakenAccount()
+        {
+            var device = Guest("ActMemberServices");
+            Assert.Contains("\"會員帳號未輸入\"", Run(device, "tap layout_member_services_add", "tap btn_member_re_add"));
+            string account = NewAccount();
+            Run(device, Form(account, "pass99"));
+            Assert.Contains("\"E-mail請輸入正確的電子信箱\"", Run(device, "button 確定", "type edit_member_re_email hanako.mail", "tap btn_member_re_add"));
+            Assert.Contains("請勾選", Run(device, "button 確定", "type edit_member_re_email hanako@mail.example", "tap btn_member_re_add"));
+            Assert.Contains("\"註冊成功\"", Run(device, "button 確定", "tap chkbox_member_re_agree", "tap btn_member_re_add"));
+
+            device = Guest("ActMemberServices");
+            Run(device, Form(account, "pass99"));
+            Assert.Contains("\"註冊失敗\"", Run(device, "tap chkbox_member_re_agree", "tap btn_member_re_add"));
+        }
+
+        /// <summary>A member registered and booked through 002, as the app's registration and booking (J5) do.</summary>
+        static async Task<string> MemberWithOrders(int count)
+        {
+            string account = NewAccount();
+            string New(string s) => EncryptHelper.Encrypt(s, EnumEncryptKeyselector.New);
+            string Day(int d) => DateTime.Today.AddDays(d).ToString("yyyyMMdd");
+            Assert.True(await new LionMemberRepository().AddMember(New(account), New("pass99"), New("lin@mail.example"), "林測試", "TEST", "LIN", "JP", "19900215", "F", "0901234567"));
+            var fares = await new FlightSearchRepository().FUNGetCalendarDailyQueryForXml("", "1", "HKG", "0", "TPE", "0", Day(10), Day(12), "1", "0", "1", 1, "ZH_TW");
+            var repo = new FlightOrderRepository();
+            var no = fares[0].ProdNo.Split('-');
+            for (int i = 0; i < count; i++)
+            {
+                string pre = await repo.FUNsetTktWebOrderLog(new PreOrder { prcno = no[0], prodno = no[1], act1 = "1", act2 = "0", segments = fares[0].FlightSegInfo.FlightSegList });
+                await repo.FUNsetTktWebOrder(new PostOrder { logDate = pre, wor00Idno = EncryptHelper.Encrypt(account), wor00conName = "林測試",
+                    paxs = new List<pax> { new pax { cname = "林測試", ename = "TEST", enamel = "LIN", etit = "M", sex = "F", birth = "19900215" } } });
+            }
+            return account;
+        }
+
+        static string SignIn(Device.Session device, string account, string password)
+        {
+            Assert.Contains("== ActMemberLogin ==", device.Run("tap layout_member_services_ticket_search"));
+            return Run(device, "type edit_member_login_acc " + account, "type edit_member_login_pwd " + password, "tap Btn_Member_Login_login");
+        }
+
+        [Fact]
+        public async Task GuestSignsInToSeeOrdersPagesOnScrollOpensDetailPaymentAndMessage()
+        {
+            string account = await MemberWithOrders(11);
+            var device = Guest("ActMemberServices");
+            string screen = SignIn(device, account, "pass99");
+            Assert.Contains("== ActMemberOrderList ==", screen);
+            Assert.Contains("row 9: ", screen);
+            Assert.DoesNotContain("row 10: ", screen);
+            Assert.Contains("row 10: ", device.Run("scroll listView_mylist"));
+
+            screen = device.Run("pick listView_mylist 0");
+            foreach (var shown in new[] { "== ActMemberOrderDetail ==", "#txt_title_airport2 TextView \"HKG\"", "#txt_return_title_airport2 TextView \"TPE\"", "LIN, TEST", "#OrderMoenyView_TopSum TextView \"9,200\"" })
+                Assert.Contains(shown, screen);
+            Assert.Contains("== ActOrderPayments ==", device.Run("tap btn_member_order_detail_payments"));
+            device.Run("back");
+
+            Assert.Contains("\"請輸入留言內容\"", Run(device, "tap OrderDetailsView_LayoutMsg", "tap btn_member_order_msg_send"));
+            Assert.Contains("\"留言成功\"", Run(device, "button 關閉", "type edit_member_order_msg_msg 請問可以改成靠窗座位嗎？", "tap btn_member_order_msg_send"));
+        }
+
+        [Fact]
+        public void OlderOrdersUnderTheOtherTabAndAnEmptyTabShowsTheNotes()
+        {
+            var device = Guest("ActMemberServices");
+            string screen = SignIn(device, "F223456786", "lin2024");
+            Assert.Contains("\"查無訂單資料\"", screen);
+            screen = device.Run("tap btn_mylist_right");
+            Assert.Contains("-090012 | 台北-香港 長榮航空來回", screen);
+            Assert.Contains("-090007 | 台北-香港 長榮航空單程", screen);
+            Assert.DoesNotContain("查無訂單資料", screen);
+            screen = device.Run("tap btn_mylist_left");
+            Assert.Contains("\"查無訂單資料\"", screen);
+            Assert.DoesNotContain("row 0: ", screen);
+        }
+    }
+}
