@@ -632,8 +632,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F08010E
 			public static int AirRow_RetDepTime = 2131230990;
 			
-			// aapt resource value: 0x7F080161
-			public static int BelowBtn = 2131231073;
+			// aapt resource value: 0x7F08016A
+			public static int BelowBtn = 2131231082;
 			
 			// aapt resource value: 0x7F08004E
 			public static int Btn_Member_Login_login = 2131230798;
@@ -1043,11 +1043,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F080030
 			public static int btn_find_flight = 2131230768;
 			
-			// aapt resource value: 0x7F08002E
-			public static int btn_flight_search_turn_left = 2131230766;
+			// aapt resource value: 0x7F08002D
+			public static int btn_flight_search_turn_left = 2131230765;
 			
-			// aapt resource value: 0x7F08002F
-			public static int btn_flight_search_turn_right = 2131230767;
+			// aapt resource value: 0x7F08002E
+			public static int btn_flight_search_turn_right = 2131230766;
 			
 			// aapt resource value: 0x7F08018A
 			public static int btn_left = 2131231114;
@@ -1241,11 +1241,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0801D3
 			public static int layNearBy = 2131231187;
 			
-			// aapt resource value: 0x7F0801C9
-			public static int layTel = 2131231177;
+			// aapt resource value: 0x7F0801CD
+			public static int layTel = 2131231181;
 			
-			// aapt resource value: 0x7F0801CE
-			public static int laydistance = 2131231182;
+			// aapt resource value: 0x7F0801CB
+			public static int laydistance = 2131231179;
 			
 			// aapt resource value: 0x7F08000B
 			public static int layout_airlines_notes = 2131230731;
@@ -1262,14 +1262,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0800B0
 			public static int layout_bottom_back = 2131230896;
 			
-			// aapt resource value: 0x7F080162
-			public static int layout_call = 2131231074;
+			// aapt resource value: 0x7F08016B
+			public static int layout_call = 2131231083;
 			
-			// aapt resource value: 0x7F080022
-			public static int layout_flight_list_1 = 2131230754;
+			// aapt resource value: 0x7F08001F
+			public static int layout_flight_list_1 = 2131230751;
 			
-			// aapt resource value: 0x7F080160
-			public static int layout_list_content = 2131231072;
+			// aapt resource value: 0x7F080169
+			public static int layout_list_content = 2131231081;
 			
 			// aapt resource value: 0x7F080045
 			public static int layout_member_re_agree = 2131230789;
@@ -1286,17 +1286,17 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F080187
 			public static int layout_member_services_item = 2131231111;
 			
-			// aapt resource value: 0x7F080178
-			public static int layout_member_services_item_layout = 2131231096;
-			
 			// aapt resource value: 0x7F080177
-			public static int layout_member_services_item_txt = 2131231095;
+			public static int layout_member_services_item_layout = 2131231095;
+			
+			// aapt resource value: 0x7F080178
+			public static int layout_member_services_item_txt = 2131231096;
 			
 			// aapt resource value: 0x7F08017A
 			public static int layout_member_services_login = 2131231098;
 			
-			// aapt resource value: 0x7F08017E
-			public static int layout_member_services_memeber = 2131231102;
+			// aapt resource value: 0x7F08017D
+			public static int layout_member_services_memeber = 2131231101;
 			
 			// aapt resource value: 0x7F080188
 			public static int layout_member_services_promote = 2131231112;
@@ -1325,8 +1325,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F080023
 			public static int layout_no_data = 2131230755;
 			
-			// aapt resource value: 0x7F080024
-			public static int layout_no_data_phone = 2131230756;
+			// aapt resource value: 0x7F080026
+			public static int layout_no_data_phone = 2131230758;
 			
 			// aapt resource value: 0x7F080090
 			public static int layout_other_more_checknew = 2131230864;
@@ -1352,8 +1352,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F080166
 			public static int layout_ticket_list_adult_and_child = 2131231078;
 			
-			// aapt resource value: 0x7F080165
-			public static int layout_ticket_list_go_back = 2131231077;
+			// aapt resource value: 0x7F080162
+			public static int layout_ticket_list_go_back = 2131231074;
 			
 			// aapt resource value: 0x7F08015F
 			public static int layout_ticket_list_top = 2131231071;
@@ -1430,14 +1430,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0801C2
 			public static int lblpName = 2131231170;
 			
-			// aapt resource value: 0x7F0801CB
-			public static int lblshopAdd = 2131231179;
-			
 			// aapt resource value: 0x7F0801CA
-			public static int lblshopName = 2131231178;
+			public static int lblshopAdd = 2131231178;
 			
-			// aapt resource value: 0x7F0801CD
-			public static int lblshopTel = 2131231181;
+			// aapt resource value: 0x7F0801C9
+			public static int lblshopName = 2131231177;
+			
+			// aapt resource value: 0x7F0801CE
+			public static int lblshopTel = 2131231182;
 			
 			// aapt resource value: 0x7F08000C
 			public static int line = 2131230732;
@@ -1469,8 +1469,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0801D5
 			public static int listNearBy = 2131231189;
 			
-			// aapt resource value: 0x7F080021
-			public static int listView_flight = 2131230753;
+			// aapt resource value: 0x7F08001E
+			public static int listView_flight = 2131230750;
 			
 			// aapt resource value: 0x7F080095
 			public static int listView_flight_search_left = 2131230869;
@@ -1499,11 +1499,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0801BE
 			public static int ll_award = 2131231166;
 			
-			// aapt resource value: 0x7F08014E
-			public static int ll_callLayout = 2131231054;
+			// aapt resource value: 0x7F08014C
+			public static int ll_callLayout = 2131231052;
 			
-			// aapt resource value: 0x7F080150
-			public static int ll_distanceLayout = 2131231056;
+			// aapt resource value: 0x7F08014F
+			public static int ll_distanceLayout = 2131231055;
 			
 			// aapt resource value: 0x7F0801FC
 			public static int ll_embeded = 2131231228;
@@ -1511,8 +1511,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0801FD
 			public static int ll_htmlview = 2131231229;
 			
-			// aapt resource value: 0x7F08014F
-			public static int ll_mapLayout = 2131231055;
+			// aapt resource value: 0x7F08014E
+			public static int ll_mapLayout = 2131231054;
 			
 			// aapt resource value: 0x7F080080
 			public static int ll_order_placement_agree = 2131230848;
@@ -1673,20 +1673,20 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0800A3
 			public static int search = 2131230883;
 			
-			// aapt resource value: 0x7F08009E
-			public static int search_airline = 2131230878;
+			// aapt resource value: 0x7F08009F
+			public static int search_airline = 2131230879;
 			
 			// aapt resource value: 0x7F0800A8
 			public static int search_airlines = 2131230888;
 			
-			// aapt resource value: 0x7F0800A0
-			public static int search_calendar1 = 2131230880;
-			
 			// aapt resource value: 0x7F0800A1
-			public static int search_calendar2 = 2131230881;
+			public static int search_calendar1 = 2131230881;
 			
 			// aapt resource value: 0x7F0800A2
-			public static int search_calendar3 = 2131230882;
+			public static int search_calendar2 = 2131230882;
+			
+			// aapt resource value: 0x7F08009A
+			public static int search_calendar3 = 2131230874;
 			
 			// aapt resource value: 0x7F080098
 			public static int search_count = 2131230872;
@@ -1694,8 +1694,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F080099
 			public static int search_date = 2131230873;
 			
-			// aapt resource value: 0x7F08009F
-			public static int search_date2 = 2131230879;
+			// aapt resource value: 0x7F0800A0
+			public static int search_date2 = 2131230880;
 			
 			// aapt resource value: 0x7F0801B1
 			public static int sextype = 2131231153;
@@ -1736,11 +1736,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0800A5
 			public static int tickets_child = 2131230885;
 			
-			// aapt resource value: 0x7F08009C
-			public static int tickets_type_left = 2131230876;
-			
 			// aapt resource value: 0x7F08009D
-			public static int tickets_type_right = 2131230877;
+			public static int tickets_type_left = 2131230877;
+			
+			// aapt resource value: 0x7F08009E
+			public static int tickets_type_right = 2131230878;
 			
 			// aapt resource value: 0x7F080128
 			public static int title_verify_ticket_text_view = 2131231016;
@@ -1748,11 +1748,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0800A7
 			public static int to = 2131230887;
 			
-			// aapt resource value: 0x7F08009A
-			public static int turn_left = 2131230874;
-			
 			// aapt resource value: 0x7F08009B
-			public static int turn_right = 2131230875;
+			public static int turn_left = 2131230875;
+			
+			// aapt resource value: 0x7F08009C
+			public static int turn_right = 2131230876;
 			
 			// aapt resource value: 0x7F080152
 			public static int tv_areaText = 2131231058;
@@ -1769,14 +1769,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F08014D
 			public static int tv_retail_store_call = 2131231053;
 			
-			// aapt resource value: 0x7F08014C
-			public static int tv_retail_store_detail = 2131231052;
+			// aapt resource value: 0x7F08014B
+			public static int tv_retail_store_detail = 2131231051;
+			
+			// aapt resource value: 0x7F080150
+			public static int tv_retail_store_distance = 2131231056;
 			
 			// aapt resource value: 0x7F08014A
-			public static int tv_retail_store_distance = 2131231050;
-			
-			// aapt resource value: 0x7F08014B
-			public static int tv_retail_store_fax = 2131231051;
+			public static int tv_retail_store_fax = 2131231050;
 			
 			// aapt resource value: 0x7F080148
 			public static int tv_retail_store_name = 2131231048;
@@ -1817,8 +1817,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0801DB
 			public static int txt_View = 2131231195;
 			
-			// aapt resource value: 0x7F080169
-			public static int txt_adult = 2131231081;
+			// aapt resource value: 0x7F080165
+			public static int txt_adult = 2131231077;
 			
 			// aapt resource value: 0x7F0800D5
 			public static int txt_airline = 2131230933;
@@ -1832,8 +1832,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0800B7
 			public static int txt_airlinetype1 = 2131230903;
 			
-			// aapt resource value: 0x7F080168
-			public static int txt_back_date = 2131231080;
+			// aapt resource value: 0x7F080164
+			public static int txt_back_date = 2131231076;
 			
 			// aapt resource value: 0x7F08016C
 			public static int txt_call = 2131231084;
@@ -1850,8 +1850,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0800DA
 			public static int txt_chairport_go = 2131230938;
 			
-			// aapt resource value: 0x7F08016B
-			public static int txt_child = 2131231083;
+			// aapt resource value: 0x7F080168
+			public static int txt_child = 2131231080;
 			
 			// aapt resource value: 0x7F0801D7
 			public static int txt_data1 = 2131231191;
@@ -1871,11 +1871,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0800D7
 			public static int txt_date_go = 2131230935;
 			
-			// aapt resource value: 0x7F080164
-			public static int txt_depart_end = 2131231076;
+			// aapt resource value: 0x7F080161
+			public static int txt_depart_end = 2131231073;
 			
-			// aapt resource value: 0x7F080163
-			public static int txt_depart_start = 2131231075;
+			// aapt resource value: 0x7F080160
+			public static int txt_depart_start = 2131231072;
 			
 			// aapt resource value: 0x7F0800BA
 			public static int txt_enairport1 = 2131230906;
@@ -1892,14 +1892,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F080028
 			public static int txt_flight_list_1_notes = 2131230760;
 			
+			// aapt resource value: 0x7F080022
+			public static int txt_flight_list_date = 2131230754;
+			
 			// aapt resource value: 0x7F080020
-			public static int txt_flight_list_date = 2131230752;
+			public static int txt_flight_list_go = 2131230752;
 			
-			// aapt resource value: 0x7F08001E
-			public static int txt_flight_list_go = 2131230750;
-			
-			// aapt resource value: 0x7F08001F
-			public static int txt_flight_list_to = 2131230751;
+			// aapt resource value: 0x7F080021
+			public static int txt_flight_list_to = 2131230753;
 			
 			// aapt resource value: 0x7F0800DF
 			public static int txt_flytime = 2131230943;
@@ -1907,8 +1907,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0800C0
 			public static int txt_flytime1 = 2131230912;
 			
-			// aapt resource value: 0x7F080167
-			public static int txt_go_date = 2131231079;
+			// aapt resource value: 0x7F080163
+			public static int txt_go_date = 2131231075;
 			
 			// aapt resource value: 0x7F08018B
 			public static int txt_left_text = 2131231115;
@@ -1919,14 +1919,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F08006B
 			public static int txt_member_order_msg_order_no = 2131230827;
 			
-			// aapt resource value: 0x7F08017D
-			public static int txt_member_services_memeber_name = 2131231101;
+			// aapt resource value: 0x7F08017E
+			public static int txt_member_services_memeber_name = 2131231102;
+			
+			// aapt resource value: 0x7F080024
+			public static int txt_no_data_line1 = 2131230756;
 			
 			// aapt resource value: 0x7F080025
-			public static int txt_no_data_line1 = 2131230757;
-			
-			// aapt resource value: 0x7F080026
-			public static int txt_no_data_line2_head = 2131230758;
+			public static int txt_no_data_line2_head = 2131230757;
 			
 			// aapt resource value: 0x7F080077
 			public static int txt_order_placement_contact = 2131230839;
@@ -1982,8 +1982,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F0800C2
 			public static int txt_return_title_date = 2131230914;
 			
-			// aapt resource value: 0x7F08016A
-			public static int txt_single_date = 2131231082;
+			// aapt resource value: 0x7F080167
+			public static int txt_single_date = 2131231079;
 			
 			// aapt resource value: 0x7F0800B9
 			public static int txt_time1 = 2131230905;
@@ -2075,8 +2075,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F08005F
 			public static int workbench_NavigationView = 2131230815;
 			
-			// aapt resource value: 0x7F08002D
-			public static int xLinearLayout_flight_search_turn_border = 2131230765;
+			// aapt resource value: 0x7F08002F
+			public static int xLinearLayout_flight_search_turn_border = 2131230767;
 			
 			static Id()
 			{
