@@ -31,6 +31,9 @@ namespace App.Tests
             Session.UseDataFolder(Path.Combine(Path.GetTempPath(), "apptests", Guid.NewGuid().ToString("N")));
             return new Session(activity, location) { TypePause = TimeSpan.FromSeconds(1.2) };
         }
+
+        /// <summary>Runs the commands in turn; the screen after the last.</summary>
+        public static string Run(Session device, params string[] commands) => commands.Aggregate("", (_, c) => device.Run(c));
     }
 
     [CollectionDefinition("App")]

@@ -1,8 +1,7 @@
 using System;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using BookingServer;
+using Com.BrinoNex.FlightTicket.ViewModels;
 using Com.BrinoNex.FlightTicket.Droid;
 using Device;
 using Xunit;
@@ -16,16 +15,12 @@ namespace App.Tests
 
         public BookingTests(AppFixture app) => this.app = app;
 
-        /// <summary>A fresh member (adult, password pass1234), registered on the server.</summary>
-        string Register()
+        /// <summary>A fresh member (adult, password pass1234), registered through 002 as the app's registration does.</summary>
+        static string Register()
         {
             string acc = "B" + Guid.NewGuid().ToString("N").Substring(0, 9);
-            string E(string s) => Cipher.Encrypt(s, Cipher.Client);
-            string body = $"{{\"Account\":\"{E(acc)}\",\"Password\":\"{E("pass1234")}\",\"Country\":\"TW\",\"CName\":\"王大明\",\"ELastName\":\"WANG\",\"EFirstName\":\"DAMING\","
-                + $"\"Birthday\":\"19800101\",\"Sex\":\"M\",\"EMail\":\"{E(acc + "@mail.example")}\",\"Phone\":\"0912345678\",\"IP\":\"127.0.0.1\"}}";
-            using var http = new HttpClient();
-            var r = http.PostAsync(app.Server.Urls.First() + "/api/postAddMember", new StringContent(body, Encoding.UTF8, "application/json")).Result;
-            Assert.Contains("true", r.Content.ReadAsStringAsync().Result);
+            string E(string s) => EncryptHelper.Encrypt(s, EnumEncryptKeyselector.New);
+            Assert.True(new LionMemberRepository().AddMember(E(acc), E("pass1234"), E(acc + "@mail.example"), "王大明", "DAMING", "WANG", "TW", "19800101", "M", "0912345678").Result);
             return acc;
         }
 

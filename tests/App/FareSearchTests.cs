@@ -17,14 +17,6 @@ namespace App.Tests
         static string Tag(DateTime d) => d.ToString("yyyyMMdd");
         static string Label(DateTime d) => d.ToString("MM") + "月" + d.ToString("dd") + "日";
 
-        static string Do(Device.Session d, params string[] commands)
-        {
-            string screen = null;
-            foreach (var c in commands)
-                screen = d.Run(c);
-            return screen;
-        }
-
         Device.Session SearchForm()
         {
             var device = app.Start();
@@ -42,9 +34,9 @@ namespace App.Tests
         public void PickersFillTheFormAndSearchListsTheRoutesFares()
         {
             var device = SearchForm();
-            Do(device, "tap to", "type airports_search 東京", "tap NRT", "tap search_airline", "type airline_search br");
+            AppFixture.Run(device, "tap to", "type airports_search 東京", "tap NRT", "tap search_airline", "type airline_search br");
             Assert.Contains("#search_airlines TextView \"長榮航空\"", device.Run("tap BR"));
-            Do(device, "tap search_count", "pick count_left 1", "pick count_right 1", "tap sure", "tap search_calendar1", "tap " + Tag(First.AddDays(2)), "tap " + Tag(First.AddDays(9)));
+            AppFixture.Run(device, "tap search_count", "pick count_left 1", "pick count_right 1", "tap sure", "tap search_calendar1", "tap " + Tag(First.AddDays(2)), "tap " + Tag(First.AddDays(9)));
             string screen = device.Run("tap 確認");
             Assert.Contains(Label(First.AddDays(9)), screen);
             screen = device.Run("tap search");
@@ -53,7 +45,7 @@ namespace App.Tests
             Assert.Equal(new[] { "長榮航空" }, Fares(screen).Select(f => f.air).Distinct());
 
             // One way, another route.
-            Do(device, "back", "tap tickets_type_left", "tap from", "tap KHH", "tap to", "tap HKG");
+            AppFixture.Run(device, "back", "tap tickets_type_left", "tap from", "tap KHH", "tap to", "tap HKG");
             screen = device.Run("tap search");
             Assert.Contains("#txt_single_date", screen);
             Assert.Matches(@"row 0: 中華航空 \| (?:http\S+ \| )?[\d,]+ \| 12:00 \| KHH \| 13:25 \| HKG\r?\n", screen);
@@ -73,7 +65,7 @@ namespace App.Tests
             device.Run("tap btn_left");
 
             // Six adults leave room for one child; changing the adults resets the children.
-            Do(device, "tap search_count", "pick count_left 5");
+            AppFixture.Run(device, "tap search_count", "pick count_left 5");
             Assert.Contains("#count_right WheelView \"item 0\"", device.Run("pick count_right 2"));
             Assert.Contains("#count_right WheelView \"item 1\"", device.Run("pick count_right 1"));
             Assert.Contains("#count_right WheelView \"item 0\"", device.Run("pick count_left 4"));
@@ -122,7 +114,7 @@ namespace App.Tests
         public void SearchWithoutFaresShowsTheEmptyPanel()
         {
             var device = SearchForm();
-            Do(device, "tap from", "tap KHH", "tap to", "type airports_search 東京", "tap NRT");
+            AppFixture.Run(device, "tap from", "tap KHH", "tap to", "type airports_search 東京", "tap NRT");
             string screen = device.Run("tap search");
             Assert.Contains("#layout_no_data", screen);
             Assert.DoesNotContain("#list ListView", screen);

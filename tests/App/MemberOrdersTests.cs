@@ -25,8 +25,6 @@ namespace App.Tests
             return app.Start(activity);
         }
 
-        static string Run(Device.Session device, params string[] commands) => commands.Aggregate("", (_, c) => device.Run(c));
-
         static string[] Form(string account, string password) => new[] {
             "tap layout_member_services_add", "pick spinner_member_re_country 3", "type edit_member_re_acc " + account,
             "type edit_member_re_pwd " + password, "type edit_member_re_pwdcheck " + password, "type txt_data1 SATO", "type txt_data2 HANAKO",
@@ -37,15 +35,15 @@ namespace App.Tests
         {
             string account = NewAccount();
             var device = Guest("ActMemberServices");
-            Run(device, Form(account, "pass99"));
+            AppFixture.Run(device, Form(account, "pass99"));
             string screen = device.Run("tap layout_member_re_mattersagreed");
             Assert.Contains("== ActMemberMustKnow ==", screen);
             screen = device.Run("back");
             Assert.Contains("[" + account + "]", screen);
             Assert.Contains("JP-日本", screen);
-            screen = Run(device, "tap chkbox_member_re_agree", "tap btn_member_re_add");
+            screen = AppFixture.Run(device, "tap chkbox_member_re_agree", "tap btn_member_re_add");
             Assert.Contains("\"註冊成功\"", screen);
-            screen = Run(device, "button 確定", "tap btn_member_services_logout", "button 登出", "tap layout_member_services_login",
+            screen = AppFixture.Run(device, "button 確定", "tap btn_member_services_logout", "button 登出", "tap layout_member_services_login",
                 "type edit_member_login_acc " + account, "type edit_member_login_pwd pass99", "tap Btn_Member_Login_login");
             Assert.Contains("== ActMemberServices ==", screen);
             Assert.Contains("\"SATO女\"", screen);
@@ -55,16 +53,16 @@ namespace App.Tests
         public void RegistrationAlertsOnEmptyOrBadFieldsMissingAgreementAndTakenAccount()
         {
             var device = Guest("ActMemberServices");
-            Assert.Contains("\"會員帳號未輸入\"", Run(device, "tap layout_member_services_add", "tap btn_member_re_add"));
+            Assert.Contains("\"會員帳號未輸入\"", AppFixture.Run(device, "tap layout_member_services_add", "tap btn_member_re_add"));
             string account = NewAccount();
-            Run(device, Form(account, "pass99"));
-            Assert.Contains("\"E-mail請輸入正確的電子信箱\"", Run(device, "button 確定", "type edit_member_re_email hanako.mail", "tap btn_member_re_add"));
-            Assert.Contains("請勾選", Run(device, "button 確定", "type edit_member_re_email hanako@mail.example", "tap btn_member_re_add"));
-            Assert.Contains("\"註冊成功\"", Run(device, "button 確定", "tap chkbox_member_re_agree", "tap btn_member_re_add"));
+            AppFixture.Run(device, Form(account, "pass99"));
+            Assert.Contains("\"E-mail請輸入正確的電子信箱\"", AppFixture.Run(device, "button 確定", "type edit_member_re_email hanako.mail", "tap btn_member_re_add"));
+            Assert.Contains("請勾選", AppFixture.Run(device, "button 確定", "type edit_member_re_email hanako@mail.example", "tap btn_member_re_add"));
+            Assert.Contains("\"註冊成功\"", AppFixture.Run(device, "button 確定", "tap chkbox_member_re_agree", "tap btn_member_re_add"));
 
             device = Guest("ActMemberServices");
-            Run(device, Form(account, "pass99"));
-            Assert.Contains("\"註冊失敗\"", Run(device, "tap chkbox_member_re_agree", "tap btn_member_re_add"));
+            AppFixture.Run(device, Form(account, "pass99"));
+            Assert.Contains("\"註冊失敗\"", AppFixture.Run(device, "tap chkbox_member_re_agree", "tap btn_member_re_add"));
         }
 
         /// <summary>A member registered and booked through 002, as the app's registration and booking (J5) do.</summary>
@@ -89,7 +87,7 @@ namespace App.Tests
         static string SignIn(Device.Session device, string account, string password)
         {
             Assert.Contains("== ActMemberLogin ==", device.Run("tap layout_member_services_ticket_search"));
-            return Run(device, "type edit_member_login_acc " + account, "type edit_member_login_pwd " + password, "tap Btn_Member_Login_login");
+            return AppFixture.Run(device, "type edit_member_login_acc " + account, "type edit_member_login_pwd " + password, "tap Btn_Member_Login_login");
         }
 
         [Fact]
@@ -109,8 +107,8 @@ namespace App.Tests
             Assert.Contains("== ActOrderPayments ==", device.Run("tap btn_member_order_detail_payments"));
             device.Run("back");
 
-            Assert.Contains("\"請輸入留言內容\"", Run(device, "tap OrderDetailsView_LayoutMsg", "tap btn_member_order_msg_send"));
-            Assert.Contains("\"留言成功\"", Run(device, "button 關閉", "type edit_member_order_msg_msg 請問可以改成靠窗座位嗎？", "tap btn_member_order_msg_send"));
+            Assert.Contains("\"請輸入留言內容\"", AppFixture.Run(device, "tap OrderDetailsView_LayoutMsg", "tap btn_member_order_msg_send"));
+            Assert.Contains("\"留言成功\"", AppFixture.Run(device, "button 關閉", "type edit_member_order_msg_msg 請問可以改成靠窗座位嗎？", "tap btn_member_order_msg_send"));
         }
 
         [Fact]
