@@ -185,10 +185,10 @@ namespace Device
 			return null;
 		}
 
-		// What an image shows: the URL the image loader loaded into it, else its image resource's name.
+		// What an image without a loaded URL (TextOf gives that) shows: its image resource's name.
 		static string ImageOf (View v)
 		{
-			return v is ImageView iv ? iv.ImageUrl ?? iv.ImageName : null;
+			return v is ImageView iv ? iv.ImageName : null;
 		}
 
 		static string StripTags (string html)
