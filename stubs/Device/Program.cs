@@ -1,7 +1,7 @@
 // Stand-in for the phone: runs the app on the Android stand-in and reads the user's commands from standard input.
 //   dotnet run --project stubs/Device -- [--api URL] [--activity NAME] [--location LAT,LON] [--data DIR]
 // The app's files (SpecialFolder.Personal) are kept in DIR, by default the folder appdata beside the program.
-// Commands: show | tap ID|TEXT | type ID TEXT | pick ID N | scroll ID | button TEXT | back | quit
+// Commands: show | tap ID|TEXT | type ID TEXT | type date yyyy-MM-dd | pick ID N | scroll ID | button TEXT | back | quit
 using System;
 using System.Globalization;
 using System.Text;

@@ -45,7 +45,7 @@ namespace App.Tests
             Assert.Contains("== ActMemberLogin ==", d.Run("tap layout_member_services_login"));
             s = SignIn(d, acc, "pass1234").Run("tap Btn_Member_Login_login");
             Assert.Contains("== ActMemberServices ==", s);
-            Assert.Contains("#txt_member_services_memeber_name TextView \"王小明男\"", s);
+            Assert.Contains("#txt_member_services_memeber_name TextView \"王小明先生\"", s);
             Assert.DoesNotContain("#layout_member_services_login", s);
             Assert.NotNull(BaseActivity.ThisMemberModel.OrderSaleData);
 

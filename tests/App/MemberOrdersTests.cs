@@ -46,7 +46,7 @@ namespace App.Tests
             screen = AppFixture.Run(device, "button 確定", "tap btn_member_services_logout", "button 登出", "tap layout_member_services_login",
                 "type edit_member_login_acc " + account, "type edit_member_login_pwd pass99", "tap Btn_Member_Login_login");
             Assert.Contains("== ActMemberServices ==", screen);
-            Assert.Contains("\"SATO女\"", screen);
+            Assert.Contains("\"SATO小姐\"", screen);
         }
 
         [Fact]
