@@ -137,6 +137,7 @@ namespace Tests
             Assert.Contains(ServerApp.Mails, m => m.To == "b@mail.example" && m.Subject.Contains(ret.sOrdr));
             Assert.True(await o.FUNsetAddSendMsg(ret.sYear, ret.sOrdr, "請協助選位", Enc("B223456789")));
             Assert.Contains("CI02-1004", await o.FUNGetTicketRule(pre.prodno, pre.prcno, true));
+            Assert.Equal("查無票價規則", await o.FUNGetTicketRule("9999", "XX99", false));
 
             post.logDate = "no-such-log";
             Assert.Null((await o.FUNsetTktWebOrder(post)).sOrdr);
@@ -182,6 +183,7 @@ namespace Tests
             Assert.Equal(new[] { "R004", "R005" }, (await r.GetRetailList("", "", "A02")).Select(x => x.RetailNo));
             var info = await r.GetRetailinfo("R004", "", "");
             Assert.Equal(("板橋門市", "02-2960-4005"), (info.RetailNameTW, info.Fax));
+            Assert.Equal("", Newtonsoft.Json.JsonConvert.DeserializeObject<ResultForB2C<Retail>>("{\"rCode\":\"0000\",\"d\":{\"RetailNo\":\"R009\",\"Tel\":null}}").d.Tel);
         }
 
         [Fact]

@@ -60,13 +60,13 @@ namespace BookingServer
 
         public Args(HttpContext c, string body)
         {
-            // 自己解 query：client 不跳脫值，'+' 不是空白；E35 的網址有第二個 '?'，所以 '?' 也當分隔
+            // 自己解 query：client 不跳脫值，'+' 不是空白
             string raw = c.Request.QueryString.Value ?? "";
             if (raw.StartsWith("?")) raw = raw.Substring(1);
             int j = raw.IndexOf("jsonString=", StringComparison.OrdinalIgnoreCase);
             string json = body;
             if (j >= 0) { json = Uri.UnescapeDataString(raw.Substring(j + 11)); raw = raw.Substring(0, j); }
-            foreach (var part in raw.Split('&', '?'))
+            foreach (var part in raw.Split('&'))
             {
                 if (part.Length == 0) continue;
                 int e = part.IndexOf('=');
@@ -723,7 +723,7 @@ namespace BookingServer
             }
         }
 
-        /// <summary>E35（網址有第二個 '?'）：該帳號在該產品參加過的抽獎數</summary>
+        /// <summary>E35：該帳號在該產品參加過的抽獎數</summary>
         object DrawCount(HttpContext c, Args a)
         {
             var m = FindMember(a["accountNo"]);

@@ -136,7 +136,7 @@ namespace Com.BrinoNex.FlightTicket.Model
         {
             ResponseBase<int> result = new ResponseBase<int>();
 
-            string url = GetPromoteURL + "?accountNo=" + accountNo;
+            string url = GetPromoteURL + "&accountNo=" + accountNo;
             url = url + "&productNo=" + productNo;
             try
             {

@@ -37,8 +37,8 @@ namespace Com.BrinoNex.FlightTicket.Model
                 if (string.IsNullOrWhiteSpace(_Tel))
                 {
                     // Only trailing dashes are removed. Dashes inside the number and any trailing
-                    // spaces are kept.
-                    _Tel = value.TrimEnd('-');
+                    // spaces are kept; a null value leaves the number blank.
+                    _Tel = value?.TrimEnd('-') ?? string.Empty;
                 }
             }
         }

@@ -37,9 +37,9 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
                 firstLine.eName = "";
                 result.result.Insert(0, firstLine);
             }
-            this.ErrMsg = result.errorDesc;
-            this.TotleCount = result.totalCount;
-            return result.result;
+            this.ErrMsg = result?.errorDesc;
+            this.TotleCount = result?.totalCount ?? 0;
+            return result?.result;
         }
 
         /// <summary>
@@ -60,9 +60,9 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
                 firstLine.eName = "";
                 result.result.Insert(0, firstLine);
             }
-            this.ErrMsg = result.errorDesc;
-            this.TotleCount = result.totalCount;
-            return result.result;
+            this.ErrMsg = result?.errorDesc;
+            this.TotleCount = result?.totalCount ?? 0;
+            return result?.result;
         }
 
         /// <summary>

@@ -33,6 +33,8 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
             Result<TicketRule> result = JsonConvert.DeserializeObject<Result<TicketRule>>(resultStr);
             this.ErrMsg = result.errorDesc;
             TicketRule tktRule = result.result;
+            // A reply with no rule gives back its error text.
+            if (tktRule == null) { return this.ErrMsg; }
             string content = "";
             // IsALL adds the full detail sections. Without it, only the dates, booking limits and
             // the B, F, C, D and A rule groups are shown.
@@ -361,7 +363,7 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
             // On success the confirmation e-mail is sent with the year and order number the server
             // returned. Its result is not checked, and it overwrites ErrMsg with the e-mail call's
             // error text.
-            if (result.errorCode.Equals("0"))
+            if (result.errorCode == "0")
             {
                 await FUNSendemail(result.result.sYear, result.result.sOrdr);
                 return result.result;

@@ -52,8 +52,9 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
                 result.d.MemberData.EFirstName = ReplaceSpecialSymbol(result.d.MemberData.EFirstName);
             }
             // Status 4 marks a member who still needs a verification mail. Passing IsSendEmail =
-            // false lets a caller log in without sending another mail.
-            if (result.d != null && result.d.Status == 4 && IsSendEmail)
+            // false lets a caller log in without sending another mail; without member data there is
+            // no address to send it to.
+            if (result.d != null && result.d.MemberData != null && result.d.Status == 4 && IsSendEmail)
             {
                 //需要發送驗證信
                 await LionMemberAPI.postEmailValidate(encryptAccount, result.d.MemberData.EMail);
@@ -272,8 +273,8 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
             if (string.IsNullOrWhiteSpace(Sex)) { return ""; }
             if (Sex.Length != 1) { return ""; }
             // The pattern is unanchored, but with the length already fixed at 1 it accepts exactly
-            // one uppercase letter A–Z.
-            if (!System.Text.RegularExpressions.Regex.IsMatch(Sex, "[A-Z]")) { return "性別輸入錯誤，請檢核！"; }
+            // M or F.
+            if (!System.Text.RegularExpressions.Regex.IsMatch(Sex, "[MF]")) { return "性別輸入錯誤，請檢核！"; }
             if (Country == "TW")
             {
                 // This is only reached for TW after the account passed the rules above, so
@@ -331,7 +332,8 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
                         // Each character is stored one slot ahead, while the running sum reads
                         // slot i. Weights therefore run 9 for the letter's ones digit, then 8 down
                         // to 1 for the next eight digits. The final digit (slot 10) is the check
-                        // digit.
+                        // digit. Anything but a digit after the letter fails.
+                        if (arg_Identify[i] < '0' || arg_Identify[i] > '9') { return false; }
                         intID_Code[i + 1] = arg_Identify[i] - '0';　//儲存10碼號碼
                         intiTotal += intID_Code[i] * (10 - i);
                     }

@@ -154,8 +154,9 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
             }
             catch
             {
-                // In that path result still holds the default object, so the caller gets IsSuccess
+                // Any failure starts again from a default object, so the caller gets IsSuccess
                 // false with Data 100.
+                result = new ResponseBase<int>();
                 result.IsSuccess = false;
                 result.Data = 100;
             }

@@ -39,9 +39,9 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
                 // One extra backend request per area, made one after another, so load time grows
                 // with the number of areas; empty coordinates ask for the whole area.
                 List<Retail> Retails = await GetRetailList("", "", item.AreaNo);
-                // The count is taken from the returned list, so a null list for any area throws
-                // here and no areas are returned.
-                singleItem.TotalRetail = Retails.Count;
+                // The count is taken from the returned list; an area whose reply has no list
+                // counts 0.
+                singleItem.TotalRetail = Retails == null ? 0 : Retails.Count;
 
                 itemList.Add(singleItem);
 
