@@ -21,5 +21,20 @@ namespace Tests
             Assert.Null(ValueTransform.ConvertStringToDateTime("20240230"));
             Assert.Null(ValueTransform.ConvertStringToDateTime("2024035"));
         }
+
+        [Fact]
+        public void HoursRoundUpToTheGivenDecimal()
+        {
+            Assert.Equal(2.2, ValueTransform.RoundUp(2.149, 1));
+            // A 1 h 50 min stopover, as the order screens show it.
+            Assert.Equal("1.9", ValueTransform.GetDateTimeSpan(new DateTime(2026, 12, 17, 13, 55, 0), new DateTime(2026, 12, 17, 15, 45, 0), 1));
+        }
+
+        [Fact]
+        public void StripTagsKeepsOnlyTheReservedTagsWithTheirClosingTags()
+        {
+            Assert.Equal("a b", ValueTransform.StripTags("<p>a <b>b</b></p>", new string[0]));
+            Assert.Equal("a <b>b</b>", ValueTransform.StripTags("<p>a <b>b</b></p>", new[] { "b" }));
+        }
     }
 }

@@ -8,7 +8,7 @@ using Android.App;
 namespace BelneTec.Components.MonoDroid.CalendarControllers
 {
     /// <summary>
-    /// Adapter with a fixed 42 positions. Every view comes from OnGetViewAction.
+    /// Adapter with a fixed 42 positions. Every view is filled by OnGetViewAction.
     /// </summary>
     public class CalendarViewAdapter : BaseAdapter
     {
@@ -41,6 +41,7 @@ namespace BelneTec.Components.MonoDroid.CalendarControllers
                 :base()
         {
             this.context = context;
+            this.displayDate = DateTime.Today;
             initialCalendar();
             this.Holidays = new List<Holiday>();
         }
@@ -93,11 +94,13 @@ namespace BelneTec.Components.MonoDroid.CalendarControllers
         }
 
         /// <summary>
-        /// The callback can only change convertView in place. It returns nothing, so the view
-        /// handed back is always the convertView passed in.
+        /// The callback can only change convertView in place. It returns nothing, so a new cell is
+        /// made when no view is recycled, and the view handed back is the one the callback changed.
         /// </summary>
         private View handleGetViewAction(int position, View convertView, ViewGroup parent)
         {
+            if (convertView == null)
+                convertView = new LinearLayout(this.context);
             if (this.OnGetViewAction!=null)
             {
                 this.OnGetViewAction(position, convertView, parent);
@@ -137,7 +140,7 @@ namespace BelneTec.Components.MonoDroid.CalendarControllers
             DateTime nxtMonthfirstday = new DateTime(this.nxtMonth.Year, this.nxtMonth.Month, 1);
             List<DateTime> days = new List<DateTime>();
             var prelist = this.getPreMonthDays();
-            int cnt = 48 - (prelist.Count + System.DateTime.DaysInMonth(this.nxtMonth.Year,this.nxtMonth.Month));
+            int cnt = 42 - (prelist.Count + System.DateTime.DaysInMonth(this.DisplayDate.Year,this.DisplayDate.Month));
             for (int i = 0; i < cnt; i++)
             {
                 days.Add(nxtMonthfirstday.AddDays(i));

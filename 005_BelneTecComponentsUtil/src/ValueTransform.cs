@@ -117,10 +117,10 @@ namespace BelneTec.Components.Util
             // Values already whole or already holding at most num decimals are returned unchanged.
             if (input - floor_input > 0 && (input - Math.Round(input, num) != 0))
             {
-                // A next digit below 5 would round down, so one unit of the last kept place is
-                // added; 2.13 with num 1 gives 2.1 + 0.1 = 2.2, 2.16 rounds to 2.2.
-                if (Convert.ToInt32((input * Math.Pow(10, num + 1)) % 10) < 5)
-                    return Math.Round(input, num, MidpointRounding.AwayFromZero) + Math.Pow(0.1, num);
+                // Where rounding went down, one unit of the last kept place is added; 2.13 with
+                // num 1 gives 2.1 + 0.1 = 2.2, 2.16 rounds to 2.2.
+                if (Math.Round(input, num, MidpointRounding.AwayFromZero) < input)
+                    return Math.Round(Math.Round(input, num, MidpointRounding.AwayFromZero) + Math.Pow(0.1, num), num);
                 else
                     return Math.Round(input, num, MidpointRounding.AwayFromZero);
  
@@ -152,8 +152,9 @@ namespace BelneTec.Components.Util
         public static string StripTags(string src,string[] reservedTagPool)
         {
             // Reserved names go into a negative lookahead, so a tag starting with one of them,
-            // such as br for both br and bra, is kept.
-            return Regex.Replace(src, string.Format("<(?!{0}).*?>", string.Join("|", reservedTagPool)), string.Empty);
+            // such as br for both br and bra, is kept with its closing tag. With no names every
+            // tag is stripped.
+            return Regex.Replace(src, reservedTagPool.Length == 0 ? "<.*?>" : string.Format("<(?!/?(?:{0})).*?>", string.Join("|", reservedTagPool)), string.Empty);
         }
     }
 }

@@ -135,5 +135,18 @@ namespace Droid.Tests
             Assert.Equal("出發", SubTitle(Cell(cv, go, GridStart)));
             Assert.Same(First, Frame(Cell(cv, go, GridStart)));
         }
+
+        [Fact]
+        public void TheDayAdapterGivesTheListAViewForEachCell()
+        {
+            var act = Host.Start();
+            var rows = AndroidHost.RunOnUiThread(() =>
+            {
+                var adapter = new CalendarViewAdapter(act) { OnGetViewAction = (position, view, parent) => view.Tag = position.ToString() };
+                return new ListView(act) { Adapter = adapter }.GetRows();
+            });
+            Assert.Equal(42, rows.Count);
+            Assert.Equal("41", rows[41].Tag.ToString());
+        }
     }
 }
