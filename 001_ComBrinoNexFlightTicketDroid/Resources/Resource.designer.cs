@@ -1091,14 +1091,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F08018D
 			public static int btn_right = 2131231117;
 			
-			// aapt resource value: 0x7F080003
-			public static int btncalendar1 = 2131230723;
-			
 			// aapt resource value: 0x7F080004
-			public static int btncalendar2 = 2131230724;
+			public static int btncalendar1 = 2131230724;
 			
 			// aapt resource value: 0x7F080005
-			public static int btncalendar3 = 2131230725;
+			public static int btncalendar2 = 2131230725;
+			
+			// aapt resource value: 0x7F080002
+			public static int btncalendar3 = 2131230722;
 			
 			// aapt resource value: 0x7F0801B5
 			public static int cancel = 2131231157;
@@ -1517,8 +1517,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// aapt resource value: 0x7F080080
 			public static int ll_order_placement_agree = 2131230848;
 			
-			// aapt resource value: 0x7F080002
-			public static int llround = 2131230722;
+			// aapt resource value: 0x7F080003
+			public static int llround = 2131230723;
 			
 			// aapt resource value: 0x7F080001
 			public static int loneWay = 2131230721;

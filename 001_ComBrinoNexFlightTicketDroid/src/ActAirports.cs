@@ -126,6 +126,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                     // after the box is cleared.
                     if (timer != null)
                         timer.Change(Timeout.Infinite, Timeout.Infinite);
+                    _strsearch = "";
 
                     btn_clear.Visibility = ViewStates.Gone;
                     if (SourceAirPort.data != null)
@@ -284,21 +285,31 @@ namespace Com.BrinoNex.FlightTicket.Droid
         /// </summary>
         async void SearchData(object obj)
         {
+            // Uses whatever _strsearch holds when the timer fires, so only the latest text is
+            // searched; a reply is dropped if the box has changed since, and otherwise replaces
+            // Airport.data and so all the groups.
+            string strsearch = _strsearch;
             try
             {
-                // Uses whatever _strsearch holds when the timer fires, so only the latest text is
-                // searched; the results replace Airport.data and so all the groups.
-                Airport.data = await AirPortRepo.FUNGetAtCpCity("ZH_TW", _strsearch, "1", "50");
+                var data = await AirPortRepo.FUNGetAtCpCity("ZH_TW", strsearch, "1", "50");
 
                 RunOnUiThread(() =>
                 {
+                    if (strsearch != _strsearch) return;
+                    Airport.data = data;
                     pbProgess.Visibility = ViewStates.Gone;
                     ReLoadeListView(Airport);
                 });
             }
             catch (Exception)
             {
-                listview_airports.Visibility = ViewStates.Gone;
+                RunOnUiThread(() =>
+                {
+                    if (strsearch != _strsearch) return;
+                    pbProgess.Visibility = ViewStates.Gone;
+                    layout_airports.Visibility = ViewStates.Gone;
+                    FlightTicketFun.ErrorMsg(this);
+                });
             }
         }
     }

@@ -50,12 +50,12 @@ namespace Com.BrinoNex.FlightTicket.Droid
             {
                 //"0" 單程，"1" 來回
                 case "0"://one way
-                    lloneWay.Visibility = ViewStates.Gone;
-                    llround.Visibility = ViewStates.Visible;
-                    break;
-                case "1"://round trip
                     lloneWay.Visibility = ViewStates.Visible;
                     llround.Visibility = ViewStates.Gone;
+                    break;
+                case "1"://round trip
+                    lloneWay.Visibility = ViewStates.Gone;
+                    llround.Visibility = ViewStates.Visible;
                     break;
             }
 

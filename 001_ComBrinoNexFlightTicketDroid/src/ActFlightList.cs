@@ -286,12 +286,15 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 // NotifyDataSetChanged then redraws the list with the new rows.
                 this.tmpThisFlightTicketModel.SegmentList.AddRange(tmpThisFlightTicketModel.SegmentList);
                 flightListAdaptor.NotifyDataSetChanged();
-                // The flag is cleared only after a successful append. If the request throws, it
-                // stays set and scrolling triggers no more loads.
+                // The flag is cleared after the append, or on a failure below, which also steps
+                // back the page number so the next scroll asks for the same page again.
                 isRequesting = false;
             }
             catch
             {
+                pages--;
+                isRequesting = false;
+                FlightTicketFun.ErrorMsg(this);
             }
 
         }

@@ -186,7 +186,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 {
 
                     //會員中心進入就會有資料，第一筆為登入者本人
-                    if (string.IsNullOrEmpty(order.PostOrderData.paxs[0].cname))
+                    // Only the member's own entry is filled early, so it is not counted as a new
+                    // passenger below; any other entry with an empty name still is.
+                    if (PaxNo == 0 && string.IsNullOrEmpty(order.PostOrderData.paxs[0].cname))
                     {
                         order.PostOrderData.paxs[PaxNo].cname = pax_info_chname.GetValue;
                     }

@@ -376,8 +376,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
                         }
                         PostOrderReturnData returnData = await orderRepository.FUNsetTktWebOrder(order.PostOrderData);
 
-                        // isCheck is cleared only on the success path. If an exception is thrown
-                        // it stays true, and the back key keeps being swallowed.
+                        // isCheck is cleared once the request returns, here and in the catch below,
+                        // so the back key is blocked only while it runs.
                         isCheck = false;
                         loadingMV.SetStop();
                         // A null sOrdr means the server refused the order, and the repository's
@@ -428,6 +428,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                     }
                     catch (Exception ex)
                     {
+                        isCheck = false;
                         loadingMV.SetStop();
                         AlertEmploy AlerDialog = new AlertEmploy(this);
                         AlerDialog.AlertMegEven(pTitle: "訂位失敗", pMeg: "連線中斷或不穩\n請重新搜尋，或電洽服務人員", pBtnLeft: "關閉", pBtnRigh: "撥打電話");

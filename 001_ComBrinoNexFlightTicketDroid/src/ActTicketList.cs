@@ -64,6 +64,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 BaseActivity.ThisSearchModel.TicketFilter_AirLine = null;
                 Page = 0;
                 PageItem = 0;
+                FilterPos = 0;
                 OnBackPressed();
             });
 
@@ -419,8 +420,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
         //驅動Android返回鍵
         public override bool OnKeyDown(Keycode keyCode, KeyEvent e)
         {
-            // The hardware back key clears the same state as the left nav button, and FilterPos as
-            // well.
+            // The hardware back key clears the same state as the left nav button.
             if (keyCode == Keycode.Back)
             {
                 BaseActivity.ThisSearchModel.TicketFilter_AirLine = null;

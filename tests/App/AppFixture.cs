@@ -34,6 +34,16 @@ namespace App.Tests
 
         /// <summary>Runs the commands in turn; the screen after the last.</summary>
         public static string Run(Session device, params string[] commands) => commands.Aggregate("", (_, c) => device.Run(c));
+
+        /// <summary>Runs the step with one of 002's API address fields (e.g. FlightOrderAPI.SetTktWebOrderURL) at a closed
+        /// loopback port, as a dropped connection; the field is restored after.</summary>
+        public static string Offline(Type api, string field, Func<string> step)
+        {
+            var f = api.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var url = f.GetValue(null);
+            f.SetValue(null, "http://127.0.0.1:1/");
+            try { return step(); } finally { f.SetValue(null, url); }
+        }
     }
 
     [CollectionDefinition("App")]

@@ -16,11 +16,11 @@ namespace App.Tests
         public BookingTests(AppFixture app) => this.app = app;
 
         /// <summary>A fresh member (adult, password pass1234), registered through 002 as the app's registration does.</summary>
-        static string Register()
+        static string Register(string cname = "王大明")
         {
             string acc = "B" + Guid.NewGuid().ToString("N").Substring(0, 9);
             string E(string s) => EncryptHelper.Encrypt(s, EnumEncryptKeyselector.New);
-            Assert.True(new LionMemberRepository().AddMember(E(acc), E("pass1234"), E(acc + "@mail.example"), "王大明", "DAMING", "WANG", "TW", "19800101", "M", "0912345678").Result);
+            Assert.True(new LionMemberRepository().AddMember(E(acc), E("pass1234"), E(acc + "@mail.example"), cname, "DAMING", "WANG", "TW", "19800101", "M", "0912345678").Result);
             return acc;
         }
 
@@ -124,6 +124,33 @@ namespace App.Tests
             Assert.Contains("== ActOrderComplete ==", s);
             Assert.Contains("#OrderDetailsView_Money TextView \"16,400\"", s);
             Assert.Contains("row 1: 第二位： | WANG, XIAOHUA | MS | (小孩)", s);
+        }
+
+        [Fact]
+        public void AMemberWithoutAChineseNameCannotAddASecondAdultOnAChildSeat()
+        {
+            string acc = Register("");
+            var d = Search();
+            AppFixture.Run(d, "tap search_count", "pick count_right 1", "tap sure", "tap search", "pick list 0", "pick placement_listview 0");
+            SignIn(d, acc);
+            AppFixture.Run(d, "pick placement_listview 1", "type order_pax_info_chname 王大華", "type txt_data1 WANG", "type txt_data2 DAHUA",
+                "pick spinner_order_pax_info_title 1", "type order_pax_info_birthdate 19820303");
+            Assert.Contains("小孩票年齡需介於2~12歲之間", d.Run("tap btn_order_pax_info_next"));
+        }
+
+        [Fact]
+        public void AfterAFailedBookingBackStillAsksToLeave()
+        {
+            string acc = Register();
+            var d = Search();
+            AppFixture.Run(d, "tap search", "pick list 0", "pick placement_listview 0");
+            SignIn(d, acc);
+            d.Run("tap chk_order_placement_agree");
+            string s = AppFixture.Offline(typeof(Com.BrinoNex.FlightTicket.Model.FlightOrderAPI), "SetTktWebOrderURL",
+                () => d.Run("tap btn_order_placement_bookings"));
+            Assert.Contains("訂位失敗", s);
+            d.Run("button 撥打電話");
+            Assert.Contains("確定要離開此頁面", d.Run("back"));
         }
     }
 }

@@ -78,6 +78,34 @@ namespace App.Tests
         }
 
         [Fact]
+        public void CalendarShowsTheTripTypesDateButtons()
+        {
+            var device = SearchForm();
+            string screen = device.Run("tap search_calendar1");
+            Assert.Contains("#btncalendar2", screen);
+            Assert.DoesNotContain("#btncalendar3", screen);
+            AppFixture.Run(device, "tap btn_left", "tap tickets_type_left");
+            screen = device.Run("tap search_calendar3");
+            Assert.Contains("#btncalendar3", screen);
+            Assert.DoesNotContain("#btncalendar2", screen);
+        }
+
+        [Fact]
+        public void AFailedAirportSearchIsReportedAndTheNextOneShows()
+        {
+            var device = SearchForm();
+            device.Run("tap to");
+            string screen = AppFixture.Offline(typeof(Com.BrinoNex.FlightTicket.Model.FlightAirPortAPI), "GetAtCpCityURL",
+                () => device.Run("type airports_search 東京"));
+            Assert.Contains("-- dialog", screen);
+            Assert.DoesNotContain("#pbProgess", screen);
+            device.Run("button " + Regex.Match(screen, @"buttons: \[(\S+)\]").Groups[1].Value);
+            screen = device.Run("type airports_search 大阪");
+            Assert.Contains("#listview_airports", screen);
+            Assert.Contains("KIX", screen);
+        }
+
+        [Fact]
         public void FareListSortsAndFilters()
         {
             var device = SearchForm();

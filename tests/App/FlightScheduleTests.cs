@@ -52,6 +52,20 @@ namespace App.Tests
         }
 
         [Fact]
+        public void AFailedNextPageIsReportedAndTheNextScrollLoadsIt()
+        {
+            var device = OpenSearch(7);
+            Assert.Equal(10, Rows(device.Run("tap btn_find_flight")));
+            string screen = AppFixture.Offline(typeof(Com.BrinoNex.FlightTicket.Model.FlightSearchAPI), "GetSegmentURL",
+                () => device.Run("scroll listView_flight"));
+            Assert.Contains("-- dialog", screen);
+            device.Run("button " + System.Text.RegularExpressions.Regex.Match(screen, @"buttons: \[(\S+)\]").Groups[1].Value);
+            screen = device.Run("scroll listView_flight");
+            Assert.Equal(11, Rows(screen));
+            Assert.Contains("row 10: 日本航空 | JL807", screen);
+        }
+
+        [Fact]
         public void AirlineAndRouteFilterTheListAndAnEmptyRouteShowsTheCallPanel()
         {
             var device = OpenSearch(7);
