@@ -371,9 +371,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
             registlist.Add(edit_member_re_chname.GetValue);   //中文姓名
             registlist.Add(edit_member_re_enname.GetValue1); //英文姓
             registlist.Add(edit_member_re_enname.GetValue2); //英文名
-            // SelectedItem is used without a null check, so the continent and country spinners
-            // must have been set up. That only happens when GeoInfoList was present.
-            registlist.Add(spinner_member_re_continent.SelectedItem.ToString());   //大洲名
+            // The spinners are only set up when GeoInfoList was present, and an empty list has no
+            // selected item; the continent name is then null.
+            registlist.Add(spinner_member_re_continent?.SelectedItem?.ToString());   //大洲名
             registlist.Add(GetCountryShortName()); //國家ShortName
             registlist.Add(edit_member_re_birthdate.GetValue); //生日
             registlist.Add(radio_member_re_sex.GetValue); //性別
@@ -394,9 +394,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
         {
             //線上客服問題單號791375
             //建因是國家下拉選單項目可能會顯示「TW-台北市」，需判斷有沒有破折號
-            string[] tt = spinner_member_re_country.SelectedItem.ToString().Split('-');
-            // An item without '-' returns "", and callers then send an empty country. For "TW-台北市"
-            // the result is "TW". Only the part before the first '-' is kept.
+            string[] tt = (spinner_member_re_country?.SelectedItem?.ToString() ?? "").Split('-');
+            // An item without '-', or no item at all, returns "", and callers then send an empty
+            // country. For "TW-台北市" the result is "TW". Only the part before the first '-' is kept.
             if (tt.Count() > 1)
             {
                 return tt[0];

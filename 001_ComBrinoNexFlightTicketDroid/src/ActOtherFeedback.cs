@@ -156,8 +156,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
             spinner_other_feedback_complainttype1.Adapter = complainttype1Adapter;
 
             // Preselects the category whose name equals the Other_feedback_aa string. If none
-            // matches, the loop ends with i equal to the list count, and indexing with it on the
-            // next step throws.
+            // matches, the loop ends with i equal to the list count, and the first category, which
+            // the spinner shows, is used.
             for (i = 0; i < moreModel.InquiryTypeList.Count; i++)
             {
                 if (moreModel.InquiryTypeList[i].Big5Name == Resources.GetString(Resource.String.Other_feedback_aa))
@@ -166,6 +166,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
                     break;
                 }
             }
+            if (i == moreModel.InquiryTypeList.Count)
+                i = 0;
 
             // complainttype2
             complainttype2List = new List<string>();
@@ -192,12 +194,17 @@ namespace Com.BrinoNex.FlightTicket.Droid
             }
 
             // Spinner事件
+            spinner_complainttype1_selectedLoc = i;
             spinner_other_feedback_complainttype1.ItemSelected += (sender, e) =>
             {
                 // Fires for the initial selection as well as user changes, so the selected IDs are
                 // only set once this handler runs. Position and ID are both kept because the
                 // subtype handler needs the position to find the parent category.
                 spinner_complainttype1_selectedID = moreModel.InquiryTypeList[e.Position].ID;
+                // The initial selection is the preselected category: its subtypes and the
+                // preselected subtype stay.
+                if (e.Position == spinner_complainttype1_selectedLoc)
+                    return;
                 spinner_complainttype1_selectedLoc = e.Position;
 
                 // 更新complainttype2

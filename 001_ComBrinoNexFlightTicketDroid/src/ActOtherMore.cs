@@ -123,7 +123,15 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             // The check sends the cached version name, which is set when this screen opens, so it
             // is filled before the button can be tapped.
-            TempAppMode.ProductAlertData = await norriMexAppRepository.CheckVersionNo(EnumProductNumber.AndroidFliht, BaseActivity.ThisVersionNo);
+            try
+            {
+                TempAppMode.ProductAlertData = await norriMexAppRepository.CheckVersionNo(EnumProductNumber.AndroidFliht, BaseActivity.ThisVersionNo);
+            }
+            catch
+            {
+                FlightTicketFun.ErrorMsg(this);
+                return;
+            }
 
             if (BaseActivity.ThisLionAppModel.ProductAlertData.HasPopAlert)//是否有新的版本、是否提示
             {

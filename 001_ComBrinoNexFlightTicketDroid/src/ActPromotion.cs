@@ -329,9 +329,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 		public override bool OnKeyDown(Keycode keyCode, KeyEvent e)
 		{
-			// When the screen was opened with a "Where" extra, any key, not just back, opens
-			// ActHome and the event is consumed.
-			if (strComeFrom != null) {
+			// When the screen was opened with a "Where" extra, back opens ActHome and the event
+			// is consumed; other keys keep their default handling.
+			if (keyCode == Keycode.Back && strComeFrom != null) {
 				Intent intent = new Intent (this, typeof(ActHome));
 				this.StartActivity (intent);
 				return true;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -156,10 +157,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
                     // stale fix is taken as is.
                     IsGetLocation = true;
                     // Coordinates are formatted with "N4", four decimals, e.g. 25.03301 becomes
-                    // "25.0330"; "N" uses the current culture, which can add group or decimal
-                    // separators other than a plain dot.
-                    myLatitude = loc.Latitude.ToString("N4");
-                    myLongitude = loc.Longitude.ToString("N4");
+                    // "25.0330", in the invariant culture, so the decimal separator is always a dot.
+                    myLatitude = loc.Latitude.ToString("N4", CultureInfo.InvariantCulture);
+                    myLongitude = loc.Longitude.ToString("N4", CultureInfo.InvariantCulture);
                     loadingMV.SetStop();
                     getLocation(false);
                     layNearBy.Visibility = ViewStates.Visible;
@@ -232,7 +232,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
         private void listViewHeight(ListView ls, int heigt)
         {
-            // Needs at least one row: an empty adapter makes GetView(0) fail here.
+            // GetView(0) needs a row, so an empty list keeps its layout height.
+            if (heigt == 0)
+                return;
             View listItem = ls.Adapter.GetView(0, null, ls);
             listItem.Measure(0, 0);
             var param = ls.LayoutParameters;

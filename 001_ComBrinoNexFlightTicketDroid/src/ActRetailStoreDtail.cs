@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Android.App;
 using Android.OS;
 using Android.Widget;
@@ -154,14 +155,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 							RetailModel RetailModeldata = this.RMdata;
 							Retail data = await manager.GetRetailinfo (	RMdata.RetailData.RetailNo,
-								mylocationlat.ToString (),
-								mylocationlon.ToString ());
+								mylocationlat.ToString (CultureInfo.InvariantCulture),
+								mylocationlon.ToString (CultureInfo.InvariantCulture));
 
 							RetailModeldata.RetailData = data;
 							String dataDistance1 = RetailModeldata.RetailData.Distance;
 							// Distance comes back as text; for example "3.456" becomes 3.5 and
 							// shows as "3.5公里".
-							var a1 = System.Math.Round (System.Convert.ToDouble (dataDistance1), 1);
+							var a1 = System.Math.Round (System.Convert.ToDouble (dataDistance1, CultureInfo.InvariantCulture), 1);
 
 
 							loadingMV.SetStop ();
@@ -179,7 +180,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 						if (loc != null) {
 							ll_distanceLayout.Visibility = ViewStates.Visible;
 							String dataDistance = RMdata.RetailData.Distance;
-							var b = System.Math.Round (System.Convert.ToDouble(dataDistance),1);
+							var b = System.Math.Round (System.Convert.ToDouble(dataDistance, CultureInfo.InvariantCulture),1);
 							tv_retail_store_distance.Text = b.ToString("F1")  + "公里";
 
 						}
@@ -208,14 +209,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			map.MyLocationEnabled = true;
 
 			MarkerOptions markerOpt = new MarkerOptions ();
-			// Store coordinates are text and parsed with the current culture; an unparsable value
-			// throws.
-			markerOpt.SetPosition (new LatLng (Double.Parse(RMdata.RetailData.lat), Double.Parse(RMdata.RetailData.lng)));
+			// Store coordinates are text with a dot decimal separator, parsed in the invariant
+			// culture; an unparsable value throws.
+			markerOpt.SetPosition (new LatLng (Double.Parse(RMdata.RetailData.lat, CultureInfo.InvariantCulture), Double.Parse(RMdata.RetailData.lng, CultureInfo.InvariantCulture)));
 			markerOpt.InvokeIcon (BitmapDescriptorFactory.FromResource(Resource.Drawable.icAgencyWin10));
 			Marker marker = map.AddMarker (markerOpt);
 			marker.ShowInfoWindow();
 
-			Android.Gms.Maps.Model.LatLng home = new LatLng (Double.Parse(RMdata.RetailData.lat), Double.Parse( RMdata.RetailData.lng));
+			Android.Gms.Maps.Model.LatLng home = new LatLng (Double.Parse(RMdata.RetailData.lat, CultureInfo.InvariantCulture), Double.Parse( RMdata.RetailData.lng, CultureInfo.InvariantCulture));
 			Android.Gms.Maps.Model.CameraPosition.Builder builder = CameraPosition.InvokeBuilder ();
 			builder.Target (home);
 			// Zoom 13 with no bearing or tilt gives a flat north-up view around the store.
@@ -297,15 +298,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 				mylocationlat = loc.Latitude;
 				mylocationlon =	loc.Longitude;
 
-				Double b = Double.Parse(RMdata.RetailData.lat);
-				Double c = Double.Parse(RMdata.RetailData.lng);
+				Double b = Double.Parse(RMdata.RetailData.lat, CultureInfo.InvariantCulture);
+				Double c = Double.Parse(RMdata.RetailData.lng, CultureInfo.InvariantCulture);
 
 
 				loadingMV.SetStop ();
 
-				// Both ends go in as "lat%20lng" pairs; the doubles are concatenated with the
-				// current culture's formatting.
-				Android.Net.Uri gmmIntentUri = Android.Net.Uri.Parse("http://maps.google.com/maps?f=d&saddr="+mylocationlat+"%20"+mylocationlon+"&daddr="+ b +"%20"+c+"&hl=tw");
+				// Both ends go in as "lat%20lng" pairs, written in the invariant culture.
+				Android.Net.Uri gmmIntentUri = Android.Net.Uri.Parse(string.Format(CultureInfo.InvariantCulture, "http://maps.google.com/maps?f=d&saddr={0}%20{1}&daddr={2}%20{3}&hl=tw", mylocationlat, mylocationlon, b, c));
 				Intent mapIntent = new Intent(Intent.ActionView, gmmIntentUri);
 				this.StartActivity(mapIntent);
 
@@ -352,6 +352,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 		}
 		protected override void OnDestroy() 
 		{
+			// The updates requested in OnCreate end with the screen.
+			_locMgr.RemoveUpdates (this);
 			if (loadingMV != null) {
 				loadingMV.DismissDialog ();
 			}

@@ -93,13 +93,13 @@ namespace Com.BrinoNex.FlightTicket.Droid
                         memid = BaseActivity.ThisMemberModel.MemberData.MemberData.Account;
                     }
                     // A banner whose Type equals the enum default opens its OpenURL. This happens
-                    // only if today's banner list still contains the same BannerID; otherwise the
-                    // network error is shown.
+                    // only if today's banner list comes back and still contains the same BannerID;
+                    // otherwise the network error is shown.
                     if (this.banner[tag].Type == default(Model.BannerType))
                     {
                         var bannermodel = await ViewModels.LionPromoteRespository.GetBanner(DateTime.Today, EnumProductNumber.空機票, "");
 
-                        var getBanner = bannermodel.FirstOrDefault(p => p.BannerID == this.banner[tag].BannerID);
+                        var getBanner = bannermodel?.FirstOrDefault(p => p.BannerID == this.banner[tag].BannerID);
                         if (getBanner != null)
                         {
                             loadingMV.SetStop();

@@ -76,7 +76,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 			// Distance is parsed as a double and rounded to one decimal place, e.g. "3.46" shows
 			// as "3.5公里".
-			var distance = Math.Round(Convert.ToDouble(row.Distance), 1);
+			var distance = Math.Round(Convert.ToDouble(row.Distance, System.Globalization.CultureInfo.InvariantCulture), 1);
 			lblDistance.Text = distance.ToString("F1") + "公里";
 
 			//區域分布點

@@ -227,7 +227,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 txt_View.SetFilters(FilterArray.ToArray());
             }
             // Set after the text so the password input type applies to the filled-in value.
-            txt_View.SetRawInputType(InputTypes.TextVariationPassword);
+            txt_View.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
             txt_View.ClearFocus();
 
             this.AddView(_layoutadd);

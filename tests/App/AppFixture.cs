@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Threading.Tasks;
 using BookingServer;
 using Device;
@@ -30,6 +33,19 @@ namespace App.Tests
         {
             Session.UseDataFolder(Path.Combine(Path.GetTempPath(), "apptests", Guid.NewGuid().ToString("N")));
             return new Session(activity, location) { TypePause = TimeSpan.FromSeconds(1.2) };
+        }
+
+        /// <summary>Points one of 002's API address fields at a closed loopback port (a network failure) while the action runs.</summary>
+        public static void Offline(Type api, string field, Action action)
+        {
+            var f = api.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static);
+            object was = f.GetValue(null);
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            f.SetValue(null, "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/");
+            port.Stop();
+            try { action(); }
+            finally { f.SetValue(null, was); }
         }
 
         /// <summary>Runs the commands in turn; the screen after the last.</summary>

@@ -5,6 +5,8 @@ using System.Threading.Tasks;
 using Com.BrinoNex.FlightTicket.Droid;
 using Com.BrinoNex.FlightTicket.Model;
 using Com.BrinoNex.FlightTicket.ViewModels;
+using BookingServer;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace App.Tests
@@ -63,6 +65,26 @@ namespace App.Tests
             device = Guest("ActMemberServices");
             AppFixture.Run(device, Form(account, "pass99"));
             Assert.Contains("\"註冊失敗\"", AppFixture.Run(device, "tap chkbox_member_re_agree", "tap btn_member_re_add"));
+        }
+
+        [Fact]
+        public void AContinentWithoutCountriesStillOpensTheTerms()
+        {
+            var continents = app.Server.Services.GetRequiredService<BookingData>().Places.continents;
+            var empty = new GeoRec { ID = "AN", Big5Name = "南極洲", Countries = new List<GeoRec>() };
+            continents.Add(empty);
+            try
+            {
+                var device = Guest("ActMemberServices");
+                string screen = AppFixture.Run(device, "tap layout_member_services_add", "pick spinner_member_re_continent 3", "tap layout_member_re_mattersagreed");
+                Assert.DoesNotContain("crash:", screen);
+                Assert.Contains("== ActMemberMustKnow ==", screen);
+                Assert.Contains("Spinner \"南極洲 (4 rows)\"", device.Run("back"));
+            }
+            finally
+            {
+                continents.Remove(empty);
+            }
         }
 
         /// <summary>A member registered and booked through 002, as the app's registration and booking (J5) do.</summary>

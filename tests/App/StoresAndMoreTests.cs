@@ -1,3 +1,8 @@
+using System.Globalization;
+using System.Linq;
+using Android.App;
+using BookingServer;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace App.Tests
@@ -38,6 +43,43 @@ namespace App.Tests
             Assert.Contains("camera 25.014,121.463 zoom 13; marker 25.014,121.463", screen);
             Assert.Contains("opened: http://maps.google.com/maps?f=d&saddr=25.0478%20121.5319&daddr=25.014%20121.463", device.Run("tap ll_mapLayout"));
             Assert.Contains("opened: tel:02-2960-4004,,", device.Run("tap ll_callLayout"));
+            Assert.Equal(1, AndroidHost.LocationListeners);
+            Assert.Contains("== ActRetailStoreList ==", device.Run("back"));
+            Assert.Equal(0, AndroidHost.LocationListeners);
+        }
+
+        [Fact]
+        public void StoresWithACommaDecimalLocaleAndWithoutTwentyFourHourStores()
+        {
+            var device = app.Start(null, new[] { 25.0478, 121.5319 });
+            device.Run("button 確認");
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Contains("row 0: 南京門市 | 距離0,5公里", device.Run("tap LayoutStore"));
+                string screen = AppFixture.Run(device, "pick listArea 1", "pick lv_listview 0");
+                Assert.Contains("#tv_retail_store_distance TextView \"7,9公里\"", screen);
+                Assert.Contains("camera 25.014,121.463 zoom 13; marker 25.014,121.463", screen);
+                Assert.Contains("opened: http://maps.google.com/maps?f=d&saddr=25.0478%20121.5319&daddr=25.014%20121.463", device.Run("tap ll_mapLayout"));
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("zh-TW");
+            }
+
+            var stores = app.Server.Services.GetRequiredService<BookingData>().Stores.stores.Where(x => x.open24).ToList();
+            stores.ForEach(x => x.open24 = false);
+            try
+            {
+                string screen = Open("LayoutStore", new[] { 25.0478, 121.5319 }).Screen();
+                Assert.DoesNotContain("crash:", screen);
+                Assert.Contains("row 1: 新北市 | 共有2間門市", screen);
+                Assert.Contains("row 0: 南京門市 | 距離0.5公里", screen);
+            }
+            finally
+            {
+                stores.ForEach(x => x.open24 = true);
+            }
         }
 
         [Fact]
@@ -79,6 +121,33 @@ namespace App.Tests
             screen = device.Run("tap 送出");
             Assert.Contains("-- dialog \"送出成功\" \"感謝您的寶貴意見，我們將盡快與您聯繫。\"", screen);
             Assert.Contains("== ActOtherMore ==", device.Run("button 確定"));
+        }
+
+        [Fact]
+        public void VersionCheckOfflineAndFeedbackWithoutTheDefaultCategory()
+        {
+            var device = Open("LayoutMore");
+            AppFixture.Offline(typeof(Com.BrinoNex.FlightTicket.Model.NorriMexAppAPI), "VersionNOURL", () =>
+            {
+                string screen = device.Run("tap layout_other_more_checknew");
+                Assert.DoesNotContain("crash:", screen);
+                Assert.Contains("-- dialog \"連線錯誤\" \"伺服器忙碌中，請稍後再試。\"", screen);
+            });
+            Assert.Contains("toast: 目前已是最新版本", AppFixture.Run(device, "button 關閉", "tap layout_other_more_checknew"));
+
+            var category = app.Server.Services.GetRequiredService<BookingData>().App.inquiryTypes.Single(x => x["Big5Name"].ToString() == "APP相關");
+            category["Big5Name"] = "其他問題";
+            try
+            {
+                string screen = device.Run("tap layout_other_more_feedback");
+                Assert.DoesNotContain("crash:", screen);
+                Assert.Contains("Spinner \"訂位問題 (4 rows)\"", screen);
+                Assert.Contains("Spinner \"航班查詢 (2 rows)\"", screen);
+            }
+            finally
+            {
+                category["Big5Name"] = "APP相關";
+            }
         }
 
         [Fact]

@@ -18,12 +18,13 @@
 //   IReadOnlyList<string> Links                  what implicit intents opened: the Uri of an ActionView intent
 //                                                (tel:, http:, market:), else the intent's action
 //   double[] Location                           the device's location {latitude, longitude} (for LocationManager), or null
+//   int    LocationListeners                     listeners registered for location updates and not removed
 //   void   Back()                                the back key, as Instrumentation.SendKeyDownUpSync(Keycode.Back)
 //   bool   AppLeft                               the app moved to the back (MoveTaskToBack) or its last activity finished
 //   IReadOnlyList<Exception> Errors              exceptions that escaped UI work (a crash on Android)
 //   string IdName(int id)                        the Resource.Id name of a view id (null if none)
 //   IReadOnlyList<View> Children(View)           a view group's children (empty for a plain view)
-//   void   Reset()                               finishes every activity and clears dialogs, toasts, links, errors
+//   void   Reset()                               finishes every activity and clears dialogs, toasts, links, errors, listeners
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,6 +49,8 @@ namespace Android.App
 		}
 
 		public static double[] Location { get; set; }
+
+		public static int LocationListeners { get { lock (Android.Locations.LocationManager.Listeners) return Android.Locations.LocationManager.Listeners.Count; } }
 
 		public static bool AppLeft { get; private set; }
 
@@ -306,6 +309,7 @@ namespace Android.App
 					links.Clear ();
 				}
 				lock (UiThread.Errors) UiThread.Errors.Clear ();
+				lock (Android.Locations.LocationManager.Listeners) Android.Locations.LocationManager.Listeners.Clear ();
 				AppLeft = false;
 			});
 		}

@@ -49,8 +49,12 @@ namespace Android.Locations
 			return at == null ? null : new Location (provider) { Latitude = at[0], Longitude = at[1] };
 		}
 
-		// The device does not move, so no update follows.
-		public void RequestLocationUpdates (string provider, long minTime, float minDistance, ILocationListener listener) { }
+		// The device does not move, so no update follows; the system holds each listener until it is removed.
+		internal static readonly List<ILocationListener> Listeners = new List<ILocationListener> ();
+
+		public void RequestLocationUpdates (string provider, long minTime, float minDistance, ILocationListener listener) { lock (Listeners) Listeners.Add (listener); }
+
+		public void RemoveUpdates (ILocationListener listener) { lock (Listeners) Listeners.Remove (listener); }
 	}
 }
 
