@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using BookingServer;
@@ -35,19 +33,6 @@ namespace App.Tests
             return new Session(activity, location) { TypePause = TimeSpan.FromSeconds(1.2) };
         }
 
-        /// <summary>Points one of 002's API address fields at a closed loopback port (a network failure) while the action runs.</summary>
-        public static void Offline(Type api, string field, Action action)
-        {
-            var f = api.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static);
-            object was = f.GetValue(null);
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            f.SetValue(null, "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/");
-            port.Stop();
-            try { action(); }
-            finally { f.SetValue(null, was); }
-        }
-
         /// <summary>Runs the commands in turn; the screen after the last.</summary>
         public static string Run(Session device, params string[] commands) => commands.Aggregate("", (_, c) => device.Run(c));
 
@@ -55,7 +40,7 @@ namespace App.Tests
         /// loopback port, as a dropped connection; the field is restored after.</summary>
         public static string Offline(Type api, string field, Func<string> step)
         {
-            var f = api.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var f = api.GetField(field, BindingFlags.NonPublic | BindingFlags.Static);
             var url = f.GetValue(null);
             f.SetValue(null, "http://127.0.0.1:1/");
             try { return step(); } finally { f.SetValue(null, url); }

@@ -63,13 +63,10 @@ namespace App.Tests
         {
             var device = Home();
             device.Run("pick view_pager 2");
-            AppFixture.Offline(typeof(Com.BrinoNex.FlightTicket.Model.LionPromoteAPI), "GetBannerURL", () =>
-            {
-                string screen = device.Run("tap view_pager");
-                Assert.DoesNotContain("crash:", screen);
-                Assert.Contains("\"網路連線異常，請稍後再試。\"", screen);
-                Assert.DoesNotContain("opened:", screen);
-            });
+            string screen = AppFixture.Offline(typeof(Com.BrinoNex.FlightTicket.Model.LionPromoteAPI), "GetBannerURL", () => device.Run("tap view_pager"));
+            Assert.DoesNotContain("crash:", screen);
+            Assert.Contains("\"網路連線異常，請稍後再試。\"", screen);
+            Assert.DoesNotContain("opened:", screen);
             Assert.Contains("opened: http://www.booking.example/tokyo", AppFixture.Run(device, "button 確定", "pick view_pager 2", "tap view_pager"));
         }
 

@@ -127,19 +127,16 @@ namespace App.Tests
         public void VersionCheckOfflineAndFeedbackWithoutTheDefaultCategory()
         {
             var device = Open("LayoutMore");
-            AppFixture.Offline(typeof(Com.BrinoNex.FlightTicket.Model.NorriMexAppAPI), "VersionNOURL", () =>
-            {
-                string screen = device.Run("tap layout_other_more_checknew");
-                Assert.DoesNotContain("crash:", screen);
-                Assert.Contains("-- dialog \"連線錯誤\" \"伺服器忙碌中，請稍後再試。\"", screen);
-            });
+            string screen = AppFixture.Offline(typeof(Com.BrinoNex.FlightTicket.Model.NorriMexAppAPI), "VersionNOURL", () => device.Run("tap layout_other_more_checknew"));
+            Assert.DoesNotContain("crash:", screen);
+            Assert.Contains("-- dialog \"連線錯誤\" \"伺服器忙碌中，請稍後再試。\"", screen);
             Assert.Contains("toast: 目前已是最新版本", AppFixture.Run(device, "button 關閉", "tap layout_other_more_checknew"));
 
             var category = app.Server.Services.GetRequiredService<BookingData>().App.inquiryTypes.Single(x => x["Big5Name"].ToString() == "APP相關");
             category["Big5Name"] = "其他問題";
             try
             {
-                string screen = device.Run("tap layout_other_more_feedback");
+                screen = device.Run("tap layout_other_more_feedback");
                 Assert.DoesNotContain("crash:", screen);
                 Assert.Contains("Spinner \"訂位問題 (4 rows)\"", screen);
                 Assert.Contains("Spinner \"航班查詢 (2 rows)\"", screen);
