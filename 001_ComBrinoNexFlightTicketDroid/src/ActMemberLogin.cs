@@ -121,8 +121,15 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// five times. Any other value leaves the loading view running and nothing happens.
 			if (MemberDataStatus == 1) { //1.正常會員 (一般登入)
 				// Orders are loaded with the plain account, not the encrypted one. A failure here
-				// is outside the try block and is not turned into the error message.
-				ThisMemberModel.OrderSaleData = await (new FlightOrderRepository()).FUNGetAppOrderSales(account);
+				// ends in the generic error, as a failed sign-in does.
+				try {
+					ThisMemberModel.OrderSaleData = await (new FlightOrderRepository()).FUNGetAppOrderSales(account);
+				} catch (Exception) {
+					loadingMV.SetStop();
+					FlightTicketFun.ErrorMsg(this);
+					ThisMemberModel = null;
+					return;
+				}
 
 				loadingMV.SetStop();
 				if(from_act_name == "ActMemberServices" && click_fun_name == "layout_member_services_ticket_search"){
@@ -137,7 +144,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			} else if (MemberDataStatus == 6) {//	6.忘密會員登入轉註冊會員
 				// The loading view is stopped in each branch just before StartActivity, so it
 				// stays up while the order request runs.
-				ThisMemberModel.OrderSaleData = await (new FlightOrderRepository()).FUNGetAppOrderSales(account);
+				try {
+					ThisMemberModel.OrderSaleData = await (new FlightOrderRepository()).FUNGetAppOrderSales(account);
+				} catch (Exception) {
+					loadingMV.SetStop();
+					FlightTicketFun.ErrorMsg(this);
+					ThisMemberModel = null;
+					return;
+				}
 
 				if(from_act_name == "ActMemberServices" && click_fun_name == "layout_member_services_ticket_search") {
 					intent = new Intent(this, typeof(ActMemberResetPW));

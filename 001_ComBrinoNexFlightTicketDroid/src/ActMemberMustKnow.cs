@@ -22,6 +22,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
     {
         private Intent intent;
         LoadingMonthView loadingMV;
+        MYWebViewClient webViewClient;
 
         MemberModel memberModel;
         LionMemberRepository lionmemberrepository;
@@ -55,7 +56,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             WebView webview = FindViewById<WebView>(Resource.Id.webview1);
 
-            webview.SetWebViewClient(new MYWebViewClient(loadingMV,this.BaseContext,this));
+            webview.SetWebViewClient(webViewClient = new MYWebViewClient(loadingMV,this.BaseContext,this));
 
             webview.Settings.JavaScriptEnabled = true;
 
@@ -79,7 +80,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
         private class MYWebViewClient: Android.Webkit.WebViewClient
         {
 
-            LoadingMonthView loadingMV;
+            public LoadingMonthView loadingMV;
             Context context;
             Activity activity;
 
@@ -93,8 +94,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
             public override void OnPageStarted(WebView view, string url, Android.Graphics.Bitmap favicon)
             {
                 base.OnPageStarted(view, url, favicon);
-                // A new loading view is built for each page start. Only this client's own field is
-                // replaced, so the activity's loadingMV still refers to the view made in OnCreate.
+                // A new loading view is built for each page start, after the one before it is
+                // dismissed. Only this client's own field is replaced, so the activity's loadingMV
+                // still refers to the view made in OnCreate.
+                loadingMV.DismissDialog();
                 loadingMV = new LoadingMonthView(context);
                 loadingMV._activity = activity;
                 loadingMV.SetLoading();
@@ -112,6 +115,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
         protected override void OnDestroy()
         {
             if (loadingMV != null) { loadingMV.DismissDialog(); }
+            if (webViewClient != null) { webViewClient.loadingMV.DismissDialog(); }
             base.OnDestroy();
         }
 

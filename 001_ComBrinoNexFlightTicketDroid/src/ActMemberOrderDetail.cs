@@ -140,9 +140,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
             {
                 if (BannerList.Count != 0)
                 {
-                    // The footer layout is hidden while being filled with one indicator dot per
-                    // banner.
-                    autolayout.Visibility = ViewStates.Gone;
+                    // The footer layout shows one indicator dot per banner.
+                    autolayout.Visibility = ViewStates.Visible;
 
                     List<ImageView> ImageViewList = new List<ImageView>();
                     for (int i = 0; i < BannerList.Count; i++)

@@ -238,9 +238,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
                     listView_mylist.Adapter = new MemberOrderListAdaptor(this, orderModel);
 
-                    // The footer is added only when the first page returned more rows than one
-                    // page size; with exactly 10 or fewer no loading footer appears.
-                    if (orderModel.OrderData.Count > PageCount_now)
+                    // The footer is added only when the server holds more orders than the first
+                    // page returned.
+                    if (orderModel.OrderData.Count < flightOrderRepository.TotleCount)
                     {
                         loading = this.LayoutInflater.Inflate(Resource.Layout.loading_layout, null);
                         listView_mylist.AddFooterView(loading);
@@ -324,9 +324,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
                     if (orderModel.OrderData.Count < flightOrderRepository.TotleCount && !isRequesting)
 
                     {
-                        // isRequesting is cleared only after a page loads successfully; if
-                        // ShowPageData throws, the empty catch leaves it true and no further pages
-                        // load on this screen.
+                        // isRequesting is cleared once the page request ends; if ShowPageData
+                        // fails, the page counter goes back so the next stop asks for it again.
                         isRequesting = true;
                         // The visibility of the title text is the only marker of which tab is
                         // active: visible means the last-three-months tab, gone means the
@@ -406,7 +405,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             }
 
-            catch { }
+            catch
+            {
+                if (isNowData) pages_now--; else pages_history--;
+
+                isRequesting = false;
+
+                FlightTicketFun.ErrorMsg(this);
+            }
 
         }
 
@@ -509,41 +515,57 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             OrderModel orderDetailModel =new OrderModel();
 
-            // The tapped row is looked up by position in OrderData, which matches the adapter
-            // because the adapter is rebuilt from the same list after each change.
-            orderDetailModel.Order = await flightOrderRepository.FUNGetTktWebOrder(orderModel.OrderData[e.Position].wtYear,
-              orderModel.OrderData[e.Position].wtOrdr, account,"ZH_TW");
+            try
 
-
-            string actionType = "6";
-
-            // Banners and promotions are fetched for the exchange-order product before the detail
-            // page opens, and passed along as JSON strings.
-            List<BannerModel> BannerModel = await LionPromoteRespository.GetBanner(DateTime.Today, EnumProductNumber.Itm_TktExchangeOrder, actionType);
-
-            List<PromoteModel> PromoteModel = await LionPromoteRespository.GetValidPromotions(DateTime.Now, EnumProductNumber.Itm_TktExchangeOrder, "");
-
-
-            // The detail page opens only when an order was returned and ErrMsg is not null;
-            // otherwise the error message is shown.
-            if (orderDetailModel.Order != null && flightOrderRepository.ErrMsg != null)
             {
-                //將類別Serialize成 JsonStr
-                intent.PutExtra("BannerModel", JsonConvert.SerializeObject(BannerModel));
 
-                intent.PutExtra("PromoteModel", JsonConvert.SerializeObject(PromoteModel));
+                // The tapped row is looked up by position in OrderData, which matches the adapter
+                // because the adapter is rebuilt from the same list after each change.
+                orderDetailModel.Order = await flightOrderRepository.FUNGetTktWebOrder(orderModel.OrderData[e.Position].wtYear,
+                  orderModel.OrderData[e.Position].wtOrdr, account,"ZH_TW");
+
+
+                string actionType = "6";
+
+                // Banners and promotions are fetched for the exchange-order product before the detail
+                // page opens, and passed along as JSON strings.
+                List<BannerModel> BannerModel = await LionPromoteRespository.GetBanner(DateTime.Today, EnumProductNumber.Itm_TktExchangeOrder, actionType);
+
+                List<PromoteModel> PromoteModel = await LionPromoteRespository.GetValidPromotions(DateTime.Now, EnumProductNumber.Itm_TktExchangeOrder, "");
+
+
+                // The detail page opens only when an order was returned and ErrMsg is not null;
+                // otherwise the error message is shown.
+                if (orderDetailModel.Order != null && flightOrderRepository.ErrMsg != null)
+                {
+                    //將類別Serialize成 JsonStr
+                    intent.PutExtra("BannerModel", JsonConvert.SerializeObject(BannerModel));
+
+                    intent.PutExtra("PromoteModel", JsonConvert.SerializeObject(PromoteModel));
                 
-                intent.PutExtra("OrderDetail",  JsonConvert.SerializeObject(orderDetailModel));               
+                    intent.PutExtra("OrderDetail",  JsonConvert.SerializeObject(orderDetailModel));               
 
-                loadingMV.SetStop();
+                    loadingMV.SetStop();
 
-                intent.SetClass(this, typeof(ActMemberOrderDetail));
+                    intent.SetClass(this, typeof(ActMemberOrderDetail));
 
-                this.StartActivity(intent);
+                    this.StartActivity(intent);
+
+                }
+
+                else
+                {
+
+                    loadingMV.SetStop();
+
+                    FlightTicketFun.ErrorMsg(this);
+
+                }
 
             }
 
-            else
+            catch (Exception err)
+
             {
 
                 loadingMV.SetStop();
@@ -582,7 +604,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
             {
 
                 // A failed request leaves the previous OrderData in place, so the check below
-                // shows whatever list was loaded before.
+                // shows whatever list was loaded before, or the notes if none was.
                 orderModel.OrderData = await flightOrderRepository.FUNGetTktWebOrderList(account, pages_now, PageCount_now, fromDate_now, toDate_now);
                 orderModel.OrderData = orderModel.OrderData.OrderByDescending(p => DateTime.ParseExact(p.orderDate, "yyyy/MM/dd HH:mm", null)).ToList();
 
@@ -600,7 +622,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 
 
-            if (orderModel.OrderData.Count == 0)
+            if (orderModel.OrderData == null || orderModel.OrderData.Count == 0)
 
             {
 
@@ -684,7 +706,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 
 
-            if (orderModel.OrderData.Count == 0)
+            if (orderModel.OrderData == null || orderModel.OrderData.Count == 0)
 
             {
 

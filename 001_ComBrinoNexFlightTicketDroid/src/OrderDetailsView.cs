@@ -126,10 +126,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 			//電話
 			order.Order.salesTel = order.Order.salesTel.Replace(" ", "");
-			// The telephone must contain '#' and at least 7 characters before it, otherwise
-			// indexing or Substring throws. Example: "0212345678#123" gives "0212345123".
+			// With '#' and at least 7 characters before it, the extension replaces the end of the
+			// number. Example: "0212345678#123" gives "0212345123". Any other number shows as it is.
 			string[] phone = order.Order.salesTel.Split('#');
-			txtPhone.Text = phone[0].Substring(0, 7) + phone[1];
+			txtPhone.Text = phone.Length > 1 && phone[0].Length >= 7 ? phone[0].Substring(0, 7) + phone[1] : order.Order.salesTel;
 
 			layoutPhone.Click += (object sender, EventArgs e) =>
 			{

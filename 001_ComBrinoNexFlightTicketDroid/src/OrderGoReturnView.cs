@@ -162,7 +162,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			txtArrivalEnAirport = layoutview.FindViewById<TextView>(Resource.Id.txt_enairport2);// as TextView;
 			txtArrivalChAirport = layoutview.FindViewById<TextView>(Resource.Id.txt_chairport2);// as TextView;
 			txtFlyTime = layoutview.FindViewById<TextView>(Resource.Id.txt_flytime1);// as TextView;
-			layoutTurn =layoutview.FindViewById<LinearLayout>(Resource.Id.return_layout_turn);// as LinearLayout;
+			layoutTurn =layoutview.FindViewById<LinearLayout>(Resource.Id.layout_turn);// as LinearLayout;
 
 			txt_title_date = layoutview.FindViewById<TextView>(Resource.Id.txt_return_title_date);// as TextView;
 			txt_title_airport1 = layoutview.FindViewById<TextView>(Resource.Id.txt_return_title_airport1);// as TextView;
@@ -212,7 +212,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
             }
             else
             {
-                int _LastIndex = _AllList.Where(p=>p.comeback.Contains("1")).ToList().Count - 1;
+                int _LastIndex = _AllList.Where(p=>p.comeback.Contains("0")).ToList().Count - 1;
                 txtTitleAirport2.Text = _AllList[_LastIndex].tcity;
             }
 
@@ -222,13 +222,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
             AirFlyCount = _AllList.Count;
 
 			
-			// The default logo shows first. GetBitmap blocks on the network and returns null on
-			// any failure, and then the default stays.
+			// The default logo shows first. The image loader fetches the logo off the UI thread
+			// and shows it when it arrives.
 			imgAirline.SetImageResource (BaseActivity.DefIconLogo);
-			var NetIcon = GetBitmap(FlightTicketFun.GetLogoUrl(_GoSegment.carr));
-			if(NetIcon != null){
-				imgAirline.SetImageBitmap(NetIcon);
-			}
+			imageLoader.DisplayImage(FlightTicketFun.GetLogoUrl(_GoSegment.carr), imgAirline, options);
 
 
 
@@ -260,12 +257,12 @@ namespace Com.BrinoNex.FlightTicket.Droid
             int _GoFly = _GoSegment.flytime / 60;
             txtFlyTime.Text = string.Format("{0}小時{1}分", _GoFly.ToString(), (_GoSegment.flytime - (_GoFly * 60)).ToString());
 
-			// One-way trip: the return block is hidden, and the remaining outbound legs are listed
-			// as stopovers starting at index 1. With isSingle true, the loop runs to the end of
-			// the list.
+			// One-way trip: the return stopover list is hidden, and the remaining outbound legs are
+			// listed as stopovers starting at index 1. With isSingle true, the loop runs to the end
+			// of the list.
 			if (ReturnCount == 0)                       //無回程
             {
-				_layout_turn.Visibility = ViewStates.Gone;
+				return_layout_turn.Visibility = ViewStates.Gone;
 
                 if (_AllList.Count > 1)
                 {
@@ -288,9 +285,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 			if (!_AllList [1].comeback.Equals("0")) {
 
-				// The second segment already belongs to the return trip. AirFlyCount becomes Count
-				// - 1, the last segment, which is used as the return leg below.
-				AirFlyCount--;
+				// The second segment already belongs to the return trip, so it is the return leg
+				// used below.
+				AirFlyCount = 1;
 			} else {
 				// The outbound trip has stopovers. AddTransAirport stops at the first return
 				// segment and stores that segment's index in AirFlyCount.
@@ -307,10 +304,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 
 			img_airline1.SetImageResource (BaseActivity.DefIconLogo);
-			var NetIcon2 = GetBitmap(FlightTicketFun.GetLogoUrl(_ReturnSegment.carr));
-			if(NetIcon2 != null){
-				img_airline1.SetImageBitmap(NetIcon2);
-			}
+			imageLoader.DisplayImage(FlightTicketFun.GetLogoUrl(_ReturnSegment.carr), img_airline1, options);
 
 
             txt_airline1.Text = _ReturnSegment.carrName + " " + _ReturnSegment.carr + _ReturnSegment.flightno;
@@ -402,16 +396,6 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 
 				
 				imageLoader.DisplayImage(FlightTicketFun.GetLogoUrl(_Segment.carr), imgTurnAirline, options);
-
-
-
-				// The default logo and the synchronous fetch below replace whatever DisplayImage
-				// has set by then.
-				imgTurnAirline.SetImageResource (BaseActivity.DefIconLogo);
-				var NetIcon = GetBitmap(FlightTicketFun.GetLogoUrl(_Segment.carr));
-				if(NetIcon != null){
-					imgTurnAirline.SetImageBitmap(NetIcon);
-				}
 
 				txtTurnAirline.Text = _Segment.carrName + " " + _Segment.carr + _Segment.flightno;
                 if (!string.IsNullOrEmpty(_Segment.equipment_type))

@@ -88,10 +88,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 				if (adultType != 0)
 				{
-					// The "###,###" format prints nothing for zero, so a zero fare or tax shows
-					// blank. The extra field checks for zero and writes "0" itself.
-					txtAdultFare.Text = adultFare.ToString("###,###");
-					txtAdultTax.Text = adultTax.ToString("###,###");
+					// The "#,##0" format prints "0" for a zero fare or tax; the extra field checks
+					// for zero and writes "0" itself.
+					txtAdultFare.Text = adultFare.ToString("#,##0");
+					txtAdultTax.Text = adultTax.ToString("#,##0");
 					txtAdultExtra.Text = (adultAddamount == 0) ? "0" : adultAddamount.ToString("###,###");
 					txtAdultCount.Text = adultType + "位";
 					// Example: fare 11500, add-on 300, tax 1800, two adults gives
@@ -106,8 +106,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 				if (childType != 0)
 				{
-					txtChildFare.Text = childFare.ToString("###,###");
-					txtChildTax.Text = childTax.ToString("###,###");
+					txtChildFare.Text = childFare.ToString("#,##0");
+					txtChildTax.Text = childTax.ToString("#,##0");
 					txtChildCount.Text = childType + "位";
 					txtChildExtra.Text = (childAddamount == 0) ? "0" : childAddamount.ToString("###,###");
 					childSubTotal = (childFare + childAddamount + childTax) * childType;
@@ -159,12 +159,12 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 				if (adultType != 0)
 				{
-					txtAdultFare.Text = adultFare.ToString("###,###");
+					txtAdultFare.Text = adultFare.ToString("#,##0");
 					txtAdultExtra.Text = ((int)pFlightTicket.AddAmtData.ADTAmt == 0) ? "0" : ((int)pFlightTicket.AddAmtData.ADTAmt).ToString("###,###");
 					txtAdultCount.Text = adultType + "位";
 					// Adult tax comes from tax1 and child tax from tax2. The displayed values are
 					// truncated to int, but the subtotal uses the untruncated decimals.
-					txtAdultTax.Text = ((int)pOrder.FlightSegmentData.TaxInfo.tax1).ToString("###,###");
+					txtAdultTax.Text = ((int)pOrder.FlightSegmentData.TaxInfo.tax1).ToString("#,##0");
 					adultSubTotal = (adultFare + pFlightTicket.AddAmtData.ADTAmt + pOrder.FlightSegmentData.TaxInfo.tax1) * adultType;
 					txtAdultSubTotal.Text = adultSubTotal.ToString("###,###");
 				}
@@ -175,10 +175,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 				if (childType != 0)
 				{
-					txtChildFare.Text = childFare.ToString("###,###");
+					txtChildFare.Text = childFare.ToString("#,##0");
 					txtChildCount.Text = childType + "位";
 					txtChildExtra.Text = ((int)pFlightTicket.AddAmtData.CHDAmt == 0) ? "0" : ((int)pFlightTicket.AddAmtData.CHDAmt).ToString("###,###");
-					txtChildTax.Text = ((int)pOrder.FlightSegmentData.TaxInfo.tax2).ToString("###,###");
+					txtChildTax.Text = ((int)pOrder.FlightSegmentData.TaxInfo.tax2).ToString("#,##0");
 					childSubTotal = (childFare + pFlightTicket.AddAmtData.CHDAmt + pOrder.FlightSegmentData.TaxInfo.tax2) * childType;
 					txtChildSubTotal.Text = childSubTotal.ToString("###,###");
 					txtBottomSum.Text = (adultSubTotal.ToString("###,###")) + "+" + (childSubTotal.ToString("###,###")) + "=" +

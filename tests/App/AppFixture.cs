@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using BookingServer;
 using Device;
@@ -34,6 +35,15 @@ namespace App.Tests
 
         /// <summary>Runs the commands in turn; the screen after the last.</summary>
         public static string Run(Session device, params string[] commands) => commands.Aggregate("", (_, c) => device.Run(c));
+
+        /// <summary>Runs with one of 002's FlightOrderAPI addresses (e.g. "GetTktWebOrderURL") on a closed loopback port, as when the network drops.</summary>
+        public static T Offline<T>(string address, Func<T> run)
+        {
+            var field = typeof(Com.BrinoNex.FlightTicket.Model.FlightOrderAPI).GetField(address, BindingFlags.NonPublic | BindingFlags.Static);
+            string url = (string)field.GetValue(null);
+            field.SetValue(null, "http://127.0.0.1:9/" + url.Substring(url.IndexOf("api/")));
+            try { return run(); } finally { field.SetValue(null, url); }
+        }
     }
 
     [CollectionDefinition("App")]

@@ -90,6 +90,29 @@ namespace App.Tests
         }
 
         [Fact]
+        public void SignInWhoseOrderSalesRequestFailsShowsTheErrorAndStays()
+        {
+            BaseActivity.ThisMemberModel = null;
+            var (acc, mail) = NewMember("pass1234");
+            var d = app.Start("ActMemberServices");
+            d.Run("tap layout_member_services_login");
+            void SignInOffline(string pwd)
+            {
+                string s = AppFixture.Offline("GetAppOrderSalesURL", () => SignIn(d, acc, pwd).Run("tap Btn_Member_Login_login"));
+                Assert.Contains("== ActMemberLogin ==", s);
+                Assert.Contains("dialog \"連線錯誤\"", s);
+                Assert.DoesNotContain("crash:", s);
+                Assert.Null(BaseActivity.ThisMemberModel);
+                d.Run("button 關閉");
+            }
+            SignInOffline("pass1234");
+            // Status 6: signing in with the random password that forgot-password mails.
+            string E(string s) => EncryptHelper.Encrypt(s, EnumEncryptKeyselector.KeyOne);
+            Assert.True(new LionMemberRepository().GetNewCustPassword(E(acc), E(mail)).GetAwaiter().GetResult());
+            SignInOffline(ServerApp.Mails.Last(m => m.To == mail && m.Subject == "新密碼通知").Body);
+        }
+
+        [Fact]
         public void FiveWrongPasswordsLeadToForgotPasswordThenRandomPasswordForcesReset()
         {
             BaseActivity.ThisMemberModel = null;

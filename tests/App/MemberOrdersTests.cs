@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using BookingServer;
 using Com.BrinoNex.FlightTicket.Droid;
 using Com.BrinoNex.FlightTicket.Model;
 using Com.BrinoNex.FlightTicket.ViewModels;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace App.Tests
@@ -73,16 +75,29 @@ namespace App.Tests
             string Day(int d) => DateTime.Today.AddDays(d).ToString("yyyyMMdd");
             Assert.True(await new LionMemberRepository().AddMember(New(account), New("pass99"), New("lin@mail.example"), "林測試", "TEST", "LIN", "JP", "19900215", "F", "0901234567"));
             var fares = await new FlightSearchRepository().FUNGetCalendarDailyQueryForXml("", "1", "HKG", "0", "TPE", "0", Day(10), Day(12), "1", "0", "1", 1, "ZH_TW");
-            var repo = new FlightOrderRepository();
-            var no = fares[0].ProdNo.Split('-');
             for (int i = 0; i < count; i++)
-            {
-                string pre = await repo.FUNsetTktWebOrderLog(new PreOrder { prcno = no[0], prodno = no[1], act1 = "1", act2 = "0", segments = fares[0].FlightSegInfo.FlightSegList });
-                await repo.FUNsetTktWebOrder(new PostOrder { logDate = pre, wor00Idno = EncryptHelper.Encrypt(account), wor00conName = "林測試",
-                    paxs = new List<pax> { new pax { cname = "林測試", ename = "TEST", enamel = "LIN", etit = "M", sex = "F", birth = "19900215" } } });
-            }
+                await Book(account, fares[0].ProdNo, fares[0].FlightSegInfo.FlightSegList);
             return account;
         }
+
+        static async Task Book(string account, string prodNo, List<Segment> segments, string sales = null)
+        {
+            var repo = new FlightOrderRepository();
+            var no = prodNo.Split('-');
+            string pre = await repo.FUNsetTktWebOrderLog(new PreOrder { prcno = no[0], prodno = no[1], act1 = "1", act2 = "0", segments = segments });
+            await repo.FUNsetTktWebOrder(new PostOrder { logDate = pre, wor00Idno = EncryptHelper.Encrypt(account), wor00conName = "林測試", wor00Sales = sales,
+                paxs = new List<pax> { new pax { cname = "林測試", ename = "TEST", enamel = "LIN", etit = "M", sex = "F", birth = "19900215" } } });
+        }
+
+        /// <summary>The round trip TPE-BKK of one airline (CX changes at HKG both ways), as the fare search gives it.</summary>
+        static async Task<FlightSegment> RoundTrip(string carr) =>
+            (await new FlightSearchRepository().FUNGetCalendarDailyQueryForXml(carr, "1", "BKK", "0", "TPE", "0",
+                DateTime.Today.AddDays(10).ToString("yyyyMMdd"), DateTime.Today.AddDays(12).ToString("yyyyMMdd"), "1", "0", "1", 1, "ZH_TW"))[0];
+
+        static string Between(string screen, string from, string to) => screen.Substring(screen.IndexOf(from), screen.IndexOf(to) - screen.IndexOf(from));
+
+        /// <summary>The list row of the 11th order (the footer row before it loads is empty).</summary>
+        static readonly string Row10 = "row 10: " + DateTime.Today.Year % 10 + "-";
 
         static string SignIn(Device.Session device, string account, string password)
         {
@@ -98,8 +113,8 @@ namespace App.Tests
             string screen = SignIn(device, account, "pass99");
             Assert.Contains("== ActMemberOrderList ==", screen);
             Assert.Contains("row 9: ", screen);
-            Assert.DoesNotContain("row 10: ", screen);
-            Assert.Contains("row 10: ", device.Run("scroll listView_mylist"));
+            Assert.DoesNotContain(Row10, screen);
+            Assert.Contains(Row10, device.Run("scroll listView_mylist"));
 
             screen = device.Run("pick listView_mylist 0");
             foreach (var shown in new[] { "== ActMemberOrderDetail ==", "#txt_title_airport2 TextView \"HKG\"", "#txt_return_title_airport2 TextView \"TPE\"", "LIN, TEST", "#OrderMoenyView_TopSum TextView \"9,200\"" })
@@ -109,6 +124,66 @@ namespace App.Tests
 
             Assert.Contains("\"請輸入留言內容\"", AppFixture.Run(device, "tap OrderDetailsView_LayoutMsg", "tap btn_member_order_msg_send"));
             Assert.Contains("\"留言成功\"", AppFixture.Run(device, "button 關閉", "type edit_member_order_msg_msg 請問可以改成靠窗座位嗎？", "tap btn_member_order_msg_send"));
+        }
+
+        [Fact]
+        public async Task DetailOfUnevenRoundTripsShowsEachLegAndStopoverInItsSectionAndAPhoneWithoutExtension()
+        {
+            var sales = app.Server.Services.GetRequiredService<BookingData>().Schedule.sales;
+            if (!sales.Any(x => x.code == "S0199"))
+                sales.Add(new SalesRec { code = "S0199", name = "張志明", tel = "0225678899", email = "s0199@booking.example" });
+            string account = await MemberWithOrders(0);
+            var (tg, cx) = (await RoundTrip("TG"), await RoundTrip("CX"));
+            var tgSegs = tg.FlightSegInfo.FlightSegList;
+            var cxSegs = cx.FlightSegInfo.FlightSegList;
+            // Rows newest first: 0 one way by CX via HKG, 1 out by CX via HKG and back by TG, 2 out by TG and back by CX via HKG.
+            await Book(account, tg.ProdNo, new List<Segment> { tgSegs[0], cxSegs[2], cxSegs[3] }, "S0199");
+            await Book(account, cx.ProdNo, new List<Segment> { cxSegs[0], cxSegs[1], tgSegs[1] });
+            await Book(account, cx.ProdNo, new List<Segment> { cxSegs[0], cxSegs[1] });
+            var device = Guest("ActMemberServices");
+            SignIn(device, account, "pass99");
+
+            string screen = device.Run("pick listView_mylist 2");
+            Assert.Contains("#txt_title_airport2 TextView \"BKK\"", screen);
+            Assert.Contains("CX616", Between(screen, "#txt_return_title_date", "#layout_turn"));
+            Assert.Contains("CX464", Between(screen, "#return_layout_turn", "#txt_return_title_date"));
+            Assert.Contains("#OrderDetailsView_Phone TextView \"0225678899\"", screen);
+            device.Run("back");
+
+            screen = device.Run("pick listView_mylist 1");
+            Assert.Contains("#txt_title_airport2 TextView \"BKK\"", screen);
+            Assert.DoesNotContain("CX617", Between(screen, "#return_layout_turn", "#txt_return_title_date"));
+            Assert.Contains("CX617", Between(screen, "#layout_turn", "#order_detail_header_layout"));
+            device.Run("back");
+            Assert.Contains("CX617", device.Run("pick listView_mylist 0"));
+        }
+
+        [Fact]
+        public async Task FailedOrderRequestsShowTheErrorAndTheListGoesOnAfterwards()
+        {
+            string account = await MemberWithOrders(11);
+            var device = Guest("ActMemberServices");
+            SignIn(device, account, "pass99");
+            string screen = AppFixture.Offline("GetTktWebOrderListURL", () => device.Run("scroll listView_mylist"));
+            Assert.Contains("dialog \"連線錯誤\"", screen);
+            device.Run("button 關閉");
+            Assert.Contains(Row10, device.Run("scroll listView_mylist"));
+
+            screen = AppFixture.Offline("GetTktWebOrderURL", () => device.Run("pick listView_mylist 0"));
+            Assert.Contains("== ActMemberOrderList ==", screen);
+            Assert.Contains("dialog \"連線錯誤\"", screen);
+            Assert.DoesNotContain("crash:", screen);
+            device.Run("button 關閉");
+
+            // The first load fails, then each tab's request fails too.
+            screen = AppFixture.Offline("GetTktWebOrderListURL", () =>
+            {
+                device = app.Start("ActMemberOrderList");
+                return string.Join("", new[] { "button 關閉", "tap btn_mylist_left", "button 關閉", "tap btn_mylist_right" }.Select(device.Run));
+            });
+            Assert.DoesNotContain("crash:", screen);
+            Assert.Contains("dialog \"連線錯誤\"", screen.Substring(screen.LastIndexOf("== ActMemberOrderList ==")));
+            Assert.Contains("\"查無訂單資料\"", screen.Substring(screen.LastIndexOf("== ActMemberOrderList ==")));
         }
 
         [Fact]
