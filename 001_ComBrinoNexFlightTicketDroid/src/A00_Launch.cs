@@ -169,13 +169,13 @@ namespace Com.BrinoNex.FlightTicket.Droid
             EmployView.AlertMegEven("", Resources.GetString(Resource.String.main_Employ), Resources.GetString(Resource.String.wordConformEmploy), Resources.GetString(Resource.String.wordReject));
             EmployView.SetAlerBtnLeftCustomClick((sender, e) =>
             {
-                FileIOClass.writeFile("IndexLoadFile", "0");
+                FileIOClass.writeFile("IndexLoadFile", "1");
                 StartActivity(typeof(ActHome));
             });
 
             EmployView.SetAlerBtnRighCustomClick((sender, e) =>
             {
-                FileIOClass.writeFile("IndexLoadFile", "1");
+                FileIOClass.writeFile("IndexLoadFile", "0");
                 StartActivity(typeof(ActHome));
             });
         }

@@ -83,14 +83,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             /// <summary>
             /// Returning true keeps every link out of this WebView. The target opens only from the
-            /// left dialog button, through ACTION_VIEW.
+            /// right (confirm) dialog button, through ACTION_VIEW.
             /// </summary>
             public override bool ShouldOverrideUrlLoading(WebView view, string url)
             {
                 string msg = activity.Resources.GetString(Resource.String.navigation_must_know_btn_text_alertmsg);
                 BelneTec.Components.DroidUtil.AlertEmploy AlertMsg = new BelneTec.Components.DroidUtil.AlertEmploy(activity);
                 AlertMsg.AlertMegEven(activity.Resources.GetString(Resource.String.navigation_must_know_btn_text_alerttitle), msg, activity.Resources.GetString(Resource.String.Cancel), activity.Resources.GetString(Resource.String.confirm));
-                AlertMsg.SetAlerBtnLeftCustomClick(delegate
+                AlertMsg.SetAlerBtnRighCustomClick(delegate
                 {
                     Android.Net.Uri uri = Android.Net.Uri.Parse(url);
                     Intent intent = new Intent(Intent.ActionView, uri);

@@ -87,7 +87,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 string msg = activity.Resources.GetString(Resource.String.navigation_must_know_btn_text_alertmsg);
                 BelneTec.Components.DroidUtil.AlertEmploy AlertMsg = new BelneTec.Components.DroidUtil.AlertEmploy(activity);
                 AlertMsg.AlertMegEven(activity.Resources.GetString(Resource.String.navigation_must_know_btn_text_alerttitle), msg, activity.Resources.GetString(Resource.String.Cancel), activity.Resources.GetString(Resource.String.confirm));
-                AlertMsg.SetAlerBtnLeftCustomClick(delegate
+                AlertMsg.SetAlerBtnRighCustomClick(delegate
                 {
                     Android.Net.Uri uri = Android.Net.Uri.Parse(url);
                     Intent intent = new Intent(Intent.ActionView, uri);

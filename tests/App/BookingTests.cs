@@ -64,6 +64,12 @@ namespace App.Tests
             Assert.Contains("== ActOrderTicketRule ==", s);
             Assert.Contains("開票規定", s);
             Assert.Contains("票價編號 CI01-1001", d.Run("tap ticket_rule_right"));
+            // A link in the rules opens in the browser only once it is confirmed.
+            void TapLink() => Android.App.AndroidHost.RunOnUiThread(() => Android.App.AndroidHost.Foreground.FindViewById<Android.Webkit.WebView>(Resource.Id.ticket_rule).OpenLink("http://www.booking.example/rule"));
+            TapLink();
+            Assert.DoesNotContain("opened:", d.Run("button 取消"));
+            TapLink();
+            Assert.Contains("opened: http://www.booking.example/rule", d.Run("button 確定"));
             d.Run("back");
 
             d.Run("tap chk_order_placement_agree");

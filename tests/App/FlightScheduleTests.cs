@@ -16,7 +16,7 @@ namespace App.Tests
         Session OpenSearch(int days)
         {
             var device = app.Start();
-            device.Run("button 不再顯示");
+            device.Run("button 確認");
             device.Run("tap LayoutTrip");
             device.Run("tap LinearLayout_flight_search_date");
             device.Run("type date " + DateTime.Today.AddDays(days).ToString("yyyy-MM-dd"));

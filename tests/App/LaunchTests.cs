@@ -17,11 +17,18 @@ namespace App.Tests
             var device = app.Start();
             string screen = device.Screen();
             Assert.Contains("== ActLaunch ==", screen);
-            Assert.Contains("buttons: [確認] [不再顯示]", screen);
+            Assert.Contains("buttons: [確認] [拒絕]", screen);
 
-            screen = device.Run("button 不再顯示");
+            screen = device.Run("button 拒絕");
             Assert.Contains("== ActHome ==", screen);
             Assert.Contains("#LayoutTicket", screen);
+
+            // Refused, the next launch asks again; confirmed, no launch after asks.
+            Assert.Contains("buttons: [確認] [拒絕]", new Device.Session().Screen());
+            Assert.Contains("== ActHome ==", AppFixture.Run(new Device.Session(), "button 確認"));
+            screen = new Device.Session().Screen();
+            Assert.Contains("== ActHome ==", screen);
+            Assert.DoesNotContain("buttons: [確認] [拒絕]", screen);
         }
 
         [Fact]
@@ -43,8 +50,8 @@ namespace App.Tests
                 Assert.Contains("-- dialog \"更新通知\" \"有新版本（1.0 → 9.9）\"", screen);
                 Assert.Contains("buttons: [忽略] [前往更新]", screen);
                 screen = device.Run("button 忽略");
-                Assert.Contains("buttons: [確認] [不再顯示]", screen);
-                Assert.Contains("== ActHome ==", device.Run("button 不再顯示"));
+                Assert.Contains("buttons: [確認] [拒絕]", screen);
+                Assert.Contains("== ActHome ==", device.Run("button 確認"));
 
                 // Below the minimum version the update is forced: its only button opens the store.
                 data.notices.Remove(notice);
