@@ -97,9 +97,9 @@ namespace App.Tests
             device.Run("tap to");
             string screen = AppFixture.Offline(typeof(Com.BrinoNex.FlightTicket.Model.FlightAirPortAPI), "GetAtCpCityURL",
                 () => device.Run("type airports_search 東京"));
-            Assert.Contains("-- dialog", screen);
+            Assert.Contains("-- dialog \"連線錯誤\"", screen);
             Assert.DoesNotContain("#pbProgess", screen);
-            device.Run("button " + Regex.Match(screen, @"buttons: \[(\S+)\]").Groups[1].Value);
+            device.Run("button 關閉");
             screen = device.Run("type airports_search 大阪");
             Assert.Contains("#listview_airports", screen);
             Assert.Contains("KIX", screen);

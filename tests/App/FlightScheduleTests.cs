@@ -58,8 +58,8 @@ namespace App.Tests
             Assert.Equal(10, Rows(device.Run("tap btn_find_flight")));
             string screen = AppFixture.Offline(typeof(Com.BrinoNex.FlightTicket.Model.FlightSearchAPI), "GetSegmentURL",
                 () => device.Run("scroll listView_flight"));
-            Assert.Contains("-- dialog", screen);
-            device.Run("button " + System.Text.RegularExpressions.Regex.Match(screen, @"buttons: \[(\S+)\]").Groups[1].Value);
+            Assert.Contains("-- dialog \"連線錯誤\"", screen);
+            device.Run("button 關閉");
             screen = device.Run("scroll listView_flight");
             Assert.Equal(11, Rows(screen));
             Assert.Contains("row 10: 日本航空 | JL807", screen);

@@ -202,8 +202,9 @@ namespace App.Tests
                 return string.Join("", new[] { "button 關閉", "tap btn_mylist_left", "button 關閉", "tap btn_mylist_right" }.Select(device.Run));
             });
             Assert.DoesNotContain("crash:", screen);
-            Assert.Contains("dialog \"連線錯誤\"", screen.Substring(screen.LastIndexOf("== ActMemberOrderList ==")));
-            Assert.Contains("\"查無訂單資料\"", screen.Substring(screen.LastIndexOf("== ActMemberOrderList ==")));
+            string last = screen.Substring(screen.LastIndexOf("== ActMemberOrderList =="));
+            Assert.Contains("dialog \"連線錯誤\"", last);
+            Assert.Contains("\"查無訂單資料\"", last);
         }
 
         [Fact]
