@@ -1,5 +1,5 @@
 // Stand-in for the booking web services' side of the app's EncryptHelper scheme
-// (001 src/EncryptHelper.cs): AES-CBC/PKCS7, key = SHA-256 and IV = MD5 of the key string, upper-case hex.
+// (the app's EncryptHelper.cs): AES-CBC/PKCS7, key = SHA-256 and IV = MD5 of the key string, upper-case hex.
 using System;
 using System.Linq;
 using System.Security.Cryptography;

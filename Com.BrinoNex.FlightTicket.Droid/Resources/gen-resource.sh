@@ -27,16 +27,16 @@ copyres() {
 	done
 }
 copyres "$here" "$tmp/app"
-copyres "$root/004_BelneTecComponentsMonoDroidCalen/Resources" "$tmp/lib004"
-copyres "$root/003_BelneTecComponentsDroidUtil/Resources" "$tmp/lib003"
+copyres "$root/BelneTec.Components.MonoDroid.Calendar/Resources" "$tmp/lib004"
+copyres "$root/BelneTec.Components.DroidUtil/Resources" "$tmp/lib003"
 mkdir -p "$tmp/gen"
 aapt package -f -m -J "$tmp/gen" -M "$app/Properties/AndroidManifest.xml" \
 	-S "$tmp/app" -S "$tmp/lib004" -S "$tmp/lib003" -I "$fwres" --auto-add-overlay
 
 rjava=$(find "$tmp/gen" -name R.java)
 python3 - "$rjava" "$here/Resource.designer.cs" "$here" \
-	"$root/004_BelneTecComponentsMonoDroidCalen/Resources" "$root/003_BelneTecComponentsDroidUtil/Resources" \
-	"$root/003_BelneTecComponentsDroidUtil/src/Resource.cs" "$root/004_BelneTecComponentsMonoDroidCalen/src/Resource.cs" <<'EOF'
+	"$root/BelneTec.Components.MonoDroid.Calendar/Resources" "$root/BelneTec.Components.DroidUtil/Resources" \
+	"$root/BelneTec.Components.DroidUtil/Resource.cs" "$root/BelneTec.Components.MonoDroid.Calendar/CalendarControllers/Resource.cs" <<'EOF'
 import os, re, sys
 rjava, out, resdirs, libs = sys.argv[1], sys.argv[2], sys.argv[3:6], sys.argv[6:]
 kinds = {'attr': 'Attribute', 'color': 'Color', 'dimen': 'Dimension', 'drawable': 'Drawable', 'id': 'Id',
