@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>One server on a free loopback port; Domain is set before any 002 API class is used.</summary>
+    /// <summary>One server on a free loopback port; Domain is set before any API class of the client library is used.</summary>
     public class BookingServerFixture : IAsyncLifetime
     {
         public WebApplication App;
@@ -34,7 +34,7 @@ namespace Tests
     [Collection("BookingServer")]
     public class BookingServerTests
     {
-        // What 001's EncryptHelper sends: selectors other than APP/Internal get the empty key string there
+        // What the app's EncryptHelper sends: selectors other than APP/Internal get the empty key string there
         // (the server reads Internal-key values too); the account and phone the server hands out use Internal.
         const string ClientKey = "", InternalKey = "YOUR_INTERNAL_ENCRYPT_KEY";
 

@@ -1,5 +1,5 @@
-// Stand-in for the booking web services (the *.booking.example hosts of 002's Model/Base.cs, class Domain):
-// serves every endpoint that 002's Model/*API.cs call, on their paths and in the reply shapes 002 parses.
+// Stand-in for the booking web services (the *.booking.example hosts of the client library's Model/Base.cs, class Domain):
+// serves every endpoint that the client library's Model/*API.cs call, on their paths and in the reply shapes it parses.
 // Every Domain field points at this one server (PromotionDomain at base + "api/"). Replies are computed
 // from the JSON files in Data/ and from what clients send (members, orders, messages, feedback, draws),
 // which are held in memory only.

@@ -26,8 +26,8 @@ namespace Device
 
 		int toastsShown, linksShown, errorsShown;
 
-		// Points 002's Domain fields at the booking server (every field = url, PromotionDomain = url + "api/").
-		// Must run before any API class of 002 is used.
+		// Points the client library's Domain fields at the booking server (every field = url, PromotionDomain = url + "api/").
+		// Must run before any API class of the client library is used.
 		public static void ConfigureApi (string url)
 		{
 			if (!url.EndsWith ("/"))

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace App.Tests
 {
-    /// <summary>The booking server on a free loopback port, with 002's Domain pointed at it, as the device does.</summary>
+    /// <summary>The booking server on a free loopback port, with the client library's Domain pointed at it, as the device does.</summary>
     public class AppFixture : IAsyncLifetime
     {
         public WebApplication Server;
@@ -36,7 +36,7 @@ namespace App.Tests
         /// <summary>Runs the commands in turn; the screen after the last.</summary>
         public static string Run(Session device, params string[] commands) => commands.Aggregate("", (_, c) => device.Run(c));
 
-        /// <summary>Runs the step with one of 002's API address fields (e.g. FlightOrderAPI.SetTktWebOrderURL) at a closed
+        /// <summary>Runs the step with one of the client library's API address fields (e.g. FlightOrderAPI.SetTktWebOrderURL) at a closed
         /// loopback port, as a dropped connection; the field is restored after.</summary>
         public static string Offline(Type api, string field, Func<string> step)
         {

@@ -15,7 +15,7 @@ namespace App.Tests
 
         public BookingTests(AppFixture app) => this.app = app;
 
-        /// <summary>A fresh member (adult, password pass1234), registered through 002 as the app's registration does.</summary>
+        /// <summary>A fresh member (adult, password pass1234), registered through the client library as the app's registration does.</summary>
         static string Register(string cname = "王大明")
         {
             string acc = "B" + Guid.NewGuid().ToString("N").Substring(0, 9);

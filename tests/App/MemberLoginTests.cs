@@ -14,7 +14,7 @@ namespace App.Tests
 
         public MemberLoginTests(AppFixture app) => this.app = app;
 
-        /// <summary>A fresh member on the server, registered through 002 as the app's registration does.</summary>
+        /// <summary>A fresh member on the server, registered through the client library as the app's registration does.</summary>
         static (string acc, string mail) NewMember(string pwd)
         {
             string acc = "T" + Guid.NewGuid().ToString("N").Substring(0, 9).ToUpper(), mail = acc.ToLower() + "@mail.example";

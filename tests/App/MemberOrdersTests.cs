@@ -87,7 +87,7 @@ namespace App.Tests
             }
         }
 
-        /// <summary>A member registered and booked through 002, as the app's registration and booking (J5) do.</summary>
+        /// <summary>A member registered and booked through the client library, as the app's registration and booking do.</summary>
         static async Task<string> MemberWithOrders(int count)
         {
             string account = NewAccount();
