@@ -15,8 +15,7 @@ namespace BelneTec.Components.DroidUtil
 			// Flags 0 asks for basic package info only; GetPackageInfo throws if the name is not
 			// found.
 			PackageInfo pkginfo = pm.GetPackageInfo(packageName, 0);
-			string ver = pkginfo.VersionName;
-			return ver;
+			return pkginfo.VersionName;
 		}
 	}
 }
