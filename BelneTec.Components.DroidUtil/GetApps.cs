@@ -11,7 +11,7 @@ namespace BelneTec.Components.DroidUtil
 		public static string GetVersionName(Context context)
 		{
 			PackageManager pm = context.PackageManager;
-			var packageName = context.PackageName.ToString();
+			var packageName = context.PackageName;
 			// Flags 0 asks for basic package info only; GetPackageInfo throws if the name is not
 			// found.
 			PackageInfo pkginfo = pm.GetPackageInfo(packageName, 0);
