@@ -77,7 +77,7 @@ namespace Com.BrinoNex.FlightTicket.Model
         {
             StreamReader reader = null;
             string getTicketRuleURL = GetTicketRuleURL;
-            cx<string, string, string, string, string> c = new cx<string, string, string, string, string>(webcurr, cultureID, prodno, prcno, webCode);
+            TicketRuleParams<string, string, string, string, string> c = new TicketRuleParams<string, string, string, string, string>(webcurr, cultureID, prodno, prcno, webCode);
             // The JSON text of c is appended to the query as it stands, after "jsonString=".
             getTicketRuleURL += JsonConvert.SerializeObject(c);
             HttpClient httpClient = new HttpClient();
@@ -108,7 +108,7 @@ namespace Com.BrinoNex.FlightTicket.Model
             StreamReader reader = null;
             string getTktWebOrderListURL = GetTktWebOrderListURL;
             // The sixth value is always the fixed "A3", whatever the caller passes.
-            cy<string, int, int, string, string, string> c = new cy<string, int, int, string, string, string>(idno, page, pageCap, fdate, tdate, "A3");
+            TktWebOrderListParams<string, int, int, string, string, string> c = new TktWebOrderListParams<string, int, int, string, string, string>(idno, page, pageCap, fdate, tdate, "A3");
             getTktWebOrderListURL += JsonConvert.SerializeObject(c);
             HttpClient httpClient = new HttpClient();
             var response = await httpClient.GetAsync(getTktWebOrderListURL);
@@ -138,7 +138,7 @@ namespace Com.BrinoNex.FlightTicket.Model
         {
             StreamReader reader = null;
             string getTktWebOrderURL = GetTktWebOrderURL;
-            cz<string, string, string, string> c = new cz<string, string, string, string>(wtYear, wtOrdr, idno, cultureID);
+            TktWebOrderParams<string, string, string, string> c = new TktWebOrderParams<string, string, string, string>(wtYear, wtOrdr, idno, cultureID);
             getTktWebOrderURL += JsonConvert.SerializeObject(c);
             HttpClient httpClient = new HttpClient();
             var response = await httpClient.GetAsync(getTktWebOrderURL);
@@ -168,9 +168,9 @@ namespace Com.BrinoNex.FlightTicket.Model
         {
             StreamReader reader = null;
             string sendmailURL = SendmailURL;
-            // da receives webcurr before cultureID, the reverse of this method's parameter order,
-            // so the positions here set the JSON layout.
-            da<string, string, string, string, string> d = new da<string, string, string, string, string>(wtYear, wtOrdr, webcurr, cultureID, webCode);
+            // SendmailParams receives webcurr before cultureID, the reverse of this method's
+            // parameter order, so the positions here set the JSON layout.
+            SendmailParams<string, string, string, string, string> d = new SendmailParams<string, string, string, string, string>(wtYear, wtOrdr, webcurr, cultureID, webCode);
             sendmailURL += JsonConvert.SerializeObject(d);
             HttpClient httpClient = new HttpClient();
             var response = await httpClient.GetAsync(sendmailURL);

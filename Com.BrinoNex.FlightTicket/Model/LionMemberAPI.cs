@@ -89,10 +89,10 @@ namespace Com.BrinoNex.FlightTicket.Model
             string apiurl = GetNewCustPswdURL;
 
             // The values are positional: account, e-mail, an empty field, "TW", "B2C" and true;
-            // the JSON field names come from the db type, so their order must match its
-            // constructor.
-            db<string, string, string, string, string, Boolean> data = new
-                db<string, string, string, string, string, bool>
+            // the JSON field names come from the NewCustPswdParams type, so their order must match
+            // its constructor.
+            NewCustPswdParams<string, string, string, string, string, Boolean> data = new
+                NewCustPswdParams<string, string, string, string, string, bool>
                   (encryptAccount, encryptEmail, "", "TW", "B2C", true);
 
             using (var httpClient = new HttpClient())
@@ -125,8 +125,8 @@ namespace Com.BrinoNex.FlightTicket.Model
         {
             // Positional order is account, current password, new password; swapping the last two
             // would ask the service for the reverse change.
-            dc<string, string, string> data = new
-                dc<string, string, string>
+            EditPasswordParams<string, string, string> data = new
+                EditPasswordParams<string, string, string>
                   (encryptAccount, encryptPassword, encryptPassword_new);
 
             string apiurl = PostEditPasswordURL;
@@ -203,8 +203,8 @@ namespace Com.BrinoNex.FlightTicket.Model
         public async static Task<string> postEmailValidate(string encryptAccount, string encryptEMail)
         {
 
-            dd<string, string> data = new
-                    dd<string, string>
+            EmailValidateParams<string, string> data = new
+                    EmailValidateParams<string, string>
                           (encryptAccount, encryptEMail);
 
             string apiurl = PostEmailValidateURL;

@@ -3,7 +3,7 @@ namespace Com.BrinoNex.FlightTicket.Model
     // 查詢與送出資料的參數組：依建構子的順序保存呼叫端傳入的值，序列化後的欄位名稱即為屬性名稱。
 
     /// <summary>getTicketRule 的查詢參數。</summary>
-    public class cx<T1, T2, T3, T4, T5>
+    public class TicketRuleParams<T1, T2, T3, T4, T5>
     {
         public T1 webcurr { get; set; }
         public T2 cultureID { get; set; }
@@ -11,7 +11,7 @@ namespace Com.BrinoNex.FlightTicket.Model
         public T4 prcno { get; set; }
         public T5 webCode { get; set; }
 
-        public cx(T1 webcurr, T2 cultureID, T3 prodno, T4 prcno, T5 webCode)
+        public TicketRuleParams(T1 webcurr, T2 cultureID, T3 prodno, T4 prcno, T5 webCode)
         {
             this.webcurr = webcurr;
             this.cultureID = cultureID;
@@ -22,7 +22,7 @@ namespace Com.BrinoNex.FlightTicket.Model
     }
 
     /// <summary>getTktWebOrderList 的查詢參數。</summary>
-    public class cy<T1, T2, T3, T4, T5, T6>
+    public class TktWebOrderListParams<T1, T2, T3, T4, T5, T6>
     {
         public T1 idno { get; set; }
         public T2 page { get; set; }
@@ -31,7 +31,7 @@ namespace Com.BrinoNex.FlightTicket.Model
         public T5 tdate { get; set; }
         public T6 ordrin2 { get; set; }
 
-        public cy(T1 idno, T2 page, T3 pageCap, T4 fdate, T5 tdate, T6 ordrin2)
+        public TktWebOrderListParams(T1 idno, T2 page, T3 pageCap, T4 fdate, T5 tdate, T6 ordrin2)
         {
             this.idno = idno;
             this.page = page;
@@ -43,14 +43,14 @@ namespace Com.BrinoNex.FlightTicket.Model
     }
 
     /// <summary>getTktWebOrder 的查詢參數。</summary>
-    public class cz<T1, T2, T3, T4>
+    public class TktWebOrderParams<T1, T2, T3, T4>
     {
         public T1 wtYear { get; set; }
         public T2 wtOrdr { get; set; }
         public T3 idno { get; set; }
         public T4 cultureID { get; set; }
 
-        public cz(T1 wtYear, T2 wtOrdr, T3 idno, T4 cultureID)
+        public TktWebOrderParams(T1 wtYear, T2 wtOrdr, T3 idno, T4 cultureID)
         {
             this.wtYear = wtYear;
             this.wtOrdr = wtOrdr;
@@ -60,7 +60,7 @@ namespace Com.BrinoNex.FlightTicket.Model
     }
 
     /// <summary>sendmail 的查詢參數。</summary>
-    public class da<T1, T2, T3, T4, T5>
+    public class SendmailParams<T1, T2, T3, T4, T5>
     {
         public T1 wtYear { get; set; }
         public T2 wtOrdr { get; set; }
@@ -68,7 +68,7 @@ namespace Com.BrinoNex.FlightTicket.Model
         public T4 cultureID { get; set; }
         public T5 webCode { get; set; }
 
-        public da(T1 wtYear, T2 wtOrdr, T3 webcurr, T4 cultureID, T5 webCode)
+        public SendmailParams(T1 wtYear, T2 wtOrdr, T3 webcurr, T4 cultureID, T5 webCode)
         {
             this.wtYear = wtYear;
             this.wtOrdr = wtOrdr;
@@ -79,7 +79,7 @@ namespace Com.BrinoNex.FlightTicket.Model
     }
 
     /// <summary>GetNewCustPswd 的內容。</summary>
-    public class db<T1, T2, T3, T4, T5, T6>
+    public class NewCustPswdParams<T1, T2, T3, T4, T5, T6>
     {
         public T1 encryptAccount { get; set; }
         public T2 encryptEmail { get; set; }
@@ -88,7 +88,7 @@ namespace Com.BrinoNex.FlightTicket.Model
         public T5 webCode { get; set; }
         public T6 isApp { get; set; }
 
-        public db(T1 encryptAccount, T2 encryptEmail, T3 mobile, T4 country, T5 webCode, T6 isApp)
+        public NewCustPswdParams(T1 encryptAccount, T2 encryptEmail, T3 mobile, T4 country, T5 webCode, T6 isApp)
         {
             this.encryptAccount = encryptAccount;
             this.encryptEmail = encryptEmail;
@@ -100,13 +100,13 @@ namespace Com.BrinoNex.FlightTicket.Model
     }
 
     /// <summary>postEditPassword 的內容。</summary>
-    public class dc<T1, T2, T3>
+    public class EditPasswordParams<T1, T2, T3>
     {
         public T1 encryptAccount { get; set; }
         public T2 encryptPassword { get; set; }
         public T3 encryptPassword_new { get; set; }
 
-        public dc(T1 encryptAccount, T2 encryptPassword, T3 encryptPassword_new)
+        public EditPasswordParams(T1 encryptAccount, T2 encryptPassword, T3 encryptPassword_new)
         {
             this.encryptAccount = encryptAccount;
             this.encryptPassword = encryptPassword;
@@ -115,12 +115,12 @@ namespace Com.BrinoNex.FlightTicket.Model
     }
 
     /// <summary>postEmailValidate 的內容。</summary>
-    public class dd<T1, T2>
+    public class EmailValidateParams<T1, T2>
     {
         public T1 encryptAccount { get; set; }
         public T2 encryptEMail { get; set; }
 
-        public dd(T1 encryptAccount, T2 encryptEMail)
+        public EmailValidateParams(T1 encryptAccount, T2 encryptEMail)
         {
             this.encryptAccount = encryptAccount;
             this.encryptEMail = encryptEMail;
