@@ -29,8 +29,7 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
             // Currency, language and origin are fixed. The rule text is always requested in this
             // culture and this currency.
             string jsonStr = await FlightOrderAPI.FUNGetTicketRule("NTD", "ZH_TW", prodno, prcno, "B2C");
-            string resultStr = jsonStr;
-            Result<TicketRule> result = JsonConvert.DeserializeObject<Result<TicketRule>>(resultStr);
+            Result<TicketRule> result = JsonConvert.DeserializeObject<Result<TicketRule>>(jsonStr);
             this.ErrMsg = result.errorDesc;
             TicketRule tktRule = result.result;
             // A reply with no rule gives back its error text.
@@ -215,8 +214,7 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
         public async Task<List<Order>> FUNGetTktWebOrderList(string encrypt_idno, int page, int pageCap, string fdate, string tdate)
         {
             string jsonStr = await FlightOrderAPI.FUNGetTktWebOrderList(encrypt_idno, page, pageCap, fdate, tdate);
-            string resultStr = jsonStr;
-            ResultList<Order> result = JsonConvert.DeserializeObject<ResultList<Order>>(resultStr);
+            ResultList<Order> result = JsonConvert.DeserializeObject<ResultList<Order>>(jsonStr);
             this.ErrMsg = result.errorDesc;
             // The server's total is kept for paging. It counts all matching orders, not just this
             // page.
@@ -236,12 +234,11 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
         {
             FlightOrderAPI api = new FlightOrderAPI();
             string jsonStr = await api.FUNGetTktWebOrder(wtYear, wtOrdr, encrypt_idno, cultureID);
-            string resultStr = jsonStr;
             // Only JSON parsing is guarded. A failed API call above still throws to the caller,
             // while a reply that won't parse returns null.
             try
             {
-                Result<Order> result = JsonConvert.DeserializeObject<Result<Order>>(resultStr);
+                Result<Order> result = JsonConvert.DeserializeObject<Result<Order>>(jsonStr);
                 this.ErrMsg = result.errorDesc;
                 return result.result;
             }
@@ -264,8 +261,7 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
             string webcurr = "NTD";
             string weborign = "B2C";
             string jsonStr = await FlightOrderAPI.FUNSendemail(wtYear, wtOrdr, cultureID, webcurr, weborign);
-            string resultStr = jsonStr;
-            Result<string> result = JsonConvert.DeserializeObject<Result<string>>(resultStr);
+            Result<string> result = JsonConvert.DeserializeObject<Result<string>>(jsonStr);
             this.ErrMsg = result.errorDesc;
             return result.result;
         }
@@ -278,8 +274,7 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
         public async Task<AddAmt> FUNGetAddAmt(PreOrder preoder)
         {
             string jsonStr = await FlightOrderAPI.FUNGetAddAmt(preoder);
-            string resultStr = jsonStr;
-            Result<AddAmt> result = JsonConvert.DeserializeObject<Result<AddAmt>>(resultStr);
+            Result<AddAmt> result = JsonConvert.DeserializeObject<Result<AddAmt>>(jsonStr);
             this.ErrMsg = result.errorDesc;
             return result.result;
         }
@@ -292,8 +287,7 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
         public async Task<string> FUNGetAppOrderSales(string idno)
         {
             string jsonStr = await FlightOrderAPI.FUNGetAppOrderSales("55",idno);
-            string resultStr = jsonStr;
-            ResultForB2C<string> result = JsonConvert.DeserializeObject<ResultForB2C<string>>(resultStr);
+            ResultForB2C<string> result = JsonConvert.DeserializeObject<ResultForB2C<string>>(jsonStr);
             // ErrMsg receives the reply's rCode here, not a description text.
             this.ErrMsg = result.rCode;
             return result.d;
@@ -307,8 +301,7 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
         public async Task<string> FUNsetTktWebOrderLog(PreOrder p)
         {
             string jsonStr = await FlightOrderAPI.FUNsetTktWebOrderLog(p);
-            string resultStr = jsonStr;
-            Result<string> result = JsonConvert.DeserializeObject<Result<string>>(resultStr);
+            Result<string> result = JsonConvert.DeserializeObject<Result<string>>(jsonStr);
             // ErrMsg receives the error code here, not its description.
             this.ErrMsg = result.errorCode;
             return result.result;
@@ -358,8 +351,7 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
             p.wor01title = "";
             p.wor01To = "";
             string jsonStr = await FlightOrderAPI.FUNsetTktWebOrder(p);
-            string resultStr = jsonStr;
-            Result<PostOrderReturnData> result = JsonConvert.DeserializeObject<Result<PostOrderReturnData>>(resultStr);
+            Result<PostOrderReturnData> result = JsonConvert.DeserializeObject<Result<PostOrderReturnData>>(jsonStr);
             // On success the confirmation e-mail is sent with the year and order number the server
             // returned. Its result is not checked, and it overwrites ErrMsg with the e-mail call's
             // error text.
@@ -406,8 +398,7 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
             {
                 string jsonStr = await LionContactAPI.AddSendMsg(pMsgYear, pMsgOrder, pMessage, pIdno);
 
-                string resultStr = jsonStr;
-                ResultForB2C<bool> result = JsonConvert.DeserializeObject<ResultForB2C<bool>>(resultStr);
+                ResultForB2C<bool> result = JsonConvert.DeserializeObject<ResultForB2C<bool>>(jsonStr);
                 return result.d;
             }
             catch (Exception ex)

@@ -15,31 +15,26 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
     public async Task<BreakNotice> GetAppBreakNotice(EnumProductNumber productNumberType)
     {
       string BreakNoticeJSON = await NorriMexAppAPI.GetAppBreakNotice(productNumberType);
-      string data = BreakNoticeJSON;
       // JsonConvert returns null for a "null" body, so callers may get a null notice without an
       // exception.
-      return JsonConvert.DeserializeObject<BreakNotice>(data);
+      return JsonConvert.DeserializeObject<BreakNotice>(BreakNoticeJSON);
     }
     public async Task<bool> UpdateAppBreakNotice(int AppBreakNoticeID,int RecordType)
     {
       // The API already yields a bool, so nothing is parsed here, unlike the other calls.
-      bool BreakNoticeJSON = await NorriMexAppAPI.UpdateAppBreakNotice(AppBreakNoticeID,RecordType);
-      bool data = BreakNoticeJSON;
-      return data;
+      return await NorriMexAppAPI.UpdateAppBreakNotice(AppBreakNoticeID,RecordType);
     }
 
     public async Task<ProductAlert> CheckVersionNo(EnumProductNumber productNumberType, string strVersionNo)
     {
       string ProductAlertJSON = await NorriMexAppAPI.CheckVersionNo(productNumberType, strVersionNo);
-      string data = ProductAlertJSON;
-      return JsonConvert.DeserializeObject<ProductAlert>(data);
+      return JsonConvert.DeserializeObject<ProductAlert>(ProductAlertJSON);
     }
 
     public async Task<List<MobileRecommandApp>> GetRecommandApps(EnumProductNumber productNumberType)
     {
       string RecommandAppsJSON = await NorriMexAppAPI.GetRecommandApps(productNumberType);
-      string data = RecommandAppsJSON;
-      return JsonConvert.DeserializeObject<List<MobileRecommandApp>>(data);
+      return JsonConvert.DeserializeObject<List<MobileRecommandApp>>(RecommandAppsJSON);
     }
 
     /// <summary>
@@ -48,10 +43,9 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
     public async Task<string> GetProductsControlText(EnumProductNumber productNumberType, String ProductsControlTextTitle )
     {
       string ProductsControlText = await NorriMexAppAPI.GetProductsControlText(productNumberType, ProductsControlTextTitle);
-      string data = ProductsControlText;
       // The server sends the text JSON-encoded, so it is deserialized as a string rather than
       // returned raw; a plain unquoted body would make this throw.
-      return JsonConvert.DeserializeObject<String>(data);
+      return JsonConvert.DeserializeObject<String>(ProductsControlText);
     }
 
     /// <summary>
@@ -63,8 +57,7 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
       // HasVersion is passed through unchanged; its effect is decided by the API call.
       string ProductsControlText =
         await NorriMexAppAPI.GetProductsControlText(productNumberType, ProductsControlTextID, HasVersion);
-      string data = ProductsControlText;
-      return JsonConvert.DeserializeObject<String>(data);
+      return JsonConvert.DeserializeObject<String>(ProductsControlText);
     }
   }
 }
