@@ -66,8 +66,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     using (Stream stream = await response.Content.ReadAsStreamAsync())
                     using (StreamReader reader = new StreamReader(stream))
                     {
-                        string result = await reader.ReadToEndAsync();
-                        return result;
+                        return await reader.ReadToEndAsync();
                     }
                 }
             }
@@ -95,8 +94,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     using (Stream stream = await response.Content.ReadAsStreamAsync())
                     using (StreamReader reader = new StreamReader(stream))
                     {
-                        string result = await reader.ReadToEndAsync();
-                        return result;
+                        return await reader.ReadToEndAsync();
                     }
                 }
             }

@@ -42,8 +42,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     {
                         using (StreamReader reader = new StreamReader(responseStream))
                         {
-                            var output = await reader.ReadToEndAsync();
-                            return output;
+                            return await reader.ReadToEndAsync();
                         }
                     }
                 }
@@ -125,8 +124,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     {
                         using (StreamReader reader = new StreamReader(responseStream))
                         {
-                            var output = await reader.ReadToEndAsync();
-                            return output;
+                            return await reader.ReadToEndAsync();
                         }
                     }
                 }
@@ -162,8 +160,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     {
                         using (StreamReader reader = new StreamReader(responseStream))
                         {
-                            var output = await reader.ReadToEndAsync();
-                            return output;
+                            return await reader.ReadToEndAsync();
                         }
                     }
                 }
@@ -197,8 +194,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     {
                         using (StreamReader reader = new StreamReader(responseStream))
                         {
-                            var output = await reader.ReadToEndAsync();
-                            return output;
+                            return await reader.ReadToEndAsync();
                         }
                     }
                 }

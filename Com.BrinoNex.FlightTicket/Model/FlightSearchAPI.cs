@@ -90,8 +90,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     using (var reader = new System.IO.StreamReader(stream))
                     {
                         // The whole body is returned as raw text, with no parsing.
-                        var output = await reader.ReadToEndAsync();
-                        return output;
+                        return await reader.ReadToEndAsync();
                     }
                 }
             }
@@ -144,8 +143,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     using (var stream = await response.Content.ReadAsStreamAsync())
                     using (var reader = new System.IO.StreamReader(stream))
                     {
-                        var output = await reader.ReadToEndAsync();
-                        return output;
+                        return await reader.ReadToEndAsync();
                     }
                 }
             }

@@ -122,8 +122,7 @@ namespace Com.BrinoNex.FlightTicket.Model
 				if (response.IsSuccessStatusCode) {
 					using (Stream receiveStream = await response.Content.ReadAsStreamAsync()) {
 						using (StreamReader readStream = new StreamReader(receiveStream)) {
-							var Get = await readStream.ReadToEndAsync();
-							return Get;
+							return await readStream.ReadToEndAsync();
 						}
 					}
 				}

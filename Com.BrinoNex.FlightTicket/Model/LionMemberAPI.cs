@@ -37,8 +37,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     using (var stream = await r.Content.ReadAsStreamAsync())
                     using (var reader = new StreamReader(stream))
                     {
-                        var data = await reader.ReadToEndAsync();
-                        return data;
+                        return await reader.ReadToEndAsync();
                     }
                 }
                 else { return string.Empty; }
@@ -72,8 +71,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     using (var stream = await response.Content.ReadAsStreamAsync())
                     using (var reader = new StreamReader(stream))
                     {
-                        string strresult = await reader.ReadToEndAsync();
-                        return strresult;
+                        return await reader.ReadToEndAsync();
                     }
                 }
             }
@@ -245,8 +243,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     using (var stream = await r.Content.ReadAsStreamAsync())
                     using (var reader = new StreamReader(stream))
                     {
-                        var data = await reader.ReadToEndAsync();
-                        return data;
+                        return await reader.ReadToEndAsync();
                     }
                 }
             }

@@ -40,8 +40,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     using (Stream stream = await response.Content.ReadAsStreamAsync())
                     using (StreamReader reader = new StreamReader(stream))
                     {
-                        var strResult = await reader.ReadToEndAsync();
-                        return strResult;
+                        return await reader.ReadToEndAsync();
                     }
                 }
             }
@@ -79,8 +78,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     using (Stream stream = await response.Content.ReadAsStreamAsync())
                     using (StreamReader reader = new StreamReader(stream))
                     {
-                        var strResult = await reader.ReadToEndAsync();
-                        return strResult;
+                        return await reader.ReadToEndAsync();
                     }
                 }
             }
@@ -113,8 +111,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     using (Stream stream =await response.Content.ReadAsStreamAsync())
                     using (StreamReader reader = new StreamReader(stream))
                     {
-                        var strResult = await reader.ReadToEndAsync();
-                        return strResult;
+                        return await reader.ReadToEndAsync();
                     }
                 }
             }
@@ -149,8 +146,7 @@ namespace Com.BrinoNex.FlightTicket.Model
                     using (Stream stream = await response.Content.ReadAsStreamAsync())
                     using (StreamReader reader = new StreamReader(stream))
                     {
-                        var strResult =await reader.ReadToEndAsync();
-                        return strResult;
+                        return await reader.ReadToEndAsync();
                     }
                 }
             }

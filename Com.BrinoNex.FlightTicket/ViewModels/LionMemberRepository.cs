@@ -431,8 +431,7 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
         public async Task<List<GeoInfo>> FunGetGetInfo()
         {
             var str = await LionMemberAPI.FunGetGetInfo();
-            var result = JsonConvert.DeserializeObject<List<GeoInfo>>(str);
-            return result;
+            return JsonConvert.DeserializeObject<List<GeoInfo>>(str);
         }
         #endregion
 
@@ -480,8 +479,7 @@ namespace Com.BrinoNex.FlightTicket.ViewModels
             try
             {
                 var str = await LionContactAPI.GetInquiryType();
-                List<InquiryType> obj = JsonConvert.DeserializeObject<List<InquiryType>>(str);
-                return obj;
+                return JsonConvert.DeserializeObject<List<InquiryType>>(str);
             }
             catch (Exception ex)
             {
