@@ -96,9 +96,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             // The caller must send the "MemberModel" JSON. Newtonsoft throws on a null string, and
             // a null result would fail at memberModel.GeoInfoList below.
-            String sss = this.Intent.GetStringExtra("MemberModel");
+            String memberModelJson = this.Intent.GetStringExtra("MemberModel");
             memberModel = new MemberModel();
-            memberModel = JsonConvert.DeserializeObject<MemberModel>(sss);
+            memberModel = JsonConvert.DeserializeObject<MemberModel>(memberModelJson);
 
             // The loading view is prepared and then stopped at once, so it stays hidden until
             // SetStart is called in the add handler.
@@ -349,13 +349,13 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 countryName = registList[8];
             else
                 countryName = this.Resources.GetString(Resource.String.member_spinner_country_taiwan);
-            int ss;
+            int countryIndex;
             // The country is looked up in the selected continent. A -1 result leaves the current
             // selection in place.
-            ss = memberModel.GeoInfoList[spinner_member_re_continent.SelectedItemPosition].SubGeos.FindIndex(p => p.ID == countryName);
-            if (ss != -1)
+            countryIndex = memberModel.GeoInfoList[spinner_member_re_continent.SelectedItemPosition].SubGeos.FindIndex(p => p.ID == countryName);
+            if (countryIndex != -1)
             {
-                spinner_member_re_country.SetSelection(ss);
+                spinner_member_re_country.SetSelection(countryIndex);
             }
         }
 
@@ -394,12 +394,12 @@ namespace Com.BrinoNex.FlightTicket.Droid
         {
             //線上客服問題單號791375
             //建因是國家下拉選單項目可能會顯示「TW-台北市」，需判斷有沒有破折號
-            string[] tt = (spinner_member_re_country?.SelectedItem?.ToString() ?? "").Split('-');
+            string[] countryParts = (spinner_member_re_country?.SelectedItem?.ToString() ?? "").Split('-');
             // An item without '-', or no item at all, returns "", and callers then send an empty
             // country. For "TW-台北市" the result is "TW". Only the part before the first '-' is kept.
-            if (tt.Count() > 1)
+            if (countryParts.Count() > 1)
             {
-                return tt[0];
+                return countryParts[0];
             }
             return "";
         }

@@ -108,7 +108,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             var oldpwd = edit_member_chgpwd_old.GetValue;
             var pwd = edit_member_chgpwd_new.GetValue;
-            var pwd2 = edit_member_chgpwd_again.GetValue;
+            var pwdAgain = edit_member_chgpwd_again.GetValue;
 
             // The checks run in order: old password, new password, confirmation, then that the two
             // new entries match. Only the first failure is reported. Entries that are only
@@ -126,7 +126,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 return;
             }
 
-            if (string.IsNullOrWhiteSpace(pwd2))
+            if (string.IsNullOrWhiteSpace(pwdAgain))
             {
                 AlertEmploy.AlertMeg(this,this.Resources.GetString(Resource.String.Str_Pwd_Note), this.Resources.GetString(Resource.String.Str_Pwd_Again_Hint), this.Resources.GetString(Resource.String.str_alert_btn_left));
                 return;
@@ -134,7 +134,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             // The comparison is exact and case-sensitive. Both entries are known to be non-empty
             // at this point.
-            if (!pwd2.Equals(pwd))
+            if (!pwdAgain.Equals(pwd))
             {
                 AlertEmploy.AlertMeg(this, this.Resources.GetString(Resource.String.Str_Pwd_Note), this.Resources.GetString(Resource.String.Str_Pwd_Different), this.Resources.GetString(Resource.String.str_alert_btn_left));
                 return;

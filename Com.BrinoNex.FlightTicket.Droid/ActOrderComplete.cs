@@ -92,17 +92,17 @@ namespace Com.BrinoNex.FlightTicket.Droid
             TextView lbl_ord_com_checkOrderData = FindViewById<TextView>(Resource.Id.lbl_ord_com_checkOrderData);
             autoVP = FindViewById<AutoScrollViewPager>(Resource.Id.ord_complete_viewPager);
 
-            string strData11 = this.Resources.GetString(Resource.String.ord_complete_msg);
-            SpannableString sp11 = new SpannableString(strData11);
-            sp11.SetSpan(new UnderlineSpan(), 6, 17, SpanTypes.ExclusiveExclusive);
-            sp11.SetSpan(new ForegroundColorSpan(Color.ParseColor("#e74c3c")), 6, 17, SpanTypes.ExclusiveExclusive);
-            lbl_ord_complete_msg.SetText(sp11, TextView.BufferType.Spannable);
+            string completeMsgText = this.Resources.GetString(Resource.String.ord_complete_msg);
+            SpannableString completeMsgSpan = new SpannableString(completeMsgText);
+            completeMsgSpan.SetSpan(new UnderlineSpan(), 6, 17, SpanTypes.ExclusiveExclusive);
+            completeMsgSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#e74c3c")), 6, 17, SpanTypes.ExclusiveExclusive);
+            lbl_ord_complete_msg.SetText(completeMsgSpan, TextView.BufferType.Spannable);
 
-            string strData12 = this.Resources.GetString(Resource.String.lbl_ord_com_checkOrderData);
-            SpannableString sp12 = new SpannableString(strData12);
-            sp12.SetSpan(new UnderlineSpan(), 5, 11, SpanTypes.ExclusiveExclusive);
-            sp12.SetSpan(new ForegroundColorSpan(Color.ParseColor("#e74c3c")), 5, 11, SpanTypes.ExclusiveExclusive);
-            lbl_ord_com_checkOrderData.SetText(sp12, TextView.BufferType.Spannable);
+            string checkOrderDataText = this.Resources.GetString(Resource.String.lbl_ord_com_checkOrderData);
+            SpannableString checkOrderDataSpan = new SpannableString(checkOrderDataText);
+            checkOrderDataSpan.SetSpan(new UnderlineSpan(), 5, 11, SpanTypes.ExclusiveExclusive);
+            checkOrderDataSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#e74c3c")), 5, 11, SpanTypes.ExclusiveExclusive);
+            lbl_ord_com_checkOrderData.SetText(checkOrderDataSpan, TextView.BufferType.Spannable);
 
             Button btn_ord_notpay_goPay = FindViewById<Button>(Resource.Id.btn_ord_notpay_goPay);
 

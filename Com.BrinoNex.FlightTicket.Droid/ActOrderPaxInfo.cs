@@ -332,13 +332,13 @@ namespace Com.BrinoNex.FlightTicket.Droid
             };
 
             TextView order_pax_info_message_text = FindViewById<TextView>(Resource.Id.order_pax_info_message_text);
-            string strData12 = this.Resources.GetString(Resource.String.order_pax_info_message);
-            SpannableString sp12 = new SpannableString(strData12);
+            string messageText = this.Resources.GetString(Resource.String.order_pax_info_message);
+            SpannableString messageSpan = new SpannableString(messageText);
             // The span indexes 2 to 13 assume the layout of the order_pax_info_message string; if
             // that text is shorter, SetSpan throws.
-            sp12.SetSpan(new UnderlineSpan(), 2, 13, SpanTypes.ExclusiveExclusive);
-            sp12.SetSpan(new ForegroundColorSpan(Color.ParseColor("#e74c3c")), 2, 13, SpanTypes.ExclusiveExclusive);
-            order_pax_info_message_text.SetText(sp12, TextView.BufferType.Spannable);
+            messageSpan.SetSpan(new UnderlineSpan(), 2, 13, SpanTypes.ExclusiveExclusive);
+            messageSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#e74c3c")), 2, 13, SpanTypes.ExclusiveExclusive);
+            order_pax_info_message_text.SetText(messageSpan, TextView.BufferType.Spannable);
         }
     }
 }

@@ -183,12 +183,12 @@ namespace Com.BrinoNex.FlightTicket.Droid
             // Only row 0 is measured and its height is multiplied by the passenger count, so the
             // list shows every row at once inside the outer scroll; this assumes all rows share
             // row 0's height. Example: a 120px row with 3 passengers gives a list 360px tall.
-            View so_view = placement_listview.Adapter.GetView(0, null, placement_listview);
-            so_view.Measure(0, 0);
+            View rowView = placement_listview.Adapter.GetView(0, null, placement_listview);
+            rowView.Measure(0, 0);
             ViewGroup.LayoutParams param = placement_listview.LayoutParameters;
 
             //以 塔次*旅客高度 設定 ListView 可容納高度
-            param.Height = so_view.MeasuredHeight * order.PostOrderData.paxs.Count;
+            param.Height = rowView.MeasuredHeight * order.PostOrderData.paxs.Count;
             placement_listview.LayoutParameters = param;
 
             placement_listview.ItemClick += delegate (object sender, AdapterView.ItemClickEventArgs e)
