@@ -25,7 +25,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
     [Activity(Label = "@string/app_name", ScreenOrientation = ScreenOrientation.Portrait)]
     public class ActMemberOrderMsg : BaseActivity
     {
-        IList<string> registList;
+        IList<string> orderCodeList;
         FlightOrderRepository flightOrderRepository;
 
         TextView txt_member_order_msg_order_no;
@@ -52,16 +52,16 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 Back();
             }));
 
-            registList = new List<string>();
+            orderCodeList = new List<string>();
             // The "OrderCodeList" extra must hold at least two entries: index 0 is the order
             // number, index 1 the service ticket code. Fewer entries throw on the lines below.
-            registList = Intent.GetStringArrayListExtra("OrderCodeList");
+            orderCodeList = Intent.GetStringArrayListExtra("OrderCodeList");
 
             txt_member_order_msg_order_no = FindViewById<TextView>(Resource.Id.txt_member_order_msg_order_no);
             // The shown number is the 4th character of the order number, a dash, then the ticket
             // code, e.g. "ABC7123" and "9" give "7-9". Order numbers shorter than 4 characters
             // throw.
-            txt_member_order_msg_order_no.Text = registList[0].Substring(3, 1) + "-" + registList[1];
+            txt_member_order_msg_order_no.Text = orderCodeList[0].Substring(3, 1) + "-" + orderCodeList[1];
 
             edit_member_order_msg_msg = FindViewById<EditText>(Resource.Id.edit_member_order_msg_msg);
 
@@ -94,8 +94,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
             loadingMV.SetStop();
             loadingMV.SetStart();
 
-            string OrderNumber = registList[0];
-            string serviceTicketCode = registList[1];
+            string OrderNumber = orderCodeList[0];
+            string serviceTicketCode = orderCodeList[1];
 
             //送出訂單留言
             flightOrderRepository = new FlightOrderRepository();
