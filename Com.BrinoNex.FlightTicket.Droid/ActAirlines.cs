@@ -127,9 +127,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                             listview_airlines.Visibility = ViewStates.Visible;
                             line.Visibility = ViewStates.Visible;
 
-                            var adapter = new AirlinesAdaptor(this, tempairline);
-
-                            listview_airlines.Adapter = adapter;
+                            listview_airlines.Adapter = new AirlinesAdaptor(this, tempairline);
                         }
                         else
                         {

@@ -279,8 +279,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
             calendarView.IsFirstDateMarked += displayDate => displayDate == DateTime.Parse(checkinDate.ToShortDateString()) ? true : false;
             calendarView.IsLastDateMarked += displayDate => displayDate == DateTime.Parse(checkOutDate.ToShortDateString()) ? true : false;
 
-            var adapterCalendars = new AdapterCalendar(this, calendarView);
-            listCalendars.Adapter = adapterCalendars;
+            listCalendars.Adapter = new AdapterCalendar(this, calendarView);
         }
 
         protected override void OnResume()
@@ -298,8 +297,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             // A fresh adapter replaces the old one so that every cell is rebuilt under the
             // availability rule of the new mode.
-            var adapterCalendarsDates = new AdapterCalendar(this, calendarView);
-            listCalendars.Adapter = adapterCalendarsDates;
+            listCalendars.Adapter = new AdapterCalendar(this, calendarView);
 
             ScrollTo();
         }
@@ -309,8 +307,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
             IsCheckIn = false;
             FunButStyle();
 
-            var adapterCalendarsDates = new AdapterCalendar(this, calendarView);
-            listCalendars.Adapter = adapterCalendarsDates;
+            listCalendars.Adapter = new AdapterCalendar(this, calendarView);
             ScrollTo();
         }
 

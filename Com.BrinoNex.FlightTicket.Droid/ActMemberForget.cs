@@ -123,9 +123,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			try {
 			    var mr = new LionMemberRepository();
 
-				var result_bool = await mr.GetNewCustPassword(EncryptHelper.Encrypt(providId, EnumEncryptKeyselector.KeyOne), EncryptHelper.Encrypt(email, EnumEncryptKeyselector.KeyOne));
-
-			    bool Result = result_bool;
+				bool Result = await mr.GetNewCustPassword(EncryptHelper.Encrypt(providId, EnumEncryptKeyselector.KeyOne), EncryptHelper.Encrypt(email, EnumEncryptKeyselector.KeyOne));
 
 			    // The loading view is stopped before any dialog, on both the success and failure
 			    // paths.

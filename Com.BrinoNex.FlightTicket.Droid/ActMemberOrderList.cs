@@ -302,9 +302,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
             {
 
                 //滚动加载  
-                ScrollState scrollState = e.ScrollState;
-
-                if (scrollState != ScrollState.Idle)
+                if (e.ScrollState != ScrollState.Idle)
                 {
 
                     return;
@@ -485,9 +483,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             // The empty-state area takes the same remaining screen height as the list minimum
             // above.
-            int h = size.Y - NavView.MeasuredHeight - layout_mylist_title.MeasuredHeight - layout_web.MeasuredHeight  ;
-
-            layoutParams.Height = h;
+            layoutParams.Height = size.Y - NavView.MeasuredHeight - layout_mylist_title.MeasuredHeight - layout_web.MeasuredHeight  ;
 
         }
 

@@ -414,10 +414,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
             {
                 lionmemberrepository = new LionMemberRepository();
 
-                var member = memberModel;
-                // The geo list is fetched again and assigned through member, which refers to
-                // memberModel.
-                member.GeoInfoList = await lionmemberrepository.FunGetGetInfo();
+                // The geo list is fetched again into memberModel.
+                memberModel.GeoInfoList = await lionmemberrepository.FunGetGetInfo();
 
                 var ShortName = GetCountryShortName();
                 // The names are passed last name field first (GetValue2, then GetValue1).

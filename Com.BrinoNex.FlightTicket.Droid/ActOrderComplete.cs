@@ -121,7 +121,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
             // The list sits inside a scrolling page, so its height is fixed at the first row's
             // height times the passenger count. Example: 3 passengers with 120px rows give 360px.
             // This assumes at least one passenger and rows of equal height.
-            View ListItem = ((OrderPlacementMemberAdaptor)listview_ord_com_passenger.Adapter).GetView(0, null, listview_ord_com_passenger);
+            View ListItem = listview_ord_com_passenger.Adapter.GetView(0, null, listview_ord_com_passenger);
             ListItem.Measure(0, 0);
             ViewGroup.LayoutParams p = listview_ord_com_passenger.LayoutParameters;
             p.Height = ListItem.MeasuredHeight * order.Order.paxs.Count;

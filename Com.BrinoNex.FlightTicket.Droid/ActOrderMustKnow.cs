@@ -72,8 +72,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 var scale = view.Width / activity.screenWidth;
                 // This runs only after the page has finished, because the script needs
                 // document.body to exist.
-                var type = @"javascript:document.body.style.zoom = 1.5;";
-                view.LoadUrl(type);
+                view.LoadUrl(@"javascript:document.body.style.zoom = 1.5;");
 
                 this.loadingMV.SetStop();
 

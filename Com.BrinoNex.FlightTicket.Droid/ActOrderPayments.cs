@@ -30,8 +30,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
             var oNorriMexAppRepository = new NorriMexAppRepository();
             // Awaited inside async void OnCreate, so the layout is already shown before the
             // payment text arrives; an exception here is not caught.
-            string NocationText = await oNorriMexAppRepository.GetProductsControlText(EnumProductNumber.ProductFlight, (int)EnumProductControlPages.OrderPayment, false);
-            string webViewString = NocationText;
+            string webViewString = await oNorriMexAppRepository.GetProductsControlText(EnumProductNumber.ProductFlight, (int)EnumProductControlPages.OrderPayment, false);
             WebView wv = FindViewById<WebView>(Resource.Id.webview);
             // The HTML is loaded as a string with an empty base URL, so relative links or images
             // in it have no base to resolve against.

@@ -213,8 +213,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 {
                     ThisLionAppModel.BreakNoticeData = await LMobile.GetAppBreakNotice(EnumProductNumber.MUTUAL);
                     FlightAirLineRepository airLineRepository = new FlightAirLineRepository();
-                    string Url = await airLineRepository.FUNGetCarrImgUrl(true);
-                    ThisFlightLogoUrl = Url;
+                    ThisFlightLogoUrl = await airLineRepository.FUNGetCarrImgUrl(true);
                     if (ThisLionAppModel.BreakNoticeData != null  && ThisLionAppModel.BreakNoticeData.HasBreakNotice)
                     {
                         //更新APP開啟
