@@ -342,8 +342,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
             {
                 case DATE_DIALOG_ID:
                     // DatePickerDialog months are zero-based, hence Month - 1; e.g. March (3) is
-                    // passed as 2. The 3 is a theme value passed as it stands.
-                    return new DatePickerDialog(this, 3, OnDateSet, this.date.Year, this.date.Month - 1, this.date.Day);
+                    // passed as 2.
+                    return new DatePickerDialog(this, AlertDialog.ThemeHoloLight, OnDateSet, this.date.Year, this.date.Month - 1, this.date.Day);
             }
             // Any id other than DATE_DIALOG_ID gives no dialog.
             return null;
