@@ -114,10 +114,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 var ae = new BelneTec.Components.DroidUtil.AlertEmploy(this);
                 ae.AlertMegEven(Resources.GetString(Resource.String.TxtOrderMSGSuccessTitleMSg), Resources.GetString(Resource.String.TxtOrderMSGSuccessMsg), Resources.GetString(Resource.String.TxtClose), "");
                 
-                // Only after the success alert is closed does the screen leave through BackF.
+                // Only after the success alert is closed does the screen leave through BackAfterDelay.
                 ae.SetAlerBtnLeftCustomClick(DismissAlerthandler ?? (DismissAlerthandler = (xs, xe) =>
                 {
-                    BackF();
+                    BackAfterDelay();
                 }));
                 
             }

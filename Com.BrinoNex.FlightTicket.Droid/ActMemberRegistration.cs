@@ -491,8 +491,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
                                         this.Window.DecorView.WindowToken,
                                         HideSoftInputFlags.NotAlways);
                                     // Otherwise the keyboard is hidden before leaving through
-                                    // BackF.
-                                    BackF();
+                                    // BackAfterDelay.
+                                    BackAfterDelay();
                                 }
                             });
                             }

@@ -346,7 +346,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                         InputMethodManager imm = (InputMethodManager)GetSystemService(Context.InputMethodService);
                         imm.HideSoftInputFromWindow(this.Window.DecorView.WindowToken, HideSoftInputFlags.NotAlways);
 
-                        BackF();
+                        BackAfterDelay();
                     });
                 }
                 else

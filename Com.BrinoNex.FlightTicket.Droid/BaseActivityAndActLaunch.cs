@@ -108,7 +108,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
             });
         }
 
-        public void BackF()
+        public void BackAfterDelay()
         {
             Task.Factory.StartNew(() =>
             {
