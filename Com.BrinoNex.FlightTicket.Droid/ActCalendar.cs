@@ -68,11 +68,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
             btnCalendar2 = FindViewById<Calendar_Btn>(Resource.Id.btncalendar2);
             btnCalendar3 = FindViewById<Calendar_Btn>(Resource.Id.btncalendar3);
 
-            btnCalendar1.SetContent(this, "出發日", checkinDate.ToString("yyyy/MM/dd HH:mm"), EmptyCalendarType.ToAndFro);
+            btnCalendar1.SetContent(this, "出發日", checkinDate.ToString("yyyy/MM/dd HH:mm"), EnumCalendarType.ToAndFro);
             btnCalendar1.SetClick(FunCheckInDate);
-            btnCalendar2.SetContent(this, "回程日", checkOutDate.ToString("yyyy/MM/dd HH:mm"), EmptyCalendarType.ToAndFro);
+            btnCalendar2.SetContent(this, "回程日", checkOutDate.ToString("yyyy/MM/dd HH:mm"), EnumCalendarType.ToAndFro);
             btnCalendar2.SetClick(FunCheckOutDate);
-            btnCalendar3.SetContent(this, "出發日", checkinDate.ToString("yyyy/MM/dd HH:mm"), EmptyCalendarType.OneWay);
+            btnCalendar3.SetContent(this, "出發日", checkinDate.ToString("yyyy/MM/dd HH:mm"), EnumCalendarType.OneWay);
             btnCalendar3.SetClick(FunCheckInDate);
 
             btnCalendar1.SetMarginLeft(10);

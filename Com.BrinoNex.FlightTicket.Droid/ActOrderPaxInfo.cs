@@ -199,10 +199,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
                     var Only_act1 = int.Parse(order.PreOrderData.act1); //成人
                     var Only_act2 = int.Parse(order.PreOrderData.act2); //小孩
                     var showAgeType = string.Empty; //顯示用戶的身分類別
-                    #region --SearchEmptyAgeType
+                    #region --SearchEnumAgeType
                     // Age is measured at the departure date of the first segment, not at today's
                     // date, so the same birth date can be Adult or Child depending on the flight.
-                    EmptyAgeType AdultChild = FlightTicketFun.GetAdultChild(DateTime.ParseExact(pax_info_birthdate.GetValue, @"yyyyMMdd", null), DateTime.ParseExact(order.PreOrderData.segments[0].fdate, @"yyyyMMdd", null));
+                    EnumAgeType AdultChild = FlightTicketFun.GetAdultChild(DateTime.ParseExact(pax_info_birthdate.GetValue, @"yyyyMMdd", null), DateTime.ParseExact(order.PreOrderData.segments[0].fdate, @"yyyyMMdd", null));
                     #endregion
                     #region bind paxData
                     // Contains counts every etit holding the letter, so the tallies cover all
@@ -212,13 +212,13 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
                     switch (AdultChild)
                     {
-                        case EmptyAgeType.Adult:
+                        case EnumAgeType.Adult:
                             showAgeType = "M";
                             break;
-                        case EmptyAgeType.Child:
+                        case EnumAgeType.Child:
                             showAgeType = "C";
                             break;
-                        case EmptyAgeType.Infant:
+                        case EnumAgeType.Infant:
                             countCHD += 1;
                             break;
                     }

@@ -452,14 +452,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
         {
             if (!string.IsNullOrEmpty(birth))
             {
-                EmptyAgeType AdAge = FlightTicketFun.GetAdultChild(DateTime.ParseExact(birth, "yyyyMMdd", null), DateTime.ParseExact(order.PreOrderData.segments[0].fdate, "yyyyMMdd", null));
+                EnumAgeType AdAge = FlightTicketFun.GetAdultChild(DateTime.ParseExact(birth, "yyyyMMdd", null), DateTime.ParseExact(order.PreOrderData.segments[0].fdate, "yyyyMMdd", null));
                 switch (AdAge)
                 {
-                    case EmptyAgeType.Adult:
+                    case EnumAgeType.Adult:
                         return "M";
-                    case EmptyAgeType.Child:
+                    case EnumAgeType.Child:
                         return "C";
-                    case EmptyAgeType.Infant:
+                    case EnumAgeType.Infant:
                         return "I";
                 }
             }

@@ -74,17 +74,17 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             list24H.ItemClick += delegate(object sender, AdapterView.ItemClickEventArgs e)
             {
-                GoRetailRun(e.Position, EmptyRetailType.Retail24H);
+                GoRetailRun(e.Position, EnumRetailType.Retail24H);
             };
 
             listArea.ItemClick += delegate(object sender, AdapterView.ItemClickEventArgs e)
             {
-                GoRetailRun(e.Position, EmptyRetailType.Retailarea);
+                GoRetailRun(e.Position, EnumRetailType.Retailarea);
             };
 
             listNearBy.ItemClick += delegate(object sender, AdapterView.ItemClickEventArgs e)
             {
-                GoRetailRun(e.Position, EmptyRetailType.Retailnearby);
+                GoRetailRun(e.Position, EnumRetailType.Retailnearby);
             };
 
             layMore.Click += delegate
@@ -178,11 +178,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
             // allowed.
             RMdata = JsonConvert.DeserializeObject<RetailModel>(getModel);
 
-            list24H.Adapter = new RetailStoreAdaptor(this, RMdata, EmptyRetailType.Retail24H);
+            list24H.Adapter = new RetailStoreAdaptor(this, RMdata, EnumRetailType.Retail24H);
             int list24Hcount = RMdata.Retails24Hr.Count;
             listViewHeight(list24H, list24Hcount);
 
-            listArea.Adapter = new RetailStoreAdaptor(this, RMdata, EmptyRetailType.Retailarea);
+            listArea.Adapter = new RetailStoreAdaptor(this, RMdata, EnumRetailType.Retailarea);
             int listAreacount = RMdata.RetailAreaList.Count;
             listViewHeight(listArea, listAreacount);
 
@@ -207,7 +207,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 if (nextPage == false)
                 {
                     loadingMV.SetStop();
-                    listNearBy.Adapter = new RetailStoreAdaptor(this, RMdata, EmptyRetailType.Retailnearby);
+                    listNearBy.Adapter = new RetailStoreAdaptor(this, RMdata, EnumRetailType.Retailnearby);
                 }
                 else
                 {
@@ -248,7 +248,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
         /// Position indexes the list that matches type, so the same order must hold in the adapter
         /// and in RMdata.
         /// </summary>
-        private async void GoRetailRun(int Position, EmptyRetailType type)
+        private async void GoRetailRun(int Position, EnumRetailType type)
         {
             loadingMV.SetStart();
             string NAME, NUM, NAMENum;
@@ -259,7 +259,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
             {
                 switch (type)
                 {
-                    case EmptyRetailType.Retailarea:
+                    case EnumRetailType.Retailarea:
                         NAME = RMdata.RetailAreaList[Position].AreaName;
                         NUM = RMdata.RetailAreaList[Position].TotalRetail.ToString();
                         NAMENum = RMdata.RetailAreaList[Position].AreaNo;
@@ -276,7 +276,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                         loadingMV.SetStop();
                         StartActivity(intent);
                         break;
-                    case EmptyRetailType.Retailnearby:
+                    case EnumRetailType.Retailnearby:
                         NAMENum = RMdata.RetailList[Position].RetailNo;
                         // Branch details are asked for with the user's coordinates when a fix
                         // exists, otherwise with empty strings.
@@ -292,7 +292,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                         StartActivity(intent);
                         break;
 
-                    case EmptyRetailType.Retail24H:
+                    case EnumRetailType.Retail24H:
                         NAMENum = RMdata.Retails24Hr[Position].RetailNo;
                         if (myLatitude != null && myLongitude != null)
                             RMdata.RetailData = await _repo.GetRetailinfo(NAMENum, myLatitude, myLongitude);

@@ -77,7 +77,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			lv_listview.Adapter = new RetailStoreListAdaptor (this, RMdata,Type);
 
 			lv_listview.ItemClick += ((object sender, AdapterView.ItemClickEventArgs e) => {
-				GoRetailRun(e.Position,EmptyRetailType.Retailarea);
+				GoRetailRun(e.Position,EnumRetailType.Retailarea);
 			});
 
 			// The list's height is set to the sum of every row plus dividers, so the whole list is
@@ -103,7 +103,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 		/// Fetches full details for the tapped store, attaches them to RMdata and passes the whole
 		/// model on; any failure stops the loading view and shows the shared error message.
 		/// </summary>
-		async void GoRetailRun(int Position,EmptyRetailType type) 
+		async void GoRetailRun(int Position,EnumRetailType type) 
 		{
 			loadingMV = new LoadingMonthView (BaseContext);
 			loadingMV._activity = this;

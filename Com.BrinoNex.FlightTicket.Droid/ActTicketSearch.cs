@@ -199,11 +199,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 			toairport.SetClick (FunArrAirportClick);
 
-			search_calendar1.SetContent (this,"出發日",ThisSearchModel.GoDepDate.ToShortDateString(),EmptyCalendarType.ToAndFro);
+			search_calendar1.SetContent (this,"出發日",ThisSearchModel.GoDepDate.ToShortDateString(),EnumCalendarType.ToAndFro);
 			search_calendar1.SetClick(FunCheckInDate);
-			search_calendar2.SetContent (this,"回程日",ThisSearchModel.ReturnDepDate.ToShortDateString(),EmptyCalendarType.ToAndFro);
+			search_calendar2.SetContent (this,"回程日",ThisSearchModel.ReturnDepDate.ToShortDateString(),EnumCalendarType.ToAndFro);
 			search_calendar2.SetClick (FunComeBackDate);
-			search_calendar3.SetContent (this,"出發日",ThisSearchModel.GoDepDate.ToShortDateString(),EmptyCalendarType.OneWay);
+			search_calendar3.SetContent (this,"出發日",ThisSearchModel.GoDepDate.ToShortDateString(),EnumCalendarType.OneWay);
 			search_calendar3.SetClick (FunCheckInDate);
 
 			search_airline.Click += async delegate {

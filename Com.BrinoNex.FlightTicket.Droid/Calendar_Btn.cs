@@ -29,11 +29,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
         /// Must be called before any other member, since it inflates the layout and finds the child
         /// views; calling it twice adds a second layout.
         /// </summary>
-        public void SetContent(Activity activity, string strtitle, string strdatetime, EmptyCalendarType pCalendarType = EmptyCalendarType.ToAndFro)
+        public void SetContent(Activity activity, string strtitle, string strdatetime, EnumCalendarType pCalendarType = EnumCalendarType.ToAndFro)
         {
             switch (pCalendarType)
             {
-                case EmptyCalendarType.OneWay:
+                case EnumCalendarType.OneWay:
                     _layout = activity.LayoutInflater.Inflate(Resource.Layout.Calendar_Src_OneWay, null);
                     break;
                 default:

@@ -36,17 +36,17 @@ namespace Com.BrinoNex.FlightTicket.Droid
 		/// <summary>
 		/// 傳回 成人 或 孩童 或 嬰兒
 		/// </summary>
-		public static EmptyAgeType GetAdultChild(DateTime pDtB, DateTime pDtN)
+		public static EnumAgeType GetAdultChild(DateTime pDtB, DateTime pDtN)
 		{
 			int cAge = ValueTransform.GetAge (pDtB, pDtN);
 			if (cAge >= 12)
-				return EmptyAgeType.Adult;
+				return EnumAgeType.Adult;
 			else if (cAge >= 2 && cAge < 12)
-				return EmptyAgeType.Child;
+				return EnumAgeType.Child;
 			else if (cAge < 2)
-				return EmptyAgeType.Infant;
+				return EnumAgeType.Infant;
 			else
-				return EmptyAgeType.Not;
+				return EnumAgeType.Not;
 		}
 
 		/// <summary>

@@ -268,7 +268,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 {
                     if (_AllList[1].comeback == "0")
                     {
-                        this.AddTransAirport(pAct, pOrder, 1, _AllList.Count, layoutTurn, EmptyFlightType.Outbound, true);
+                        this.AddTransAirport(pAct, pOrder, 1, _AllList.Count, layoutTurn, EnumFlightType.Outbound, true);
                     }
 
                 }
@@ -291,7 +291,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			} else {
 				// The outbound trip has stopovers. AddTransAirport stops at the first return
 				// segment and stores that segment's index in AirFlyCount.
-				this.AddTransAirport (pAct, pOrder, 1, _AllList.Count, layoutTurn, EmptyFlightType.Outbound, false);
+				this.AddTransAirport (pAct, pOrder, 1, _AllList.Count, layoutTurn, EnumFlightType.Outbound, false);
 			}
 
             // AirFlyCount holds the return leg's index, as set by one of the two branches above.
@@ -330,7 +330,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// Return legs after the first one are listed as stopovers, starting right after
 			// AirFlyCount.
 			if (_AllList[_AllList.Count - 1].comeback.Equals("1")) {
-				this.AddTransAirport (pAct, pOrder, AirFlyCount + 1, _AllList.Count, return_layout_turn, EmptyFlightType.ReturnTrip, false);
+				this.AddTransAirport (pAct, pOrder, AirFlyCount + 1, _AllList.Count, return_layout_turn, EnumFlightType.ReturnTrip, false);
             }
 
 			this.AddView(layoutview);
@@ -345,7 +345,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
         /// Outbound with isSingle false, it stops after the last outbound leg and stores the next
         /// index in AirFlyCount.
         /// </summary>
-        private void AddTransAirport(Activity pAct, OrderModel pOrder, int start, int Count, LinearLayout addLayout, EmptyFlightType type, bool isSingle)
+        private void AddTransAirport(Activity pAct, OrderModel pOrder, int start, int Count, LinearLayout addLayout, EnumFlightType type, bool isSingle)
         {
 			OrderModel OrderModels = new OrderModel();
 
@@ -434,7 +434,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 {
                     switch (type)
                     {
-                        case EmptyFlightType.Outbound:
+                        case EnumFlightType.Outbound:
 
                             
                             // Reads the next segment, so when isSingle is false at least one

@@ -84,17 +84,17 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 // date the row is left blank.
                 if (string.IsNullOrEmpty(pax.birth) == false)
                 {
-                    EmptyAgeType AgeType = FlightTicketFun.GetAdultChild(DateTime.ParseExact(pax.birth,
+                    EnumAgeType AgeType = FlightTicketFun.GetAdultChild(DateTime.ParseExact(pax.birth,
                         "yyyyMMdd", null), System.DateTime.ParseExact(order.Order.fdate, "yyyyMMdd", null));
                     switch (AgeType)
                     {
-                        case EmptyAgeType.Adult:
+                        case EnumAgeType.Adult:
                             midfyName.Text = "(成人)";
                             break;
-                        case EmptyAgeType.Child:
+                        case EnumAgeType.Child:
                             midfyName.Text = "(小孩)";
                             break;
-                        case EmptyAgeType.Infant:
+                        case EnumAgeType.Infant:
                             midfyName.Text = "(嬰兒)";
                             break;
                     }

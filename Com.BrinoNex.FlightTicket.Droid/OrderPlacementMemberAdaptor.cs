@@ -60,7 +60,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			TextView sextype = view.FindViewById<TextView>(Resource.Id.sextype);
 			TextView childtype = view.FindViewById<TextView>(Resource.Id.childtype);
 			string sCounter = FlightTicketFun.GetIntToString ((position + 1).ToString ());
-			EmptyAgeType type;
+			EnumAgeType type;
 			if (memberstatus)
 			{
 				txtcount.Text = "第" + sCounter + "位："; 
@@ -70,13 +70,13 @@ namespace Com.BrinoNex.FlightTicket.Droid
 				{
 					type = FlightTicketFun.GetAdultChild (DateTime.ParseExact (_pax.birth, "yyyyMMdd", null), DateTime.ParseExact (order.PreOrderData.segments [0].fdate, "yyyyMMdd", null));
 					switch (type) {
-					case EmptyAgeType.Adult:
+					case EnumAgeType.Adult:
 						childtype.Text = "(成人)";
 						break;
-					case EmptyAgeType.Child:
+					case EnumAgeType.Child:
 						childtype.Text = "(小孩)";
 						break;
-					case EmptyAgeType.Infant:
+					case EnumAgeType.Infant:
 						childtype.Text = "(嬰兒)";
 						break;
 					}

@@ -21,9 +21,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
     {
         Activity _activity;
         RetailModel retailStore = null;
-        EmptyRetailType listType = EmptyRetailType.Retail24H;
+        EnumRetailType listType = EnumRetailType.Retail24H;
 
-        public RetailStoreAdaptor(Activity activity, RetailModel retailList, EmptyRetailType type)
+        public RetailStoreAdaptor(Activity activity, RetailModel retailList, EnumRetailType type)
             : base()
         {
             this._activity = activity;
@@ -37,11 +37,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
             {
                 switch (listType)
                 {
-                    case EmptyRetailType.Retail24H:
+                    case EnumRetailType.Retail24H:
                         return retailStore.Retails24Hr[position];
-                    case EmptyRetailType.Retailarea:
+                    case EnumRetailType.Retailarea:
                         return retailStore.RetailAreaList[position];
-                    case EmptyRetailType.Retailnearby:
+                    case EnumRetailType.Retailnearby:
                         return retailStore.RetailList[position];
                     // Unknown types return boxed 0 and Count is 0, so no row is ever requested.
                     default:
@@ -56,11 +56,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
             {
                 switch (listType)
                 {
-                    case EmptyRetailType.Retail24H:
+                    case EnumRetailType.Retail24H:
                         return retailStore.Retails24Hr.Count();
-                    case EmptyRetailType.Retailarea:
+                    case EnumRetailType.Retailarea:
                         return retailStore.RetailAreaList.Count();
-                    case EmptyRetailType.Retailnearby:
+                    case EnumRetailType.Retailnearby:
                         return retailStore.RetailList.Count();
                     default:
                         return 0;
@@ -95,14 +95,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             switch (listType)
             {
-                case EmptyRetailType.Retail24H:
+                case EnumRetailType.Retail24H:
                     Retail store24 = retailStore.Retails24Hr[position];
                     ImageView_Vrrows.Visibility = ViewStates.Gone;
                     TitleVerifyTickentTextView.Visibility = ViewStates.Gone;
                     Txt_RetailName.Text = store24.RetailNameTW;
                     return cell;
 
-                case EmptyRetailType.Retailarea:
+                case EnumRetailType.Retailarea:
                     RetailAreaClass area = retailStore.RetailAreaList[position];
                     ImageView_Vrrows.Visibility = ViewStates.Gone;
                     // Area items are cast to RetailArea for the name; an item of another
@@ -111,7 +111,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                     TitleVerifyTickentTextView.Text = "共有" + area.TotalRetail.ToString() + "間門市";
 
                     return cell;
-                case EmptyRetailType.Retailnearby:
+                case EnumRetailType.Retailnearby:
 
                     Retail retail = retailStore.RetailList[position];
 
