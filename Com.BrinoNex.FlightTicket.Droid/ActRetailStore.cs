@@ -230,17 +230,17 @@ namespace Com.BrinoNex.FlightTicket.Droid
             
         }
 
-        private void listViewHeight(ListView ls, int heigt)
+        private void listViewHeight(ListView ls, int rowCount)
         {
             // GetView(0) needs a row, so an empty list keeps its layout height.
-            if (heigt == 0)
+            if (rowCount == 0)
                 return;
             View listItem = ls.Adapter.GetView(0, null, ls);
             listItem.Measure(0, 0);
             var param = ls.LayoutParameters;
             // Every row is assumed as tall as row 0, so the list is sized to show all rows without
             // scrolling; e.g. 5 rows of 60 px with 1 px dividers give 5*60 + 4*1 = 304 px.
-            param.Height = listItem.MeasuredHeight * heigt + (ls.DividerHeight * (heigt - 1));
+            param.Height = listItem.MeasuredHeight * rowCount + (ls.DividerHeight * (rowCount - 1));
             ls.LayoutParameters = param;
         }
 

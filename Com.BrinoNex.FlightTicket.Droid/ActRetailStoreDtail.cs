@@ -131,15 +131,15 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			}
 
 
-			String le =  RMdata.RetailData.openedTime;
+			String openedTime =  RMdata.RetailData.openedTime;
 			// Opening hours arrive with "§" separating lines.
-			le = le.Replace ("§", "\n");
+			openedTime = openedTime.Replace ("§", "\n");
 
 			tv_retail_store_name.Text = RMdata.RetailData.RetailNameTW;
 
 			tv_retail_store_address.Text = RMdata.RetailData.Address;
 			tv_retail_store_fax.Text = RMdata.RetailData.Fax;
-			tv_retail_store_detail.Text = le;
+			tv_retail_store_detail.Text = openedTime;
 			tv_retail_store_call.Text = RMdata.RetailData.Tel;
 
 
@@ -162,13 +162,13 @@ namespace Com.BrinoNex.FlightTicket.Droid
 							String dataDistance1 = RetailModeldata.RetailData.Distance;
 							// Distance comes back as text; for example "3.456" becomes 3.5 and
 							// shows as "3.5公里".
-							var a1 = System.Math.Round (System.Convert.ToDouble (dataDistance1, CultureInfo.InvariantCulture), 1);
+							var distance = System.Math.Round (System.Convert.ToDouble (dataDistance1, CultureInfo.InvariantCulture), 1);
 
 
 							loadingMV.SetStop ();
 							ll_distanceLayout.Visibility = ViewStates.Visible;
 
-							tv_retail_store_distance.Text = a1.ToString ("F1") + "公里";
+							tv_retail_store_distance.Text = distance.ToString ("F1") + "公里";
 						} catch (Exception) {
 							loadingMV.SetStop ();
 							FlightTicketFun.ErrorMsg (this);
@@ -180,8 +180,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 						if (loc != null) {
 							ll_distanceLayout.Visibility = ViewStates.Visible;
 							String dataDistance = RMdata.RetailData.Distance;
-							var b = System.Math.Round (System.Convert.ToDouble(dataDistance, CultureInfo.InvariantCulture),1);
-							tv_retail_store_distance.Text = b.ToString("F1")  + "公里";
+							var distance = System.Math.Round (System.Convert.ToDouble(dataDistance, CultureInfo.InvariantCulture),1);
+							tv_retail_store_distance.Text = distance.ToString("F1")  + "公里";
 
 						}
 					}
@@ -298,14 +298,14 @@ namespace Com.BrinoNex.FlightTicket.Droid
 				mylocationlat = loc.Latitude;
 				mylocationlon =	loc.Longitude;
 
-				Double b = Double.Parse(RMdata.RetailData.lat, CultureInfo.InvariantCulture);
-				Double c = Double.Parse(RMdata.RetailData.lng, CultureInfo.InvariantCulture);
+				Double storeLat = Double.Parse(RMdata.RetailData.lat, CultureInfo.InvariantCulture);
+				Double storeLng = Double.Parse(RMdata.RetailData.lng, CultureInfo.InvariantCulture);
 
 
 				loadingMV.SetStop ();
 
 				// Both ends go in as "lat%20lng" pairs, written in the invariant culture.
-				Android.Net.Uri gmmIntentUri = Android.Net.Uri.Parse(string.Format(CultureInfo.InvariantCulture, "http://maps.google.com/maps?f=d&saddr={0}%20{1}&daddr={2}%20{3}&hl=tw", mylocationlat, mylocationlon, b, c));
+				Android.Net.Uri gmmIntentUri = Android.Net.Uri.Parse(string.Format(CultureInfo.InvariantCulture, "http://maps.google.com/maps?f=d&saddr={0}%20{1}&daddr={2}%20{3}&hl=tw", mylocationlat, mylocationlon, storeLat, storeLng));
 				Intent mapIntent = new Intent(Intent.ActionView, gmmIntentUri);
 				this.StartActivity(mapIntent);
 
@@ -324,19 +324,19 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			mylocationlat = 0;
 			mylocationlon = 0;
 
-			AlertEmploy a = new AlertEmploy(this);
-			a.AlertMegEven(this.Resources.GetString(Resource.String.FlightTicket_AlertTitle_MyLocation),
+			AlertEmploy alert = new AlertEmploy(this);
+			alert.AlertMegEven(this.Resources.GetString(Resource.String.FlightTicket_AlertTitle_MyLocation),
 				this.Resources.GetString(Resource.String.FlightTicket_AlertBody_MyLocation),
 				"取消",
 				"重試",
 				"設定");		
-			a.SetAlerBtnMidCustomClick(delegate 
+			alert.SetAlerBtnMidCustomClick(delegate 
 				{
 					loadingMV.SetStop();
 					BaseActivity.IsGetLocation = true;
 					Map();
 				});
-			a.SetAlerBtnRighCustomClick(delegate
+			alert.SetAlerBtnRighCustomClick(delegate
 				{
 					loadingMV.SetStop();
 					intent = new Intent ();
@@ -344,7 +344,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 					this.StartActivity(_Intent);
 					BaseActivity.IsGetLocation = true;
 				});
-			a.SetAlerBtnLeftCustomClick(delegate
+			alert.SetAlerBtnLeftCustomClick(delegate
 				{
 					loadingMV.SetStop();
 					BaseActivity.IsGetLocation = false;

@@ -82,10 +82,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 			// The list's height is set to the sum of every row plus dividers, so the whole list is
 			// laid out at full length instead of scrolling on its own.
-			var c = RMdata.RetailList.Count;
+			var rowCount = RMdata.RetailList.Count;
 
 			int totalHeight = 0;
-			for (var i = 0; i < c; i++) {
+			for (var i = 0; i < rowCount; i++) {
 				View listItem = lv_listview.Adapter.GetView (i, null, lv_listview);
 				listItem.Measure (0, 0);
 				totalHeight += listItem.MeasuredHeight;
@@ -94,7 +94,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			ViewGroup.LayoutParams layoutParameteres = lv_listview.LayoutParameters;
 			// With three rows of 100 px and a 2 px divider this gives 300 + 2 * 2 = 304 px; with
 			// zero rows the divider term is negative.
-			layoutParameteres.Height = totalHeight + (lv_listview.DividerHeight * (c - 1));
+			layoutParameteres.Height = totalHeight + (lv_listview.DividerHeight * (rowCount - 1));
 			lv_listview.LayoutParameters = (layoutParameteres);
 
 		}

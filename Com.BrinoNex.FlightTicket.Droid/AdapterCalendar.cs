@@ -49,8 +49,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			}
 
 
-			CalendarView v_test = (CalendarView)convertView;
-			v_test.SetDisplayDate (DateTime.Today.AddMonths (position));
+			CalendarView calendar = (CalendarView)convertView;
+			calendar.SetDisplayDate (DateTime.Today.AddMonths (position));
 
 
 			LinearLayout.LayoutParams param = new LinearLayout.LayoutParams (

@@ -37,20 +37,19 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 view = activity.LayoutInflater.Inflate(Resource.Layout.ActAirLineSelecter_Row, parent, false);
             }
 
-            // Note the local named name holds the code view, and text1 holds the name view.
-            TextView name = view.FindViewById<TextView>(Resource.Id.ActAirLineSelecter_Row_code);
-            TextView text1 = view.FindViewById<TextView>(Resource.Id.ActAirLineSelecter_Row_name);
-            TextView text2 = view.FindViewById<TextView>(Resource.Id.ActAirLineSelecter_Row_ename);
+            TextView code = view.FindViewById<TextView>(Resource.Id.ActAirLineSelecter_Row_code);
+            TextView name = view.FindViewById<TextView>(Resource.Id.ActAirLineSelecter_Row_name);
+            TextView eName = view.FindViewById<TextView>(Resource.Id.ActAirLineSelecter_Row_ename);
 
-            name.Text = airLine.code;
-            text1.Text = airLine.name;
-            text2.Text = airLine.eName;
+            code.Text = airLine.code;
+            name.Text = airLine.name;
+            eName.Text = airLine.eName;
 
             // Each empty field is collapsed rather than left as a blank line; all three are set on
             // every call so reused views do not keep an earlier row's visibility.
-            name.Visibility = string.IsNullOrEmpty(airLine.code) ? ViewStates.Gone : ViewStates.Visible;
-            text1.Visibility = string.IsNullOrEmpty(airLine.name) ? ViewStates.Gone : ViewStates.Visible;
-            text2.Visibility = string.IsNullOrEmpty(airLine.eName) ? ViewStates.Gone : ViewStates.Visible;
+            code.Visibility = string.IsNullOrEmpty(airLine.code) ? ViewStates.Gone : ViewStates.Visible;
+            name.Visibility = string.IsNullOrEmpty(airLine.name) ? ViewStates.Gone : ViewStates.Visible;
+            eName.Visibility = string.IsNullOrEmpty(airLine.eName) ? ViewStates.Gone : ViewStates.Visible;
 
             view.LayoutParameters = new AbsListView.LayoutParams(
                 ViewGroup.LayoutParams.MatchParent,

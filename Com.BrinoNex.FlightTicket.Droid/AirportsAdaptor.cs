@@ -23,7 +23,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
         /// <summary>
         /// Positions of header rows in DataList.
         /// </summary>
-        SortedSet<int> sort = new SortedSet<int>();
+        SortedSet<int> headerPositions = new SortedSet<int>();
 
         public AirportsAdaptor(Android.App.Activity _activity, AirportModel Airport)
         {
@@ -36,7 +36,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 {
                     // Recorded before the header is added, so the value is the header's own
                     // position.
-                    sort.Add(DataList.Count);
+                    headerPositions.Add(DataList.Count);
                     DataList.Add(new CityModels() { title = data[i].lineName });
                     for (int j = 0; j < data[i].city.Count; j++)
                     {
@@ -51,7 +51,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
         /// </summary>
         public override int GetItemViewType(int position)
         {
-            return sort.Contains(position) ? 0 : 1;
+            return headerPositions.Contains(position) ? 0 : 1;
         }
 
         public override long GetItemId(int position)

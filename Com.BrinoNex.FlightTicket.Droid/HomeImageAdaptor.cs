@@ -72,18 +72,18 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 imageView.Click += async (object sender, EventArgs e) =>
                 {
                     ImageView im = (ImageView)sender;
-                    int tag = 0;
+                    int bannerIndex = 0;
                     if ((int)im.Tag == 0)
                     {
-                        tag = this.banner.Count - 1;                       
+                        bannerIndex = this.banner.Count - 1;                       
                     }
                     else if ((int)im.Tag == ListImage.Count - 1)
                     {
-                        tag = 0;
+                        bannerIndex = 0;
                     }
                     else
                     {
-                        tag = (int)im.Tag - 1;
+                        bannerIndex = (int)im.Tag - 1;
                     }
                     loadingMV.SetStart();
 
@@ -95,11 +95,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
                     // A banner whose Type equals the enum default opens its OpenURL. This happens
                     // only if today's banner list comes back and still contains the same BannerID;
                     // otherwise the network error is shown.
-                    if (this.banner[tag].Type == default(Model.BannerType))
+                    if (this.banner[bannerIndex].Type == default(Model.BannerType))
                     {
                         var bannermodel = await ViewModels.LionPromoteRespository.GetBanner(DateTime.Today, EnumProductNumber.空機票, "");
 
-                        var getBanner = bannermodel?.FirstOrDefault(p => p.BannerID == this.banner[tag].BannerID);
+                        var getBanner = bannermodel?.FirstOrDefault(p => p.BannerID == this.banner[bannerIndex].BannerID);
                         if (getBanner != null)
                         {
                             loadingMV.SetStop();
@@ -107,7 +107,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                             // view intent, are only logged.
                             try
                             {
-                                Android.Net.Uri uri = Android.Net.Uri.Parse(this.banner[tag].OpenURL);
+                                Android.Net.Uri uri = Android.Net.Uri.Parse(this.banner[bannerIndex].OpenURL);
                                 Intent intent = new Intent(Intent.ActionView,uri);
                                 act.StartActivity(intent);
                             }
@@ -139,7 +139,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
                             // int.Parse throws when PromotionID is not a number. That lands in the
                             // catch below and shows the generic error message.
-                            var promote = PromoteData.FirstOrDefault(p => p.PromotionID == int.Parse(this.banner[tag].PromotionID));
+                            var promote = PromoteData.FirstOrDefault(p => p.PromotionID == int.Parse(this.banner[bannerIndex].PromotionID));
                             if (promote != null)
                             {                               
                                 loadingMV.SetStop();

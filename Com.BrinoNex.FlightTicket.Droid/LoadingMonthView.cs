@@ -20,7 +20,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
     class LoadingMonthView : LinearLayout
     {
         public Activity _activity;
-        public System.Threading.Thread t;
+        public System.Threading.Thread animationThread;
 
         public LoadingView main_imageview ;
 
@@ -58,8 +58,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
             main_imageview = layoutview.FindViewById<LoadingView>(Resource.Id.main_imageview);
             this.initLoadingImages(main_imageview);
             // LoadingView.run keeps looping until the view is detached from its window.
-            t = new System.Threading.Thread(new System.Threading.ThreadStart(main_imageview.run));
-            t.Start();
+            animationThread = new System.Threading.Thread(new System.Threading.ThreadStart(main_imageview.run));
+            animationThread.Start();
 
 			dialog = new Dialog(_activity);
 

@@ -54,7 +54,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			decimal adultAddamount = 0, childAddamount = 0;
 			decimal adultFare = 0, childFare = 0;
 			decimal adultTax = 0, childTax = 0;
-			int adultType = 0, childType = 0;
+			int adultCount = 0, childCount = 0;
 			decimal adultSubTotal = 0, childSubTotal = 0;
 
 			// With no ticket, fares come from the booked passenger records; otherwise they come
@@ -75,28 +75,28 @@ namespace Com.BrinoNex.FlightTicket.Droid
 						adultFare = (int.Parse(pOrder.Order.paxs[i].amount) - int.Parse(pOrder.Order.paxs[i].discount));
 						adultTax = int.Parse(pOrder.Order.paxs[i].tax);
 						adultAddamount = int.Parse(pOrder.Order.paxs[i].addamount1);
-						adultType++;
+						adultCount++;
 					}
 					else if (pOrder.Order.paxs[i].etit == "C")
 					{
 						childFare = (int.Parse(pOrder.Order.paxs[i].amount) - int.Parse(pOrder.Order.paxs[i].discount));
 						childTax = int.Parse(pOrder.Order.paxs[i].tax);
 						childAddamount = int.Parse(pOrder.Order.paxs[i].addamount1);
-						childType++;
+						childCount++;
 					}
 				}
 
-				if (adultType != 0)
+				if (adultCount != 0)
 				{
 					// The "#,##0" format prints "0" for a zero fare or tax; the extra field checks
 					// for zero and writes "0" itself.
 					txtAdultFare.Text = adultFare.ToString("#,##0");
 					txtAdultTax.Text = adultTax.ToString("#,##0");
 					txtAdultExtra.Text = (adultAddamount == 0) ? "0" : adultAddamount.ToString("###,###");
-					txtAdultCount.Text = adultType + "位";
+					txtAdultCount.Text = adultCount + "位";
 					// Example: fare 11500, add-on 300, tax 1800, two adults gives
 					// (11500+300+1800)*2 = 27200.
-					adultSubTotal = (adultFare + adultAddamount + adultTax) * adultType;
+					adultSubTotal = (adultFare + adultAddamount + adultTax) * adultCount;
 					txtAdultSubTotal.Text = adultSubTotal.ToString("###,###");
 				}
 				else
@@ -104,13 +104,13 @@ namespace Com.BrinoNex.FlightTicket.Droid
 					adultLabel.Visibility = ViewStates.Gone;
 				}
 
-				if (childType != 0)
+				if (childCount != 0)
 				{
 					txtChildFare.Text = childFare.ToString("#,##0");
 					txtChildTax.Text = childTax.ToString("#,##0");
-					txtChildCount.Text = childType + "位";
+					txtChildCount.Text = childCount + "位";
 					txtChildExtra.Text = (childAddamount == 0) ? "0" : childAddamount.ToString("###,###");
-					childSubTotal = (childFare + childAddamount + childTax) * childType;
+					childSubTotal = (childFare + childAddamount + childTax) * childCount;
 					txtChildSubTotal.Text = childSubTotal.ToString("###,###");
 					// The "a+b=total" line is set only when children exist. Lines 106–112 then
 					// overwrite it with the single subtotal when either group is absent.
@@ -122,11 +122,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
 					childLabel.Visibility = ViewStates.Gone;
 				}
 
-				if (adultType == 0)
+				if (adultCount == 0)
 				{
 					txtBottomSum.Text = childSubTotal.ToString("###,###");
 				}
-				if (childType == 0)
+				if (childCount == 0)
 				{
 					txtBottomSum.Text = adultSubTotal.ToString("###,###");
 				}
@@ -148,24 +148,24 @@ namespace Com.BrinoNex.FlightTicket.Droid
 						// The cast to int drops any fractional part of the fare before it is shown
 						// and summed.
 						adultFare = (int)flightSegment.PassengerFareInfo.PassengerFareList[i].EquivFareAmount;
-						adultType = flightSegment.PassengerFareInfo.PassengerFareList[i].PassengerCount;
+						adultCount = flightSegment.PassengerFareInfo.PassengerFareList[i].PassengerCount;
 					}
 					else
 					{
 						childFare = (int)flightSegment.PassengerFareInfo.PassengerFareList[i].EquivFareAmount;
-						childType = flightSegment.PassengerFareInfo.PassengerFareList[i].PassengerCount;
+						childCount = flightSegment.PassengerFareInfo.PassengerFareList[i].PassengerCount;
 					}
 				}
 
-				if (adultType != 0)
+				if (adultCount != 0)
 				{
 					txtAdultFare.Text = adultFare.ToString("#,##0");
 					txtAdultExtra.Text = ((int)pFlightTicket.AddAmtData.ADTAmt == 0) ? "0" : ((int)pFlightTicket.AddAmtData.ADTAmt).ToString("###,###");
-					txtAdultCount.Text = adultType + "位";
+					txtAdultCount.Text = adultCount + "位";
 					// Adult tax comes from tax1 and child tax from tax2. The displayed values are
 					// truncated to int, but the subtotal uses the untruncated decimals.
 					txtAdultTax.Text = ((int)pOrder.FlightSegmentData.TaxInfo.tax1).ToString("#,##0");
-					adultSubTotal = (adultFare + pFlightTicket.AddAmtData.ADTAmt + pOrder.FlightSegmentData.TaxInfo.tax1) * adultType;
+					adultSubTotal = (adultFare + pFlightTicket.AddAmtData.ADTAmt + pOrder.FlightSegmentData.TaxInfo.tax1) * adultCount;
 					txtAdultSubTotal.Text = adultSubTotal.ToString("###,###");
 				}
 				else
@@ -173,13 +173,13 @@ namespace Com.BrinoNex.FlightTicket.Droid
 					adultLabel.Visibility = ViewStates.Gone;
 				}
 
-				if (childType != 0)
+				if (childCount != 0)
 				{
 					txtChildFare.Text = childFare.ToString("#,##0");
-					txtChildCount.Text = childType + "位";
+					txtChildCount.Text = childCount + "位";
 					txtChildExtra.Text = ((int)pFlightTicket.AddAmtData.CHDAmt == 0) ? "0" : ((int)pFlightTicket.AddAmtData.CHDAmt).ToString("###,###");
 					txtChildTax.Text = ((int)pOrder.FlightSegmentData.TaxInfo.tax2).ToString("#,##0");
-					childSubTotal = (childFare + pFlightTicket.AddAmtData.CHDAmt + pOrder.FlightSegmentData.TaxInfo.tax2) * childType;
+					childSubTotal = (childFare + pFlightTicket.AddAmtData.CHDAmt + pOrder.FlightSegmentData.TaxInfo.tax2) * childCount;
 					txtChildSubTotal.Text = childSubTotal.ToString("###,###");
 					txtBottomSum.Text = (adultSubTotal.ToString("###,###")) + "+" + (childSubTotal.ToString("###,###")) + "=" +
 						(adultSubTotal + childSubTotal).ToString("###,###");
@@ -189,11 +189,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
 					childLabel.Visibility = ViewStates.Gone;
 				}
 
-				if (adultType == 0)
+				if (adultCount == 0)
 				{
 					txtBottomSum.Text = childSubTotal.ToString("###,###");
 				}
-				if (childType == 0)
+				if (childCount == 0)
 				{
 					txtBottomSum.Text = adultSubTotal.ToString("###,###");
 				}

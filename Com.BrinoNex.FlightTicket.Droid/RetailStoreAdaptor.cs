@@ -121,8 +121,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
                     TitleVerifyTickentTextView.SetTextColor(Color.ParseColor("#0f9fff"));
                     // Distance is rounded to one decimal for display. Example: "2.345" shows 2.3
                     // km; a non-numeric string throws FormatException.
-                    var txt = Math.Round(Convert.ToDouble(retail.Distance, System.Globalization.CultureInfo.InvariantCulture), 1);
-                    TitleVerifyTickentTextView.Text = "距離" +txt.ToString("F1") +"公里";
+                    var distance = Math.Round(Convert.ToDouble(retail.Distance, System.Globalization.CultureInfo.InvariantCulture), 1);
+                    TitleVerifyTickentTextView.Text = "距離" +distance.ToString("F1") +"公里";
                     return cell;
                 default:
                     return cell;

@@ -19,13 +19,13 @@ namespace Com.BrinoNex.FlightTicket.Droid
             SetContentView(Resource.Layout.ActivityTest);
 
 
-            var l= FindViewById<TextView>(Resource.Id.txtLionMemberNumber);
+            var memberNumber= FindViewById<TextView>(Resource.Id.txtLionMemberNumber);
             var btn = FindViewById<Button>(Resource.Id.SelectFlight);
             // Each click builds a fresh repository, and nothing keeps it after the handler
             // returns.
             btn.Click += async (sender,e) =>
             {
-                var qq = new ViewModels.LionMemberRepository();
+                var repository = new ViewModels.LionMemberRepository();
             };
 
         }
