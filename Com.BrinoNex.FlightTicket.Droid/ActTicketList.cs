@@ -57,7 +57,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             Nav.SetNavData();
 
-            Nav.SetBtnLeftCustomClick((param, param1) =>
+            Nav.SetBtnLeftCustomClick((sender, e) =>
             {
                 // The airline filter and paging state are static or shared, so they are reset
                 // before leaving or the next search would inherit them.
@@ -68,7 +68,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 OnBackPressed();
             });
 
-            Nav.SetBtnRightCustomClick((param, param1) =>
+            Nav.SetBtnRightCustomClick((sender, e) =>
             {
                 intent = new Intent(this, typeof(ActHome));
                 // ClearTop returns to an existing home screen and drops the screens above it
@@ -77,7 +77,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 StartActivity(intent);
             });
 
-            Nav.SetBtnMidCustomClick((param, param1) =>
+            Nav.SetBtnMidCustomClick((sender, e) =>
             {
                 FlightTicketFun.CallBrinonexPhone(this);
             });
@@ -256,7 +256,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
             BelowBtn._activity = this;
             BelowBtn.SetContent();
-            BelowBtn.SetBtnMoneyCustomClick((param, param1) =>
+            BelowBtn.SetBtnMoneyCustomClick((sender, e) =>
             {
                 isTime = false;
                 selectMorT = true;
@@ -291,7 +291,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 BelowBtn.ImgMoney.SetBackgroundResource(Resource.Drawable.arrow_price_red);
                 ListView_list.SetSelection(0);
             });
-            BelowBtn.SetBtnTimeCustomClick((param, param1) =>
+            BelowBtn.SetBtnTimeCustomClick((sender, e) =>
             {
                 // Pressing time clears isMoney, so a later price press always starts with the
                 // ascending branch.
@@ -326,7 +326,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 BelowBtn.TxtMoney.SetTextColor(Android.Graphics.Color.Gray);
                 ListView_list.SetSelection(0);
             });
-            BelowBtn.SetBtnFilterCustomClick((param, param1) =>
+            BelowBtn.SetBtnFilterCustomClick((sender, e) =>
             {
                 BelowBtn.ChangFilterText("篩選");
                 BelowBtn.ImgFilter.SetBackgroundResource(Resource.Drawable.arrow_filter_red);

@@ -95,7 +95,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			txtMoney.Text = int.Parse(order.Order.totalamount).ToString("###,###");
 			// A click on the status block shows a reassurance message. The block is visible only
 			// when flow is " " or an unlisted value.
-			layoutType.Click += (object param0, EventArgs param1) =>
+			layoutType.Click += (object sender, EventArgs e) =>
 			{
 				AlertEmploy.AlertMeg(_activity, "訊息", "如您已完成付款，請不要著急，服務人員在確認您的訂單中", "確認");
 			};
