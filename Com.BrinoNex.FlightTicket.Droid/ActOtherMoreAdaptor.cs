@@ -75,8 +75,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 						stream.CopyTo(ms);
 						// GetBuffer may be longer than the data, so the decode length is limited
 						// to ms.Length.
-						var imgBitmap = BitmapFactory.DecodeByteArray(ms.GetBuffer(), 0, (int)ms.Length);
-						return imgBitmap;
+						return BitmapFactory.DecodeByteArray(ms.GetBuffer(), 0, (int)ms.Length);
 					}
 				}
 			}

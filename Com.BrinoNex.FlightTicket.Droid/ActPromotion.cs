@@ -240,8 +240,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 					receiveStream.CopyTo(ms);
 					// GetBuffer may be longer than the data, so the length is taken from
 					// ms.Length. Any network or decode error returns null.
-					Bitmap bitmap = BitmapFactory.DecodeByteArray(ms.GetBuffer(), 0, (int)ms.Length);
-					return bitmap;
+					return BitmapFactory.DecodeByteArray(ms.GetBuffer(), 0, (int)ms.Length);
 				}
 			}catch{
 				return null;}

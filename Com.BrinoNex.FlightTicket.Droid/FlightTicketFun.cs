@@ -28,9 +28,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 		/// </summary>
 		public static string GetIntToString(string sInput)
 		{
-			string cool = Regex.Replace (sInput, ".", (Match m) => "０一二三四五六七八九"[m.Value[0] - '0'].ToString());
-
-			return cool;
+			return Regex.Replace (sInput, ".", (Match m) => "０一二三四五六七八九"[m.Value[0] - '0'].ToString());
 		}
 
 		/// <summary>

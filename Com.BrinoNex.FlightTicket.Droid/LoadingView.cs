@@ -61,7 +61,7 @@ namespace Com.BrinoNex.FlightTicket.Droid {
 			while (!this.isStop) {
 				// Moves to the next frame and wraps around. With 45 frames, index 44 goes to 0.
 				// PostInvalidate is used because this runs off the UI thread.
-				this.index = (this.index = this.index + 1) % this.length;
+				this.index = (this.index + 1) % this.length;
 				this.PostInvalidate();
 				try {
 					// Gives about 50 redraw requests per second.

@@ -471,8 +471,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 						// GetBuffer can be longer than the data it holds, so the length comes from
 						// Length.
-						Bitmap bitmap = BitmapFactory.DecodeByteArray(memoryStream.GetBuffer(), 0, (int)memoryStream.Length);
-						return bitmap;
+						return BitmapFactory.DecodeByteArray(memoryStream.GetBuffer(), 0, (int)memoryStream.Length);
 					}
 				}
 			} catch  { 

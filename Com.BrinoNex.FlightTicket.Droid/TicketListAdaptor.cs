@@ -203,14 +203,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 TextView DepSegment2_ArrTime = cell.FindViewById<TextView>(Resource.Id.DepSegment2_ArrTime);
                 TextView DepSegment2_ArrCity = cell.FindViewById<TextView>(Resource.Id.DepSegment2_ArrCity);
 
-                int DepSegment = 0;
-
-                DepSegment = GoTransferCounts;
-                
-
                 // Leg 0 is already on the main line, so connection rows start at index 1.
                 int j = 1;
-                for (int i = 0; i < DepSegment; i++)
+                for (int i = 0; i < GoTransferCounts; i++)
                 {
                     // Only two connection rows exist; a third or later connection is skipped
                     // silently.
@@ -272,7 +267,6 @@ namespace Com.BrinoNex.FlightTicket.Droid
             if (haveThreeRow)
             {
 
-                int ComebackSegmentCount = 0;
                 bool ComebackfirstRow = false;
                 bool ComebacksecondRow = false;
                 
@@ -285,12 +279,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 TextView RetSegment2_DepCity = cell.FindViewById<TextView>(Resource.Id.RetSegment2_DepCity);
                 TextView RetSegment2_ArrTime = cell.FindViewById<TextView>(Resource.Id.RetSegment2_ArrTime);
                 TextView RetSegment2_ArrCity = cell.FindViewById<TextView>(Resource.Id.RetSegment2_ArrCity);
-                ComebackSegmentCount = ComeTransferCounts;
 
                 // Return connection rows start one past the first return leg. Example: 2 outbound
                 // legs gives i = 3.
                 int i = GoTransferCounts+2;
-                for (int j = 0; j < ComebackSegmentCount; j++)
+                for (int j = 0; j < ComeTransferCounts; j++)
                 {
                     if (j == 0)
                     {
