@@ -59,7 +59,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
             for (int i = 0; i < imgCount; i++)
             {
                 var imageView = new ImageView(this.act);
-                LinearLayout.LayoutParams mParams = new LinearLayout.LayoutParams(-1, -1);
+                LinearLayout.LayoutParams mParams = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent);
                 imageView.LayoutParameters = mParams;
                 imageView.SetScaleType(ImageView.ScaleType.FitXy);
                 // The tag is the page position, which the click handler maps back to a banner
