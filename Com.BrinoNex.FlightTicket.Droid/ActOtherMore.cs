@@ -117,15 +117,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
         {
             norriMexAppRepository = new NorriMexAppRepository();
 
-            // TempAppMode is the same object as BaseActivity.ThisLionAppModel, so the check below
-            // reads the data just stored.
-            LionAppModel TempAppMode = BaseActivity.ThisLionAppModel;
-
             // The check sends the cached version name, which is set when this screen opens, so it
             // is filled before the button can be tapped.
             try
             {
-                TempAppMode.ProductAlertData = await norriMexAppRepository.CheckVersionNo(EnumProductNumber.AndroidFliht, BaseActivity.ThisVersionNo);
+                BaseActivity.ThisLionAppModel.ProductAlertData = await norriMexAppRepository.CheckVersionNo(EnumProductNumber.AndroidFliht, BaseActivity.ThisVersionNo);
             }
             catch
             {

@@ -153,13 +153,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
 						try {
 							LionRetailRepository manager = new LionRetailRepository ();
 
-							RetailModel RetailModeldata = this.RMdata;
-							Retail data = await manager.GetRetailinfo (	RMdata.RetailData.RetailNo,
+							RMdata.RetailData = await manager.GetRetailinfo (	RMdata.RetailData.RetailNo,
 								mylocationlat.ToString (CultureInfo.InvariantCulture),
 								mylocationlon.ToString (CultureInfo.InvariantCulture));
 
-							RetailModeldata.RetailData = data;
-							String dataDistance1 = RetailModeldata.RetailData.Distance;
+							String dataDistance1 = RMdata.RetailData.Distance;
 							// Distance comes back as text; for example "3.456" becomes 3.5 and
 							// shows as "3.5公里".
 							var distance = System.Math.Round (System.Convert.ToDouble (dataDistance1, CultureInfo.InvariantCulture), 1);

@@ -122,18 +122,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
 				// says "Area".
 				if (lat != null && lon != null) 
 				{
-					RetailModel RetailModeldata = this.RMdata;
-
-					Retail data = await manager.GetRetailinfo (RetailNo, lat, lon);
-					// RetailModeldata is the same object as RMdata, so the fetched store is what
-					// gets serialized into "StoreData".
-					RetailModeldata.RetailData = data;
+					this.RMdata.RetailData = await manager.GetRetailinfo (RetailNo, lat, lon);
 					intent.PutExtra ("AreaOrNearby", "Nearby");
 				} else {
-					RetailModel RetailModeldata = this.RMdata;
-
-					Retail data = await manager.GetRetailinfo (RetailNo,"","");
-					RetailModeldata.RetailData = data;
+					this.RMdata.RetailData = await manager.GetRetailinfo (RetailNo,"","");
 
 					intent.PutExtra ("AreaOrNearby", "Area");
 				}
