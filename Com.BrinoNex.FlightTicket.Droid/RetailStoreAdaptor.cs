@@ -105,9 +105,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 case EnumRetailType.Retailarea:
                     RetailAreaClass area = retailStore.RetailAreaList[position];
                     ImageView_Vrrows.Visibility = ViewStates.Gone;
-                    // Area items are cast to RetailArea for the name; an item of another
-                    // RetailAreaClass type throws InvalidCastException.
-                    Txt_RetailName.Text = ((RetailArea)area).AreaName;
+                    Txt_RetailName.Text = area.AreaName;
                     TitleVerifyTickentTextView.Text = "共有" + area.TotalRetail.ToString() + "間門市";
 
                     return cell;

@@ -14,7 +14,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 		protected override void OnScrollChanged (int l, int t, int oldl, int oldt)
 		{
-			View view = (View)GetChildAt(ChildCount - 1);
+			View view = GetChildAt(ChildCount - 1);
 			// Distance from the last child's bottom edge to the visible bottom. For example, a
 			// child bottom of 2000 with Height 800 and ScrollY 1200 gives 0, which counts as
 			// reaching the end.
