@@ -55,16 +55,15 @@ namespace Com.BrinoNex.FlightTicket.Droid
                 }
 
                 // Dot tags must be ints from 0 to count - 1, and page p highlights dot p - 1.
-                int cur = currentPosition;
-                foreach (ImageView i in image_List)
+                foreach (ImageView dot in image_List)
                 {
-                    if ((int)i.Tag == cur - 1)
+                    if ((int)dot.Tag == currentPosition - 1)
                     {
-                        i.SetImageResource(Resource.Drawable.com_huiyuanxitong_shouyedibu_yidian_dangqian);
+                        dot.SetImageResource(Resource.Drawable.com_huiyuanxitong_shouyedibu_yidian_dangqian);
                     }
                     else
                     {
-                        i.SetImageResource(Resource.Drawable.com_huiyuanxitong_shouyedibu_kongxindian);
+                        dot.SetImageResource(Resource.Drawable.com_huiyuanxitong_shouyedibu_kongxindian);
                     }
                 }
             }
