@@ -112,8 +112,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
 					txtChildExtra.Text = (childAddamount == 0) ? "0" : childAddamount.ToString("###,###");
 					childSubTotal = (childFare + childAddamount + childTax) * childCount;
 					txtChildSubTotal.Text = childSubTotal.ToString("###,###");
-					// The "a+b=total" line is set only when children exist. Lines 106–112 then
-					// overwrite it with the single subtotal when either group is absent.
+					// The "a+b=total" line is set only when children exist. The zero-count checks below
+					// then overwrite it with the single subtotal when either group is absent.
 					txtBottomSum.Text = (adultSubTotal.ToString("###,###")) + "+" + (childSubTotal.ToString("###,###")) + "=" +
 						(adultSubTotal + childSubTotal).ToString("###,###");
 				}
