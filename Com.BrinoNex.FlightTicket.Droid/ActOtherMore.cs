@@ -94,11 +94,11 @@ namespace Com.BrinoNex.FlightTicket.Droid
         {
             MobileRecommandApp PushAppInfo = moreModel.MobileRecommandAppList[e.Position];
 
-            string[] vendor = PushAppInfo.AppStoreURL.Split('?');
+            string[] urlParts = PushAppInfo.AppStoreURL.Split('?');
             string uriStr = string.Empty;
-            if (vendor.Count() > 1)
+            if (urlParts.Count() > 1)
             {
-                uriStr = "market://details?" + vendor[1];
+                uriStr = "market://details?" + urlParts[1];
             }
             var uri = Android.Net.Uri.Parse(uriStr);
             var intent = new Intent(Intent.ActionView, uri);

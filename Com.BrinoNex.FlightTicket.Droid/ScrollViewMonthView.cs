@@ -18,10 +18,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			// Distance from the last child's bottom edge to the visible bottom. For example, a
 			// child bottom of 2000 with Height 800 and ScrollY 1200 gives 0, which counts as
 			// reaching the end.
-			var d = view.Bottom - (Height + ScrollY);
+			var distanceToBottom = view.Bottom - (Height + ScrollY);
 			// This fires on every scroll change while at or past the end, so handlers may run
 			// several times.
-			if (d <= 0)
+			if (distanceToBottom <= 0)
 			{
 				handelScrollToBottom();
 			}

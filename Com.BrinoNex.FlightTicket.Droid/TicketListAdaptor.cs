@@ -127,8 +127,8 @@ namespace Com.BrinoNex.FlightTicket.Droid
             TextView airview_air = cell.FindViewById<TextView>(Resource.Id.AirRow_AirlineName); //航空公司
             ImageView ImageView_AirLine = cell.FindViewById<ImageView>(Resource.Id.AirImageView);//航空公司圖示
 
-            LinearLayout LinearLayout1 = cell.FindViewById<LinearLayout>(Resource.Id.DepLayout);
-            LinearLayout LinearLayout2 = cell.FindViewById<LinearLayout>(Resource.Id.RetLayout);
+            LinearLayout DepLayout = cell.FindViewById<LinearLayout>(Resource.Id.DepLayout);
+            LinearLayout RetLayout = cell.FindViewById<LinearLayout>(Resource.Id.RetLayout);
 
             TextView AirRow_Price1 = cell.FindViewById<TextView>(Resource.Id.AirRow_Price1); //價格
             ImageView Tag_Img_Sit = cell.FindViewById<ImageView>(Resource.Id.Tag_Img_Sit); //行程單訂位資訊狀態
