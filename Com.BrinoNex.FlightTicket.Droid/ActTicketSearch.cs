@@ -216,10 +216,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
 					// Request code 0 is shared by the airline picker and both calendar pickers, so
 					// their results take the same branch in OnActivityResult.
 					intent = new Intent();
-					var getdata=new FlightAirLineRepository();
+					var repository=new FlightAirLineRepository();
 					var FlightAirLinemodel=new AirLineModel();
 
-					FlightAirLinemodel.data=await getdata.FUNGetSECarrToApp ("NTD",ThisSearchModel.FlightType,"TW",ThisSearchModel.GoCityLine.code,"",ThisSearchModel.ArrCityLine.country,
+					FlightAirLinemodel.data=await repository.FUNGetSECarrToApp ("NTD",ThisSearchModel.FlightType,"TW",ThisSearchModel.GoCityLine.code,"",ThisSearchModel.ArrCityLine.country,
 						ThisSearchModel.ArrCityLine.code,"","","","1","1000");
 
 					intent.PutExtra ("AirLineModel", Newtonsoft.Json.JsonConvert.SerializeObject (FlightAirLinemodel));
@@ -432,9 +432,9 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			try
 			{
 				var cityline=new AirportModel ();
-				var getdata=new FlightAirPortRepository();
+				var repository=new FlightAirPortRepository();
 
-				cityline.data=await getdata.FUNGetSECity ("ZH_TW","TW","1","30");
+				cityline.data=await repository.FUNGetSECity ("ZH_TW","TW","1","30");
 
 				intent = new Intent ();
 				intent.SetClass (this, typeof(ActAirports));
@@ -463,10 +463,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
 
 			try
 			{
-				var getdata=new FlightAirPortRepository();
+				var repository=new FlightAirPortRepository();
 				var cityline=new AirportModel ();
 
-				cityline.data=await getdata.FUNGetTopTcity("TPE","50","NTD");
+				cityline.data=await repository.FUNGetTopTcity("TPE","50","NTD");
 
 				intent = new Intent ();
 				intent.PutExtra ("Type", "To");
