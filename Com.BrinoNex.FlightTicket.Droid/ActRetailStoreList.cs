@@ -77,15 +77,15 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			lv_listview.Adapter = new RetailStoreListAdaptor (this, RMdata,Type);
 
 			lv_listview.ItemClick += ((object sender, AdapterView.ItemClickEventArgs e) => {
-				GoRetailRun(e.Position,EmptyRetailType.Retailarea);
+				GoRetailRun(e.Position,EnumRetailType.Retailarea);
 			});
 
 			// The list's height is set to the sum of every row plus dividers, so the whole list is
 			// laid out at full length instead of scrolling on its own.
-			var c = RMdata.RetailList.Count;
+			var rowCount = RMdata.RetailList.Count;
 
 			int totalHeight = 0;
-			for (var i = 0; i < c; i++) {
+			for (var i = 0; i < rowCount; i++) {
 				View listItem = lv_listview.Adapter.GetView (i, null, lv_listview);
 				listItem.Measure (0, 0);
 				totalHeight += listItem.MeasuredHeight;
@@ -94,7 +94,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 			ViewGroup.LayoutParams layoutParameteres = lv_listview.LayoutParameters;
 			// With three rows of 100 px and a 2 px divider this gives 300 + 2 * 2 = 304 px; with
 			// zero rows the divider term is negative.
-			layoutParameteres.Height = totalHeight + (lv_listview.DividerHeight * (c - 1));
+			layoutParameteres.Height = totalHeight + (lv_listview.DividerHeight * (rowCount - 1));
 			lv_listview.LayoutParameters = (layoutParameteres);
 
 		}
@@ -103,7 +103,7 @@ namespace Com.BrinoNex.FlightTicket.Droid
 		/// Fetches full details for the tapped store, attaches them to RMdata and passes the whole
 		/// model on; any failure stops the loading view and shows the shared error message.
 		/// </summary>
-		async void GoRetailRun(int Position,EmptyRetailType type) 
+		async void GoRetailRun(int Position,EnumRetailType type) 
 		{
 			loadingMV = new LoadingMonthView (BaseContext);
 			loadingMV._activity = this;
@@ -122,18 +122,10 @@ namespace Com.BrinoNex.FlightTicket.Droid
 				// says "Area".
 				if (lat != null && lon != null) 
 				{
-					RetailModel RetailModeldata = this.RMdata;
-
-					Retail data = await manager.GetRetailinfo (RetailNo, lat, lon);
-					// RetailModeldata is the same object as RMdata, so the fetched store is what
-					// gets serialized into "StoreData".
-					RetailModeldata.RetailData = data;
+					this.RMdata.RetailData = await manager.GetRetailinfo (RetailNo, lat, lon);
 					intent.PutExtra ("AreaOrNearby", "Nearby");
 				} else {
-					RetailModel RetailModeldata = this.RMdata;
-
-					Retail data = await manager.GetRetailinfo (RetailNo,"","");
-					RetailModeldata.RetailData = data;
+					this.RMdata.RetailData = await manager.GetRetailinfo (RetailNo,"","");
 
 					intent.PutExtra ("AreaOrNearby", "Area");
 				}

@@ -28,25 +28,23 @@ namespace Com.BrinoNex.FlightTicket.Droid
 		/// </summary>
 		public static string GetIntToString(string sInput)
 		{
-			string cool = Regex.Replace (sInput, ".", (Match m) => "０一二三四五六七八九"[m.Value[0] - '0'].ToString());
-
-			return cool;
+			return Regex.Replace (sInput, ".", (Match m) => "０一二三四五六七八九"[m.Value[0] - '0'].ToString());
 		}
 
 		/// <summary>
 		/// 傳回 成人 或 孩童 或 嬰兒
 		/// </summary>
-		public static EmptyAgeType GetAdultChild(DateTime pDtB, DateTime pDtN)
+		public static EnumAgeType GetAdultChild(DateTime pDtB, DateTime pDtN)
 		{
 			int cAge = ValueTransform.GetAge (pDtB, pDtN);
 			if (cAge >= 12)
-				return EmptyAgeType.Adult;
+				return EnumAgeType.Adult;
 			else if (cAge >= 2 && cAge < 12)
-				return EmptyAgeType.Child;
+				return EnumAgeType.Child;
 			else if (cAge < 2)
-				return EmptyAgeType.Infant;
+				return EnumAgeType.Infant;
 			else
-				return EmptyAgeType.Not;
+				return EnumAgeType.Not;
 		}
 
 		/// <summary>
